@@ -15,7 +15,6 @@ using TransferUI.View.Dialog;
 using TransferUI.View.Windows;
 using TransferUI.ViewModel;
 using TransferUI.ViewModel.WizardViewModel;
-using TransferUI.ViewModel.ToolViewModel.WizzardCovertViewModel;
 using iTunesAnalyze.Util;
 using CalrivioPodLib.AppListManager;
 using CalrivioPodLib.ToolsAction;

@@ -8,8 +8,6 @@ using iTunesAnalyze.Entity;
 using CalrivioPodLib.CPod;
 
 using iTunesAnalyze.Manager;
-using TransferUI.Model.Util;
-using TransferUI.View.View;
 using System.Windows;
 using System.Windows.Controls;
 

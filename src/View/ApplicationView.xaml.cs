@@ -1,9 +1,7 @@
-using Syncdata.BusinessEntity;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using TransferUI.Utilities;
-using TransferUI.Views;
 
 namespace TransferUI.View
 {

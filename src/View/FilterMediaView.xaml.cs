@@ -2,12 +2,12 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using ImobiePodLib;
-using ImobiePodLib.CPod;
+using CalrivioPodLib;
+using CalrivioPodLib.CPod;
 using TransferUI.Utilities;
 using ToolsHelper;
 using TransferUI.ViewModel;
-using ImobiePodLib.Entity;
+using CalrivioPodLib.Entity;
 
 namespace TransferUI.View
 {

@@ -2,9 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using TransferUI.Utilities;
 using TransferUI.View.Dialog;
-using ImobiePodLib.CPod;
-using ImobiePodLib;
-using ImobiePodLib.Entity;
+using CalrivioPodLib.CPod;
+using CalrivioPodLib;
+using CalrivioPodLib.Entity;
 
 namespace TransferUI.View
 {

@@ -1,10 +1,8 @@
-using Syncdata.BusinessEntity;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using TransferUI.Utilities;
-using TransferUI.Views;
 
 namespace TransferUI.View
 {

@@ -9,7 +9,6 @@ using CalrivioPodLib.Parsers.iTunesDB;
 using CalrivioPodLib.Databinding;
 using ToolsHelper.RegisterInfo;
 using CalrivioPodLib.Exceptions;
-using MessageManage;
 using System.Windows.Input;
 using TransferUI.View.Dialog;
 

@@ -11,25 +11,23 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using TransferUI.CustomControls;
 using TransferUI.Model.Entity;
-using ImobiePodLib.Enumerators;
-using ImobiePodLib.Exceptions;
-using ImobiePodLib.iTransKernel;
-using ImobiePodLib.IPodDevice.FileSystems;
-using ImobiePodLib.Parsers.iTunesDB;
-using ImobiePodLib.Transfer;
-using ImobiePodLib.Transfer.FileExport;
-using ImobiePodLib.Transfer.MediaOperate;
+using CalrivioPodLib.Enumerators;
+using CalrivioPodLib.Exceptions;
+using CalrivioPodLib.iTransKernel;
+using CalrivioPodLib.IPodDevice.FileSystems;
+using CalrivioPodLib.Parsers.iTunesDB;
+using CalrivioPodLib.Transfer;
+using CalrivioPodLib.Transfer.FileExport;
+using CalrivioPodLib.Transfer.MediaOperate;
 using ToolsHelper.SysLog;
 using TransferUI.DataAccess;
 using TransferUI.Utilities;
 using TransferUI.View;
 using TransferUI.View.Dialog;
-using TransferUI.View.iPodControl;
 using TransferUI.View.Windows;
-using ImobiePodLib.CPod;
-using ImobiePodLib;
+using CalrivioPodLib.CPod;
+using CalrivioPodLib;
 
 namespace TransferUI.ViewModel
 {
@@ -157,7 +155,7 @@ namespace TransferUI.ViewModel
                     // with whatever the repository holds.
                     _trackRepository.QueryMediaOrPlayList(_identifyKey, LeftTreeNodesEnum.Category_Playlist, false);
                 }
-                catch (BaseImobieTransLibException t)
+                catch (BaseCalrivioTransLibException t)
                 {
                     LogMessager.Write(string.Format("StackTrace:{0}---Message:{1}", t.StackTrace, t.Message), LogMessager.LogMessageType.Error);
                 }

@@ -5,12 +5,12 @@ using System.Windows.Input;
 using System.Windows;
 using TransferUI.Utilities;
 using TransferUI.View;
-using ImobiePodLib.CPod;
-using ImobiePodLib.ConfigerPlists;
-using ImobiePodLib;
+using CalrivioPodLib.CPod;
+using CalrivioPodLib.ConfigerPlists;
+using CalrivioPodLib;
 using IPhoneConnector;
-using ImobiePodLib.Converter.MediaEntity;
-using ImobiePodLib.Converter.DeviceConfig;
+using CalrivioPodLib.Converter.MediaEntity;
+using CalrivioPodLib.Converter.DeviceConfig;
 using ToolsHelper.RegisterInfo;
 
 namespace TransferUI.ViewModel
@@ -670,7 +670,7 @@ namespace TransferUI.ViewModel
         {
             if (!string.IsNullOrEmpty(_serialnumber))
             {
-                var ipod = ImobiePodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
+                var ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
                 if (ipod != null)
                 {
                     ConfigPlist configPlist = new ConfigPlist(ipod);
@@ -911,7 +911,7 @@ namespace TransferUI.ViewModel
         {
             if (!string.IsNullOrEmpty(_serialnumber))
             {
-                var ipod = ImobiePodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
+                var ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
                 if (ipod != null)
                 {
                     ConfigPlist configPlist = new ConfigPlist(ipod);

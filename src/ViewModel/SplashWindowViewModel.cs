@@ -18,7 +18,6 @@ using ToolsHelper.SysLog;
 using CalrivioPodLib.Util;
 using TransferUI.View.Dialog;
 using System.Windows.Media.Animation;
-using TransferUI.Utilities.ImageLoader;
 
 namespace TransferUI.ViewModel
 {
@@ -128,7 +127,7 @@ namespace TransferUI.ViewModel
                 // program folder is already handled when the signatures are checked.
                 CheckIPhoneEnvironment();
 
-                bool installed = Tool.CommonTools.CheckiTunesInstall();
+                bool installed = ToolsHelper.Tool.CommonTools.CheckiTunesInstall();
                 if (installed)
                 {
                     // A missing path or a component without the expected signer is recorded as
@@ -663,15 +662,15 @@ namespace TransferUI.ViewModel
                 {
                     return false;
                 }
-                if (!Tool.CommonTools.GetNameOfSigner(cfginfo.iTunesMobileDeviceDllPath, sigName))
+                if (!ToolsHelper.Tool.CommonTools.GetNameOfSigner(cfginfo.iTunesMobileDeviceDllPath, sigName))
                 {
                     return false;
                 }
-                if (!Tool.CommonTools.GetNameOfSigner(cfginfo.AirTrafficHostDllPath, sigName))
+                if (!ToolsHelper.Tool.CommonTools.GetNameOfSigner(cfginfo.AirTrafficHostDllPath, sigName))
                 {
                     return false;
                 }
-                if (!Tool.CommonTools.GetNameOfSigner(cfginfo.iTunesDllPath, sigName))
+                if (!ToolsHelper.Tool.CommonTools.GetNameOfSigner(cfginfo.iTunesDllPath, sigName))
                 {
                     return false;
                 }
@@ -681,13 +680,13 @@ namespace TransferUI.ViewModel
 
                 // Local copies in the program folder are optional, but when present they must be
                 // signed by one of the two named signers.
-                if (System.IO.File.Exists(iTunesMobileDeviceDllPath) && !Tool.CommonTools.GetNameOfSigner(iTunesMobileDeviceDllPath, sigName)
-                    && !Tool.CommonTools.GetNameOfSigner(iTunesMobileDeviceDllPath, "calriVio Co., Ltd"))
+                if (System.IO.File.Exists(iTunesMobileDeviceDllPath) && !ToolsHelper.Tool.CommonTools.GetNameOfSigner(iTunesMobileDeviceDllPath, sigName)
+                    && !ToolsHelper.Tool.CommonTools.GetNameOfSigner(iTunesMobileDeviceDllPath, "calriVio Co., Ltd"))
                 {
                     return false;
                 }
-                if (System.IO.File.Exists(AirTrafficHostDllPath) && !Tool.CommonTools.GetNameOfSigner(AirTrafficHostDllPath, sigName)
-                    && !Tool.CommonTools.GetNameOfSigner(AirTrafficHostDllPath, "calriVio Co., Ltd"))
+                if (System.IO.File.Exists(AirTrafficHostDllPath) && !ToolsHelper.Tool.CommonTools.GetNameOfSigner(AirTrafficHostDllPath, sigName)
+                    && !ToolsHelper.Tool.CommonTools.GetNameOfSigner(AirTrafficHostDllPath, "calriVio Co., Ltd"))
                 {
                     return false;
                 }

@@ -2,10 +2,8 @@ using System;
 using TransferUI.Utilities;
 using System.Windows.Input;
 using System.Diagnostics;
-using ImobiePodLib.CPod;
-using ImobiePodLib;
-using TransferUI.Transfer;
-using TransferUI.ViewModel.PositionUpdateViewModel;
+using CalrivioPodLib.CPod;
+using CalrivioPodLib;
 using TransferUI.Model.Entity;
 
 namespace TransferUI.ViewModel

@@ -21,7 +21,6 @@ using ToolsHelper.RegisterInfo;
 using CalrivioPodLib.IPodDevice.FileSystems;
 using TransferUI.Model.Entity;
 using TransferUI.Utilities;
-using TransferUI.View.UserControls.UserOperationMessageBox;
 using TransferUI.View;
 using TransferUI.DataAccess;
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using ImobiePodLib.Parsers.iTunesDB;
-using ImobiePodLib.Parsers.Artwork;
-using ImobiePodLib.DataTypes;
-using ImobiePodLib.Utilities;
+using CalrivioPodLib.Parsers.iTunesDB;
+using CalrivioPodLib.Parsers.Artwork;
+using CalrivioPodLib.DataTypes;
+using CalrivioPodLib.Utilities;
 
 namespace TransferUI.Model.Entity
 {

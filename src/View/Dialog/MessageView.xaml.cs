@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using TransferUI.Utilities;
 using TransferUI.ViewModel;
-using TransferUI.Models;
 using System.Windows.Forms;
 
 namespace TransferUI.View.Dialog

@@ -7,17 +7,15 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using TransferUI.Utilities;
 using TransferUI.Controls;
-using ManageData;
 using System.Windows.Markup.Primitives;
-using ImobiePodLib.CommonEnum;
+using CalrivioPodLib.CommonEnum;
 using TransferUI.ViewModel;
 using TransferUI.Model.Entity;
-using ImobiePodLib.Parsers.iTunesDB;
-using ImobiePodLib.CommonLibrary;
+using CalrivioPodLib.Parsers.iTunesDB;
+using CalrivioPodLib.CommonLibrary;
 using IPhoneConnector;
-using ImobiePodLib;
-using TransferUI.ViewModel.Dialog;
-using ImobiePodLib.DataTypes;
+using CalrivioPodLib;
+using CalrivioPodLib.DataTypes;
 
 namespace TransferUI.View.Dialog
 {

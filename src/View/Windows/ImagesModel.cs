@@ -1,4 +1,3 @@
-using TransferUI.Command;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;

@@ -8,9 +8,6 @@ using ToolsHelper;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using ToolsHelper.RegisterInfo;
-using ToolsHelper.Language;
-using calriVioTrans.Common;
-using ToolsHelper.Windows;
 
 namespace TransferUI.View.Windows
 {

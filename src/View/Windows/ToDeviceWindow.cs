@@ -4,10 +4,8 @@ using System.Windows.Input;
 using TransferUI.Utilities;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using ioSData;
 using System.Windows.Controls;
 using iTunesAnalyze;
-using LayoutDef;
 using CalrivioPodLib.Helper;
 using ToolsHelper;
 

@@ -4,9 +4,6 @@ using TransferUI.Utilities;
 using ToolsHelper;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Extentions.StaticVar;
-using ToolsHelper.Language;
-using calriVioTrans.Common;
 using System.Windows.Controls.Primitives;
 
 namespace TransferUI.View.Wizard

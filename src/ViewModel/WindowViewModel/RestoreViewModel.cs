@@ -4,12 +4,12 @@ using System.Linq;
 using System.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using ImobiePodLib;
-using ImobiePodLib.CPod;
+using CalrivioPodLib;
+using CalrivioPodLib.CPod;
 using TransferUI.Utilities;
 using TransferUI.View.Dialog;
 using TransferUI.ViewModel.WizardViewModel;
-using ImobiePodLib.Entity;
+using CalrivioPodLib.Entity;
 using System.ComponentModel;
 using TransferUI.View.Windows;
 using ToolsHelper.SysLog;
@@ -163,12 +163,12 @@ namespace TransferUI.ViewModel.WindowViewModel
                             detailmodel.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + CommonTools.GetFileSizeString(device.DeviceInfo.TotalDataAvailable, 2);
                             detailmodel.CapacityText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Capacity") + CommonTools.GetFileSizeString(device.DeviceInfo.TotalDiskCapacity, 2);
 
-                            if (device.DeviceInfo.DeviceType == IPodDevice.FileSystems.DeviceTypeEnum.Touch ||
-                                  device.DeviceInfo.DeviceType == IPodDevice.FileSystems.DeviceTypeEnum.PhoneTouch)
+                            if (device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.Touch ||
+                                  device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.PhoneTouch)
                             {
                                 detailmodel.DeviceImage = "/Resources/Image/Wizard/touch.png";
                             }
-                            else if (device.DeviceInfo.DeviceType == IPodDevice.FileSystems.DeviceTypeEnum.Pad)
+                            else if (device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.Pad)
                             {
                                 detailmodel.DeviceImage = "/Resources/Image/Wizard/ipad.png";
                             }

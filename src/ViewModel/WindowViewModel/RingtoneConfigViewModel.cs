@@ -1,14 +1,13 @@
-using ImobiePodLib.CPod;
-using ImobiePodLib.Converter;
-using ImobiePodLib.Converter.DeviceConfig;
+using CalrivioPodLib.CPod;
+using CalrivioPodLib.Converter;
+using CalrivioPodLib.Converter.DeviceConfig;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using TransferUI;
-using TransferUI.Commands;
 using TransferUI.View.Windows;
-using ImobiePodLib;
+using CalrivioPodLib;
 using System.Windows.Threading;
 
 namespace TransferUI.ViewModel.WindowViewModel
@@ -93,7 +92,7 @@ namespace TransferUI.ViewModel.WindowViewModel
         {
             if (!string.IsNullOrEmpty(_serialnumber))
             {
-                IPod _ipod = ImobiePodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
+                IPod _ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
                 if (_ipod != null)
                 {
                     RingtoneConfigPlist rtConfig = new RingtoneConfigPlist(_ipod);
@@ -135,7 +134,7 @@ namespace TransferUI.ViewModel.WindowViewModel
 
             if (!string.IsNullOrEmpty(_serialnumber))
             {
-                _ipod = ImobiePodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
+                _ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
                 if (_ipod != null)
                 {
                     RingtoneConfigPlist rtConfig = new RingtoneConfigPlist(_ipod);

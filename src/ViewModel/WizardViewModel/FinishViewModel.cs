@@ -4,14 +4,14 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using ImobiePodLib;
-using ImobiePodLib.CommonEnum;
-using ImobiePodLib.ConfigerPlists;
-using ImobiePodLib.CPod;
-using ImobiePodLib.Applications;
-using ImobiePodLib.Transfer.AppOperate;
-using ImobiePodLib.Parsers.iTunesDB;
-using ImobiePodLib.Transfer.MediaTrans;
+using CalrivioPodLib;
+using CalrivioPodLib.CommonEnum;
+using CalrivioPodLib.ConfigerPlists;
+using CalrivioPodLib.CPod;
+using CalrivioPodLib.Applications;
+using CalrivioPodLib.Transfer.AppOperate;
+using CalrivioPodLib.Parsers.iTunesDB;
+using CalrivioPodLib.Transfer.MediaTrans;
 using IPhoneConnector;
 using ToolsHelper.SysLog;
 using TransferUI.DataAccess;
@@ -21,7 +21,7 @@ using TransferUI.View.Dialog;
 using TransferUI.View.Windows;
 using ToolsHelper.RegisterInfo;
 using TransferUI.ViewModel.ShareViewModel;
-using AbstractProgress = ImobiePodLib.Transfer.MediaTrans.AbstractProgress;
+using AbstractProgress = CalrivioPodLib.Transfer.MediaTrans.AbstractProgress;
 
 
 
@@ -918,7 +918,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                             if (sDevice != null)
                                             {
                                                 AppConfigPlist appConfig = new AppConfigPlist(sDevice);
-                                                ImobiePodLib.Transfer.AppOperate.AbstractProgress appProgress = new ExportAppToiTunes(did,
+                                                CalrivioPodLib.Transfer.AppOperate.AbstractProgress appProgress = new ExportAppToiTunes(did,
                                                     appList, itunesxml, appConfig.AppExportToiTunesType);
                                                 AppProgressView appProgressView = new AppProgressView();
 
@@ -1119,7 +1119,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                                 {
                                                     AppConfigPlist appConfig = new AppConfigPlist(sDevice);
                                                     _winzardvm.WintestObject.Close();
-                                                    ImobiePodLib.Transfer.AppOperate.AbstractProgress appProgress = new AppBackup(identify,
+                                                    CalrivioPodLib.Transfer.AppOperate.AbstractProgress appProgress = new AppBackup(identify,
                                                         appList, sourceidentify, appConfig.AppExportToPCType);
                                                     AppProgressView appProgressView = new AppProgressView();
 
@@ -1370,7 +1370,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                             AppProgressView pView = new AppProgressView();
 
                                             //20120927 防止crash 而加
-                                            ImobiePodLib.Transfer.AppOperate.AbstractProgress appToDeviceProgress = new AppInstall(identify, itunesTransFileList.ToList(), ArchiveTypeEnum.IPhoneOS);
+                                            CalrivioPodLib.Transfer.AppOperate.AbstractProgress appToDeviceProgress = new AppInstall(identify, itunesTransFileList.ToList(), ArchiveTypeEnum.IPhoneOS);
                                             AppProgressViewModel appToDeviceProgressViewModel = new AppProgressViewModel(appToDeviceProgress, null, OperatingType.toDevice, "", identify, pView);
                                             pView.Owner = MainViewManager.getInstence().MainWindowObject;
                                             pView.DataContext = appToDeviceProgressViewModel;
@@ -1665,7 +1665,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         if (sDevice != null)
                         {
                             AppConfigPlist appConfig = new AppConfigPlist(sDevice);
-                            ImobiePodLib.Transfer.AppOperate.AbstractProgress appProgress = new AppBetweenPodInstall(ssidentify, dsidentify, appList, appConfig.AppExportToDeviceType);
+                            CalrivioPodLib.Transfer.AppOperate.AbstractProgress appProgress = new AppBetweenPodInstall(ssidentify, dsidentify, appList, appConfig.AppExportToDeviceType);
                             AppProgressView appProgressView = new AppProgressView();
 
                             AppProgressViewModel appview = new AppProgressViewModel(appProgress, null, OperatingType.toDevice, ssidentify, dsidentify, appProgressView);
@@ -1866,7 +1866,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     {
                         // Result of GetCIPodByKey is used without a null check, as in
                         // NextWizardPage.
-                        IPod ipod = ImobiePodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(did);
+                        IPod ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(did);
                         string name = ipod.DeviceInfo.DeviceName;
                         if (!string.IsNullOrEmpty(name))
                         {
@@ -1911,7 +1911,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     string did = WinzardStepManager.getInstence().SelectDeviceIdentity;
                     if (!string.IsNullOrEmpty(did))
                     {
-                        IPod ipod = ImobiePodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(did);
+                        IPod ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(did);
                         string name = ipod.DeviceInfo.DeviceName;
                         if (!string.IsNullOrEmpty(name))
                         {

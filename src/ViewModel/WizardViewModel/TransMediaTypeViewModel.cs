@@ -11,7 +11,6 @@ using TransferUI.DataAccess;
 using System.Threading;
 using CalrivioPodLib.Applications;
 using ToolsHelper.RegisterInfo;
-using TransferUI.Render;
 
 namespace TransferUI.ViewModel.WizardViewModel
 {

@@ -7,7 +7,6 @@ using IPhoneConnector;
 using System.Windows.Forms;
 using System.Windows.Controls;
 using TransferUI.View.Windows;
-using TransferUI.Import;
 using iTunesAnalyze.Util;
 using TransferUI.View;
 using TransferUI.Controls;

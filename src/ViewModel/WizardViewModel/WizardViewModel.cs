@@ -4,7 +4,6 @@ using TransferUI.Utilities;
 using TransferUI.View.Windows;
 using CalrivioPodLib.AppleDevices;
 using TransferUI.Model;
-using AnalyzeLib.PodFileModel;
 using TransferUI.ViewModel.WizardViewModel;
 using ToolsHelper;
 using CalrivioPodLib.Helper;
