@@ -698,7 +698,7 @@ namespace TransferUI.ViewModel
                     FromImagePath = GetConnectDeviceImagePath(currentipod);
                     ToImagePath = LanguageResManager.GetResourceValue("Image_Progress_pc");
                 }
-                else if (_operate == OperatingType.toItunes)
+                else if (_operate == OperatingType.toiTunes)
                 {
                     FromImagePath = GetConnectDeviceImagePath(currentipod);
                     ToImagePath = LanguageResManager.GetResourceValue("Image_Progress_itunes");

@@ -108,3 +108,35 @@ namespace TransferUI.View.Windows
     }
 
 }
+
+namespace TransferUI.View.Windows
+{
+    /// <summary>
+    /// 图片位置
+    /// </summary>
+    public enum ImagePosition
+    {
+        Left,
+        Right,
+        Center,
+        Bottom
+    }
+
+    /// <summary>
+    /// 点击方向
+    /// </summary>
+    public enum ClickType
+    {
+        left,
+        right
+    }
+
+    /// <summary>
+    /// 播放方式
+    /// </summary>
+    public enum PlayType
+    {
+        Hand,
+        Auto
+    }
+}

@@ -255,7 +255,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// <param name="iWizardOpen"></param>
         private void SetWelComeTitle(iWizardOpenSource iWizardOpen)
         {
-            if (iWizardOpen == iWizardOpenSource.Device_OPEN)
+            if (iWizardOpen == iWizardOpenSource.Devices)
             {
                 // Without a device identity or a matching connected device the titles keep their
                 // initial empty strings.
@@ -332,7 +332,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             // For editions not listed here the style stays at its default "ExportToPc_device" even
             // when opened from iTunes.
             ToolsHelper.RegisterInfo.SoftwareInfo info = ToolsHelper.RegisterInfo.SoftwareInfo.getInstence();
-            if (iWizardOpen == iWizardOpenSource.Device_OPEN)
+            if (iWizardOpen == iWizardOpenSource.Devices)
             {
                 if (info.ProgramBaseInfo.AppName == ToolsHelper.RegisterInfo.AppNameEnum.ePodTrans)
                 {
@@ -362,7 +362,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         public void SetToDevicesButton()
         {
             ToolsHelper.RegisterInfo.SoftwareInfo info = ToolsHelper.RegisterInfo.SoftwareInfo.getInstence();
-            if(_iwizardopensource ==iWizardOpenSource.Device_OPEN)
+            if(_iwizardopensource ==iWizardOpenSource.Devices)
             {
                 //电脑到设备
                 if (ToDeviceIsEnabled)

@@ -504,7 +504,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 AllMediaPanel = Visibility.Hidden;
                 PlaylistCheckPanel = Visibility.Hidden;
             }
-            else if (type == WinzardType.iTunesLibrary)
+            else if (type == WinzardType.iTunes_Library)
             {
                 MediaTypeTips = LanguageResManager.GetResourceValue("iWizard_MediaType_iTunesLibrary_Remark");
                 AllMediaTips = string.Format(LanguageResManager.GetResourceValue("iWizard_AllMedia_Remark"), LanguageResManager.GetResourceValue("Message_iwizard_ituneslib"));

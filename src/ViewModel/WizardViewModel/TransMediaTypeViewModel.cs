@@ -224,7 +224,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 CheckContent = LanguageResManager
                     .GetResourceValue("iWizard_TransMediaType_OtherDevice_CheckContent");
             }
-            else  if (curwinzardtype == WinzardType.ItunesLibrary_Folder)
+            else  if (curwinzardtype == WinzardType.iTunes_Library)
             {
                 CheckContent = LanguageResManager
                     .GetResourceValue("iWizard_TransMediaType_iTunesLibrary_CheckContent");
