@@ -291,6 +291,12 @@ namespace TransferUI.ViewModel
                         //如果设置了跳过升级当前版本，则不弹出升级窗口
                         if (IsView)
                         {
+                            // Waits on this worker thread until the main window exists, so the
+                            // dispatcher stays free to open it.
+                            while (MainViewManager.getInstence().MainWindowObject == null)
+                            {
+                                Thread.Sleep(100);
+                            }
                             Application.Current.Dispatcher.Invoke(new Action(delegate()
                             {
                                 var maindt = DeviceViewModel.getInstence().MainWindowViewModel;
@@ -305,18 +311,6 @@ namespace TransferUI.ViewModel
                                         // When there are release-note entries, the tips text is
                                         // collapsed to zero height so the list takes its place.
                                         this.TxtTips.Height = 0;
-                                    }
-                                    if (MainViewManager.getInstence().MainWindowObject == null)
-                                    {
-                                        // Busy-waits on the UI thread until the main window
-                                        // exists; nothing else on the dispatcher runs until it
-                                        // does.
-                                        while (true)
-                                        {
-                                            if (MainViewManager.getInstence().MainWindowObject != null)
-                                                break;
-                                        
-                                        }
                                     }
                                     var tempWindows = MainViewManager.getInstence().MainWindowObject.OwnedWindows;
                                     if (tempWindows != null && tempWindows.Count > 0)

@@ -20,6 +20,9 @@ namespace TransferUI.View.Windows
             var title = CommonTool.SetWindowTitle();
             lblTitle.Content = title;
             Title = title;
+            UpdateNowBtn.Content = LanguageResManager.GetResourceValue("UpdateView_UpdateNow_Button");
+            SkipBtn.Content = LanguageResManager.GetResourceValue("UpdateView_Skip_Button");
+            RemindBtn.Content = LanguageResManager.GetResourceValue("UpdateView_Remind_Button");
         }
 
         /// <summary>

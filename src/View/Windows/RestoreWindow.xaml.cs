@@ -22,6 +22,9 @@ namespace TransferUI.View.Windows
             string title = CommonTool.SetWindowTitle();
             this.lblTitle.Content = title;
             this.Title = title;
+            this.NextBtn.Content = LanguageResManager.GetResourceValue("RestoreView_Next_Button");
+            this.BackBtn.Content = LanguageResManager.GetResourceValue("RestoreView_Back_Button");
+            this.RestoreBtn.Content = LanguageResManager.GetResourceValue("RestoreView_Restore_Button");
         }
 
         private void Window_Deactivated(object sender, EventArgs e)

@@ -1,0 +1,61 @@
+using System;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Effects;
+using TransferUI.Utilities;
+
+namespace TransferUI.View.Windows
+{
+    /// <summary>
+    /// AboutWindow.xaml 的交互逻辑；数据由 AboutWindowViewModel 提供
+    /// </summary>
+    public partial class AboutWindow : Window
+    {
+        public AboutWindow()
+        {
+            InitializeComponent();
+            string result = CommonTool.SetWindowTitle();
+            this.lblTitle.Content = result;
+            this.Title = result;
+        }
+
+        private void Window_Deactivated(object sender, EventArgs e)
+        {
+            DropShadowEffect myDropShadowEffect = new DropShadowEffect();
+            myDropShadowEffect.Color = Colors.Black;
+            myDropShadowEffect.BlurRadius = 5;
+            myDropShadowEffect.ShadowDepth = 0;
+            MainPanel.Effect = myDropShadowEffect;
+        }
+
+        private void Window_Activated(object sender, EventArgs e)
+        {
+            DropShadowEffect myDropShadowEffect = new DropShadowEffect();
+            myDropShadowEffect.Color = Colors.Black;
+            myDropShadowEffect.BlurRadius = 8;
+            myDropShadowEffect.ShadowDepth = 0;
+            MainPanel.Effect = myDropShadowEffect;
+        }
+
+        #region 关闭窗口
+        private void CloseBtn_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+        #endregion
+
+        #region 窗口移动
+        private void HeadStackPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            this.DragMove();
+        }
+        #endregion
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            runVersion.Text = LanguageResManager.GetResourceValue("AboutWindow_Version");
+            runReleaseDate.Text = LanguageResManager.GetResourceValue("AboutWindow_ReleaseDate");
+        }
+    }
+}
