@@ -48,7 +48,12 @@ namespace ToolsHelper.Tool
         {
             try
             {
-                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TransferUI");
+                string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create);
+                if (string.IsNullOrEmpty(appData))
+                {
+                    return "";
+                }
+                string path = Path.Combine(appData, "TransferUI");
                 Directory.CreateDirectory(path);
                 return path;
             }
