@@ -4,7 +4,7 @@
 //
 // Settings:
 // * The desktop library is a host program. Its folder (the one holding the library XML file, the
-//   library's components such as iTunes.dll, its version file "version.txt" and its media
+//   library's component DLLs, its version file "version.txt" and its media
 //   folder) is given by the environment variable TRANSFERUI_LIBRARY_DIR. When the variable is
 //   unset or the folder does not exist, CheckiTunesInstall reports "not installed". The version
 //   file's first line is the library's version, such as "12.9.5".
@@ -12,7 +12,7 @@
 //
 // Signer check: there is no Authenticode reading here. GetNameOfSigner treats a file as signed by
 // a signer when the file exists and a text file beside it, named "<file name>.signer" (for example
-// "iTunes.dll.signer"), holds exactly that signer name (surrounding white space ignored).
+// "Component.dll.signer"), holds exactly that signer name (surrounding white space ignored).
 using System;
 using System.IO;
 

@@ -1,6 +1,6 @@
 // Stand-in for the outside desktop-library reader iTunesAnalyze (namespace iTunesAnalyze.Entity):
 // reads the desktop library's XML library file (a property list) into a Library of tracks and
-// playlists. The file is "iTunes Music Library.xml" (or else "iTunes Library.xml") in the library
+// playlists. The file is the first of LibraryFileNames that exists in the library
 // folder TRANSFERUI_LIBRARY_DIR (see ToolsHelper.Tool.CommonTools). A missing or unreadable file
 // gives an empty library.
 using System;

@@ -1,8 +1,8 @@
 // Stand-in for the outside desktop-library reader iTunesAnalyze (namespace iTunesAnalyze.Util):
 // where the desktop library lives and the user's shell folders.
 // The library's folder is TRANSFERUI_LIBRARY_DIR (see ToolsHelper.Tool.CommonTools). The callers
-// append "\iTunes\..." to the music folder, so the library folder is expected to be
-// "<music folder>\iTunes" and the music folder is its parent.
+// append the library's fixed sub-folder name to the music folder, so the library folder is
+// expected to be that sub-folder of the music folder, and the music folder is its parent.
 using System.IO;
 using Microsoft.Win32;
 using ToolsHelper.Tool;
