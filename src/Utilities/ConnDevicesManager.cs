@@ -142,6 +142,43 @@ namespace TransferUI.Utilities
             return result;
         }
 
+        /// <summary>
+        /// Side-menu nodes of a connected device: summary, music, podcasts, courses, audiobooks and
+        /// playlists always; video kinds, ringtones and books when the device plays them; apps, voice
+        /// memos and photos on a mobile-OS device.
+        /// </summary>
+        public static List<LeftTreeNodesEnum> GetDeviceMenuNodes(bool isIosDevice, bool isSupportVideo, bool isSupportIBook, bool isSupportRingtone)
+        {
+            List<LeftTreeNodesEnum> nodes = new List<LeftTreeNodesEnum>();
+            nodes.Add(LeftTreeNodesEnum.Category_Summary);
+            nodes.Add(LeftTreeNodesEnum.Category_Music);
+            if (isSupportVideo)
+            {
+                nodes.Add(LeftTreeNodesEnum.Category_Movies);
+                nodes.Add(LeftTreeNodesEnum.Category_TVShow);
+                nodes.Add(LeftTreeNodesEnum.Category_MusicVideo);
+            }
+            nodes.Add(LeftTreeNodesEnum.Category_PodCasts);
+            nodes.Add(LeftTreeNodesEnum.Category_iTunesU);
+            nodes.Add(LeftTreeNodesEnum.Category_Audiobook);
+            if (isSupportRingtone)
+            {
+                nodes.Add(LeftTreeNodesEnum.Category_Ringtone);
+            }
+            if (isSupportIBook)
+            {
+                nodes.Add(LeftTreeNodesEnum.Category_iBooks);
+            }
+            nodes.Add(LeftTreeNodesEnum.Category_Playlist);
+            if (isIosDevice)
+            {
+                nodes.Add(LeftTreeNodesEnum.Category_Applications);
+                nodes.Add(LeftTreeNodesEnum.Category_VoiceMemos);
+                nodes.Add(LeftTreeNodesEnum.Category_Photos);
+            }
+            return nodes;
+        }
+
     }
 
 
