@@ -588,6 +588,11 @@ namespace TransferUI.ViewModel
         public void OpenMainWindow(bool IsConnected, bool IsTimer)
         {
             LogMessager.WriteInfo("OpenMainWindow start");
+            // Both fades (connect and timer) end here; only the first opens the main window.
+            if (IsHideSplash)
+            {
+                return;
+            }
             if (_mainWindowViewModel == null)
             {
                 _mainWindowViewModel = new MainWindowViewModel(downiTunes, _mainwindow);

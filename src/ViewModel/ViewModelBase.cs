@@ -9,6 +9,11 @@ namespace TransferUI.ViewModel
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// Title or label shown for this view model.
+        /// </summary>
+        public virtual string DisplayName { get; set; }
+
         protected virtual void OnPropertyChanged(string propertyName)
         {
             PropertyChangedEventHandler handler = PropertyChanged;
