@@ -150,7 +150,7 @@ namespace TransferUI.DataAccess
                 case LeftTreeNodesEnum.Category_Ringtone:
                     return type == MediaType.Ringtone;
                 case LeftTreeNodesEnum.Category_iBooks:
-                    return type == MediaType.Book;
+                    return type == MediaType.Book || type == MediaType.PdfBook;
                 default:
                     return false;
             }

@@ -146,6 +146,17 @@ namespace TransferUI.Utilities
         /// <returns></returns>
         public static CalrivioPodLib.CommonEnum.Nodes ConvertNodesEnumByName(string EnumName)
         {
+            // Callers pass LeftTreeNodesEnum names (Category_…), which the library enum holds too;
+            // only the books node has another name there.
+            if (LeftTreeNodesEnum.Category_iBooks.ToString() == EnumName)
+            {
+                return CalrivioPodLib.CommonEnum.Nodes.Category_BooksMedia;
+            }
+            CalrivioPodLib.CommonEnum.Nodes categoryNode;
+            if (EnumName != null && EnumName.StartsWith("Category_") && Enum.TryParse(EnumName, out categoryNode))
+            {
+                return categoryNode;
+            }
             if (CalrivioPodLib.CommonEnum.Nodes.Music.ToString() == EnumName)
             {
                 return CalrivioPodLib.CommonEnum.Nodes.Music;

@@ -1557,6 +1557,11 @@ namespace TransferUI.ViewModel
                                 {
                                     break;
                                 }
+                                // Ringtones are converted with the device's ringtone options, which are asked for first.
+                                if (this.MenuResKey == LeftTreeNodesEnum.Category_Ringtone && this.GetMediaViewModel() != null)
+                                {
+                                    this.GetMediaViewModel().DialogRingToneConfigWindow(IdentifyKey);
+                                }
                                 View.Dialog.ProgressView progressView = new View.Dialog.ProgressView();
                                 ViewLayout viewLayout = ViewLayout.Routine;
                                 View.MainWindow mw = MainViewManager.getInstence().MainWindowObject;
