@@ -86,7 +86,7 @@ namespace TransferUI.DataAccess
                 List<PlayListEntity> playlists = new List<PlayListEntity>();
                 if (ipod.Playlists != null)
                 {
-                    foreach (Playlist playlist in ipod.Playlists.BindingList)
+                    foreach (Playlist playlist in ipod.Playlists)
                     {
                         playlists.Add(new PlayListEntity(playlist));
                     }

@@ -24,6 +24,18 @@ namespace TransferUI.View
         }
 
         /// <summary>
+        /// The filter lists are built from the page's tracks each time the filter layout is shown.
+        /// </summary>
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            MediaListViewModel model = this.DataContext as MediaListViewModel;
+            if (model != null)
+            {
+                model.LoadFilter();
+            }
+        }
+
+        /// <summary>
         /// The filter row may take between one third and two thirds of the control's height. At 600
         /// high, it stays between 200 and 400.
         /// </summary>
