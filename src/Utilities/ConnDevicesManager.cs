@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using TransferUI.Utilities;
-using CalrivioPodLib.iTunesDatabaseLib;
 using System.IO.IsolatedStorage;
 using CalrivioPodLib.Databinding;
 using CalrivioPodLib.Parsers.iTunesDB;

@@ -65,6 +65,7 @@ namespace TransferUI.ViewModel
                 _mainWindow.NoConnectBorder.Child = noConnectView;
                 OpacityNoConnectBorder = _mainWindow.NoConnectBorder;
             }
+            IsInited = true;
         }
         #endregion
 
@@ -156,7 +157,7 @@ namespace TransferUI.ViewModel
         public bool IsCloseLastTab { get; set; }
 
         /// <summary>
-        /// Set once a device tab has been built; worker threads wait for it before calling in.
+        /// Set once the view model is built; worker threads wait for it before calling in.
         /// </summary>
         public bool IsInited { get; set; }
 
@@ -271,7 +272,6 @@ namespace TransferUI.ViewModel
             }
             tab.IsSelectTab = true;
             _noConnectViewModel.updateConnectPrompt(DeviceConnectType.preparedate);
-            IsInited = true;
         }
 
         /// <summary>

@@ -1,16 +1,11 @@
 using CalrivioPodLib.CPod;
-using CalrivioPodLib.CalrivioServicesInfo;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using TransferUI.Controls;
 using CalrivioPodLib.IPodDevice.FileSystems;
-using CalrivioPodLib.CFC;
-using CalrivioPodLib.CBackup;
 using TransferUI.Utilities;
 using TransferUI.View;
-using TransferUI.View.Dialog;
-using CalrivioPodLib.AppListManager;
 using CalrivioPodLib.ToolsAction;
 using ToolsHelper.Tool;
 namespace TransferUI.ViewModel

@@ -157,11 +157,12 @@ namespace CalrivioPodLib.CPod
         }
 
         /// <summary>
-        /// Connects every device folder present now.
+        /// Connects every device folder present now, on a worker thread like the library's own
+        /// events (the caller's handlers wait for its UI thread).
         /// </summary>
         public void ConnectedAllIPod(IPodLoadAction action)
         {
-            Scan();
+            ThreadPool.QueueUserWorkItem(state => Scan());
         }
 
         internal void Eject(IPod ipod)
