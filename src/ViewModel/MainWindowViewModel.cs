@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using CalrivioPodLib;
 using CalrivioPodLib.CPod;
 using ToolsHelper.RegisterInfo;
+using ToolsHelper.SysLog;
 using TransferUI.Model.Entity;
 using TransferUI.Utilities;
 using TransferUI.View;
@@ -296,10 +297,18 @@ namespace TransferUI.ViewModel
                 Dictionary<string, ViewModelBase> pages = _devicesViewModel.DictionaryDeviceControl[serialNumber];
                 foreach (LeftMenuDetailViewModel menu in _devicesViewModel.DictionaryLeftMenu[serialNumber])
                 {
-                    ViewModelBase page = CreatePageViewModel(menu.MenuResKey, serialNumber, tab);
-                    if (page != null)
+                    // A page that cannot be built is left out; the other pages still come up.
+                    try
                     {
-                        pages[menu.MenuTitle] = page;
+                        ViewModelBase page = CreatePageViewModel(menu.MenuResKey, serialNumber, tab);
+                        if (page != null)
+                        {
+                            pages[menu.MenuTitle] = page;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogMessager.Write(string.Format("StackTrace:{0}---Message:{1}", ex.StackTrace, ex.Message), LogMessager.LogMessageType.Error);
                     }
                 }
                 SetNoConnectVisibility(Visibility.Collapsed);
