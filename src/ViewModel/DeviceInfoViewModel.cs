@@ -808,7 +808,7 @@ namespace TransferUI.ViewModel
                 DataBoundList<Track> tracks = ipod.Tracks.BindingList;
                 var audiofiles =
                     from p in tracks
-                    where p.MediaType != TrackMediaType.Podcasts && p.MediaType != TrackMediaType.Audiobook && p.IsVideo == false && p.FileIsExist == true
+                    where p.MediaType != MediaType.Podcast && p.MediaType != MediaType.Audiobook && p.IsVideo == false && p.FileIsExist == true
                     select p.FileSize.ByteCount;
                 MusicTotalSize = audiofiles.Sum();
                 var videofiles =
@@ -822,13 +822,13 @@ namespace TransferUI.ViewModel
                 {
                     var bookfiles =
                     from p in tracks
-                    where (p.MediaType == TrackMediaType.Podcasts || p.MediaType == TrackMediaType.Audiobook) && p.FileIsExist == true
+                    where (p.MediaType == MediaType.Podcast || p.MediaType == MediaType.Audiobook) && p.FileIsExist == true
                     select p.FileSize.ByteCount;
                     BooksTotalSize = bookfiles.Sum();
                     //统计铃声大小
                     var ringfiles =
                     from p in tracks
-                    where p.MediaType == TrackMediaType.Ringtone && p.FileIsExist == true
+                    where p.MediaType == MediaType.Ringtone && p.FileIsExist == true
                     select p.FileSize.ByteCount;
                     RingTonesSize = ringfiles.Sum();
                 }

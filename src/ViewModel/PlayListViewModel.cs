@@ -370,11 +370,11 @@ namespace TransferUI.ViewModel
                 {
                     // The master playlist's icon depends on the device type. Phone and pad types
                     // get their own images, and every other type gets the iPod image.
-                    if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.Ios_Phone1 || ipod.DeviceInfo.DeviceType == DeviceTypeEnum.Ios_Phone2)
+                    if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.iPhone || ipod.DeviceInfo.DeviceType == DeviceTypeEnum.iPhone2G)
                     {
                         playlistVm.PlaylistIcon = new BitmapImage(new Uri("pack://application:,,,/Resources/Image/Common/playlist_iphone.png"));
                     }
-                    else if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.Ios_Pad1)
+                    else if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.iPad)
                     {
                         playlistVm.PlaylistIcon = new BitmapImage(new Uri("pack://application:,,,/Resources/Image/Common/playlist_ipad.png"));
                     }

@@ -163,12 +163,12 @@ namespace TransferUI.ViewModel.WindowViewModel
                             detailmodel.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + CommonTools.GetFileSizeString(device.DeviceInfo.TotalDataAvailable, 2);
                             detailmodel.CapacityText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Capacity") + CommonTools.GetFileSizeString(device.DeviceInfo.TotalDiskCapacity, 2);
 
-                            if (device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.Touch ||
-                                  device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.PhoneTouch)
+                            if (device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.iTouch ||
+                                  device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.iPhone)
                             {
                                 detailmodel.DeviceImage = "/Resources/Image/Wizard/touch.png";
                             }
-                            else if (device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.Pad)
+                            else if (device.DeviceInfo.DeviceType == CalrivioPodLib.IPodDevice.FileSystems.DeviceTypeEnum.iPad)
                             {
                                 detailmodel.DeviceImage = "/Resources/Image/Wizard/ipad.png";
                             }

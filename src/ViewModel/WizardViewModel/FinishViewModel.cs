@@ -1639,11 +1639,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                 }
                 else if (transType.IsCheckRatingList)
                 {
-                    toDeviceProgress = new BetweenDevices(ssidentify, dsidentify, ExportTrackList, Nodes.None, true);
+                    toDeviceProgress = new BetweenDevices(ssidentify, dsidentify, ExportTrackList, Nodes.Category_AllMedia, true);
                 }
                 else
                 {
-                    toDeviceProgress = new BetweenDevices(ssidentify, dsidentify, ExportTrackList, Nodes.None);
+                    toDeviceProgress = new BetweenDevices(ssidentify, dsidentify, ExportTrackList, Nodes.Category_AllMedia);
                 }
 
                 OpenProgressWindow(progress, ssidentify, dsidentify, toDeviceProgress);
@@ -1712,11 +1712,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                     var transMediaView = Pages[0] as SelectTransTypeViewModel;
 
 
-                    // Ringtones need their own node; all other media types use Nodes.None.
-                    Nodes medianode = Nodes.None;
+                    // Ringtones need their own node; all other media types use Nodes.Category_AllMedia.
+                    Nodes medianode = Nodes.Category_AllMedia;
                     if (MediaTypeVm.MediaTypeSelectEnum == LeftTreeNodesEnum.Category_Ringtone)
                     {
-                        medianode = Nodes.Ringtone;
+                        medianode = Nodes.Category_Ringtone;
                     }
 
 

@@ -151,11 +151,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                             todevicesdVm.DeviceName = deviceName;
                             todevicesdVm.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDataAvailable, 2);
                             todevicesdVm.CapacityText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Capacity") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDiskCapacity, 2);
-                            if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.IphoneType || cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.IphoneTouch)
+                            if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iPhone || cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iTouch)
                             {
                                 todevicesdVm.DeviceImage = "/Resources/Image/Wizard/touch.png";
                             }
-                            else if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.Ipad)
+                            else if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iPad)
                             {
                                 todevicesdVm.DeviceImage = "/Resources/Image/Wizard/ipad.png";
                             }
