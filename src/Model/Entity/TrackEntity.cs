@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CalrivioPodLib.Parsers.iTunesDB;
 using CalrivioPodLib.Parsers.Artwork;
 using CalrivioPodLib.DataTypes;
-using CalrivioPodLib.Utilities;
 
 namespace TransferUI.Model.Entity
 {
