@@ -1,7 +1,7 @@
 // Stand-in for the outside device library CalrivioPodLib (namespace Entity): copies of a device's
-// index. Before its first change after connecting, the device's index is copied into the folder
-// Backup\<yyyyMMdd-HHmmss> of the device folder; restoring copies it back and reloads the
-// device's tracks and playlists.
+// index. Before its first change after connecting, the device's index (once it has one) is
+// copied into the folder Backup\<yyyyMMdd-HHmmss> of the device folder; restoring copies it back
+// and reloads the device's tracks and playlists.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,21 +30,21 @@ namespace CalrivioPodLib.Entity
         }
 
         /// <summary>
-        /// Saves a copy of the device's index; returns the new backup.
+        /// Saves a copy of the device's index; false when it has none yet.
         /// </summary>
-        internal FileInfoEntity BackupFile(IPod ipod)
+        internal bool BackupFile(IPod ipod)
         {
             lock (ipod.IndexLocker)
             {
-                string name = DateTime.Now.ToString("yyyyMMdd-HHmmss");
-                string dir = Path.Combine(ipod.FolderPath, BackupFolder, name);
-                Directory.CreateDirectory(dir);
                 string index = Path.Combine(ipod.FolderPath, IPod.IndexFile);
                 if (File.Exists(index))
                 {
+                    string dir = Path.Combine(ipod.FolderPath, BackupFolder, DateTime.Now.ToString("yyyyMMdd-HHmmss"));
+                    Directory.CreateDirectory(dir);
                     File.Copy(index, Path.Combine(dir, IPod.IndexFile), true);
+                    return true;
                 }
-                return new FileInfoEntity { FileName = name, FilePath = dir };
+                return false;
             }
         }
 

@@ -413,15 +413,14 @@ namespace CalrivioPodLib
         private bool _backedUp;
 
         /// <summary>
-        /// Writes Tracks and Playlists back to index.ini; the first write after connecting keeps a
-        /// copy of the previous index (Entity.DBFileBackUp). Callers hold IndexLocker.
+        /// Writes Tracks and Playlists back to index.ini; the first write after connecting that finds
+        /// an index keeps a copy of it (Entity.DBFileBackUp). Callers hold IndexLocker.
         /// </summary>
         internal void SaveIndex()
         {
             if (!_backedUp)
             {
-                Entity.DBFileBackUp.getInstence().BackupFile(this);
-                _backedUp = true;
+                _backedUp = Entity.DBFileBackUp.getInstence().BackupFile(this);
             }
             List<IniSection> sections = new List<IniSection> { new IniSection { Name = "" } };
             foreach (Track track in Tracks.BindingList)
