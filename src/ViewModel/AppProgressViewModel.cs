@@ -20,6 +20,7 @@ using CalrivioPodLib.Parsers;
 using TransferUI.View;
 using CalrivioPodLib.Transfer.MediaTrans;
 using iTunesAnalyze.TransferHelpers;
+using AbstractProgress = CalrivioPodLib.Transfer.AppOperate.AbstractProgress;
 
 
 

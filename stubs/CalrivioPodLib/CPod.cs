@@ -103,9 +103,13 @@ namespace CalrivioPodLib.CPod
         public event DeviceDisconnectedHandlder OnIPodDisconnected;
         public event IPodCreatedFinishedEventHander OnIPodCreatedFinished;
         /// <summary>
-        /// Not raised: the stand-in needs no helper program.
+        /// Never raised: the stand-in needs no helper program, so handlers are not kept.
         /// </summary>
-        public event NeedCreateXMLExtentionHandler NeedCreateXMLEvent;
+        public event NeedCreateXMLExtentionHandler NeedCreateXMLEvent
+        {
+            add { }
+            remove { }
+        }
 
         private static readonly CIPodConnect _instance = new CIPodConnect();
         private readonly object _scanLocker = new object();
