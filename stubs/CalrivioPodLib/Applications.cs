@@ -1,7 +1,7 @@
 // Stand-in for the outside device library CalrivioPodLib (namespace Applications): the apps of a
 // device. An app is an app package file Apps\<AppKey>.ipa in the device folder (a zip archive
-// holding Payload\<name>.app\Info.plist and, at its root, iTunesMetadata.plist and
-// iTunesArtwork); the package's contents are read with plist-cil.
+// holding Payload\<name>.app\Info.plist and, at its root, the store metadata property list and
+// the artwork file whose names the callers pass); the property lists are read with plist-cil.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,7 +80,7 @@ namespace CalrivioPodLib.Applications
         }
 
         /// <summary>
-        /// Fills entry from the package's store metadata (plistName, e.g. iTunesMetadata.plist).
+        /// Fills entry from the package's store metadata property list named plistName.
         /// </summary>
         public ApplicationEntry getAppPlist(string appKey, string plistName, ApplicationEntry entry)
         {
@@ -95,7 +95,7 @@ namespace CalrivioPodLib.Applications
         }
 
         /// <summary>
-        /// Reads the package's artwork file (iconName, e.g. iTunesArtwork) into entry.AppIcon.
+        /// Reads the package's artwork file named iconName into entry.AppIcon.
         /// </summary>
         public ApplicationEntry GetApplicationIcon(string appKey, string iconName, ApplicationEntry entry)
         {

@@ -334,7 +334,7 @@ namespace CalrivioPodLib.Parsers.iTunesDB
         }
 
         /// <summary>
-        /// Built-in list kind (0 = none; 5 audiobooks, 10 podcasts, 31 iTunes U).
+        /// Built-in list kind (0 = none; 5 audiobooks, 10 podcasts, 31 course lectures).
         /// </summary>
         public int DistinguishedKind
         {
