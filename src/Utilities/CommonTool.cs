@@ -1,4 +1,3 @@
-using CalrivioPodLib.CFC;
 using CalrivioPodLib.CPod;
 using System;
 using System.Collections.Generic;
@@ -16,7 +15,6 @@ using TransferUI.View.Windows;
 using TransferUI.ViewModel;
 using TransferUI.ViewModel.WizardViewModel;
 using iTunesAnalyze.Util;
-using CalrivioPodLib.AppListManager;
 using CalrivioPodLib.ToolsAction;
 using ToolsHelper.Tool;
 using Microsoft.Win32;

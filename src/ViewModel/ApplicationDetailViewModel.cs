@@ -1,7 +1,6 @@
 using System;
 using TransferUI.Utilities;
 using CalrivioPodLib.Applications;
-using CalrivioPodLib.Applications.util;
 using CalrivioPodLib;
 using System.Windows.Media.Imaging;
 

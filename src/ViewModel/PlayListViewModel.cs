@@ -12,13 +12,10 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using TransferUI.Model.Entity;
-using CalrivioPodLib.Enumerators;
 using CalrivioPodLib.Exceptions;
-using CalrivioPodLib.iTransKernel;
 using CalrivioPodLib.IPodDevice.FileSystems;
 using CalrivioPodLib.Parsers.iTunesDB;
 using CalrivioPodLib.Transfer;
-using CalrivioPodLib.Transfer.FileExport;
 using CalrivioPodLib.Transfer.MediaOperate;
 using ToolsHelper.SysLog;
 using TransferUI.DataAccess;
@@ -370,11 +367,11 @@ namespace TransferUI.ViewModel
                 {
                     // The master playlist's icon depends on the device type. Phone and pad types
                     // get their own images, and every other type gets the iPod image.
-                    if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.Ios_Phone1 || ipod.DeviceInfo.DeviceType == DeviceTypeEnum.Ios_Phone2)
+                    if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.iPhone || ipod.DeviceInfo.DeviceType == DeviceTypeEnum.iPhone2G)
                     {
                         playlistVm.PlaylistIcon = new BitmapImage(new Uri("pack://application:,,,/Resources/Image/Common/playlist_iphone.png"));
                     }
-                    else if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.Ios_Pad1)
+                    else if (ipod.DeviceInfo.DeviceType == DeviceTypeEnum.iPad)
                     {
                         playlistVm.PlaylistIcon = new BitmapImage(new Uri("pack://application:,,,/Resources/Image/Common/playlist_ipad.png"));
                     }

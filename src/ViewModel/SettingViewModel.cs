@@ -803,13 +803,13 @@ namespace TransferUI.ViewModel
                 {
                     RingtoneConfigPlist item = new RingtoneConfigPlist(ipod);
                     StartTime = item.StartSecond;
-                    if (item.ConvertSize == RingtoneSizeEnum.TextRing)
+                    if (item.ConvertSize == RingtoneSizeEnum.TextToneSize)
                     {
                         TexttoneTime = true;
                         RingtoneTime = false;
                         RingtoneRemainTime = false;
                     }
-                    else if (item.ConvertSize == RingtoneSizeEnum.Ring)
+                    else if (item.ConvertSize == RingtoneSizeEnum.RingToneSize)
                     {
                         TexttoneTime = false;
                         RingtoneTime = true;
@@ -1013,18 +1013,18 @@ namespace TransferUI.ViewModel
 
                     {
                         RingtoneConfigPlist item = new RingtoneConfigPlist(ipod);
-                        RingtoneSizeEnum ringType = RingtoneSizeEnum.Ring;
+                        RingtoneSizeEnum ringType = RingtoneSizeEnum.RingToneSize;
                         if (TexttoneTime)
                         {
-                            ringType = RingtoneSizeEnum.TextRing;
+                            ringType = RingtoneSizeEnum.TextToneSize;
                         }
                         else if (RingtoneTime)
                         {
-                            ringType = RingtoneSizeEnum.Ring;
+                            ringType = RingtoneSizeEnum.RingToneSize;
                         }
                         else
                         {
-                            ringType = RingtoneSizeEnum.Nomral;
+                            ringType = RingtoneSizeEnum.OriginalSize;
                         }
                         // StartTime is passed unchanged from the bound value and is not
                         // range-checked here.
