@@ -1,4 +1,3 @@
-using CalrivioPodLib.CFC;
 using CalrivioPodLib.CPod;
 using System;
 using System.Collections.Generic;
@@ -16,7 +15,6 @@ using TransferUI.View.Windows;
 using TransferUI.ViewModel;
 using TransferUI.ViewModel.WizardViewModel;
 using iTunesAnalyze.Util;
-using CalrivioPodLib.AppListManager;
 using CalrivioPodLib.ToolsAction;
 using ToolsHelper.Tool;
 using Microsoft.Win32;
@@ -146,6 +144,17 @@ namespace TransferUI.Utilities
         /// <returns></returns>
         public static CalrivioPodLib.CommonEnum.Nodes ConvertNodesEnumByName(string EnumName)
         {
+            // Callers pass LeftTreeNodesEnum names (Category_…), which the library enum holds too;
+            // only the books node has another name there.
+            if (LeftTreeNodesEnum.Category_iBooks.ToString() == EnumName)
+            {
+                return CalrivioPodLib.CommonEnum.Nodes.Category_BooksMedia;
+            }
+            CalrivioPodLib.CommonEnum.Nodes categoryNode;
+            if (EnumName != null && EnumName.StartsWith("Category_") && Enum.TryParse(EnumName, out categoryNode))
+            {
+                return categoryNode;
+            }
             if (CalrivioPodLib.CommonEnum.Nodes.Music.ToString() == EnumName)
             {
                 return CalrivioPodLib.CommonEnum.Nodes.Music;
