@@ -545,5 +545,54 @@ namespace TransferUI.ViewModel
             }));
         }
         #endregion
+
+        #region 注册、升级、支持、关于、恢复窗口
+        public System.Windows.Input.ICommand RegisterCommand
+        {
+            get { return new RelayCommand(param => this.OpenRegisterWindow()); }
+        }
+
+        public System.Windows.Input.ICommand UpdateCommand
+        {
+            get { return new RelayCommand(param => new UpdateViewModel().ManualGetSoftwareUpdateInfo()); }
+        }
+
+        public System.Windows.Input.ICommand SupportCommand
+        {
+            get { return new RelayCommand(param => this.ShowOwnedDialog(new View.Windows.SupportWindow(), new SupportWindowViewModel())); }
+        }
+
+        public System.Windows.Input.ICommand AboutCommand
+        {
+            get { return new RelayCommand(param => this.ShowOwnedDialog(new View.Windows.AboutWindow(), new WindowViewModel.AboutWindowViewModel())); }
+        }
+
+        public System.Windows.Input.ICommand RestoreCommand
+        {
+            get { return new RelayCommand(param => this.OpenRestoreWindow()); }
+        }
+
+        private void OpenRegisterWindow()
+        {
+            View.Windows.RegisterWindow registerWindow = new View.Windows.RegisterWindow();
+            ShowOwnedDialog(registerWindow, new ShareViewModel.RegisterViewModel(registerWindow));
+        }
+
+        private void OpenRestoreWindow()
+        {
+            View.Windows.RestoreWindow restoreWindow = new View.Windows.RestoreWindow();
+            ShowOwnedDialog(restoreWindow, new WindowViewModel.RestoreViewModel(restoreWindow));
+        }
+
+        /// <summary>
+        /// 以主窗口为所有者打开对话框
+        /// </summary>
+        private void ShowOwnedDialog(Window window, ViewModelBase viewModel)
+        {
+            window.DataContext = viewModel;
+            window.Owner = MainViewManager.getInstence().MainWindowObject;
+            window.ShowDialog();
+        }
+        #endregion
     }
 }
