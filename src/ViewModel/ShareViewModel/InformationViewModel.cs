@@ -616,8 +616,8 @@ namespace TransferUI.ViewModel.ShareViewModel
                         //目标设备传输信息
                         int exportNum = 0;
                         int importNum = 0;
-                        exportNum = GetTransCount(this._srcIdentity, RegKeyEnum.Export);
-                        importNum = GetTransCount(this._desIdentity, RegKeyEnum.Import);
+                        exportNum = GetTransCount(this._srcIdentity, RegKeyEnum.IPHONETOIPODTRANS);
+                        importNum = GetTransCount(this._desIdentity, RegKeyEnum.IP2PMOVE);
                         //计算下剩余次数
                         int transNum = ((software.ImportNum - importNum) <= (software.ExportNum - exportNum)) ? (software.ImportNum - importNum) : (software.ExportNum - exportNum);
                         // A negative remainder, from usage above the limit, is shown as 0.
@@ -635,7 +635,7 @@ namespace TransferUI.ViewModel.ShareViewModel
                         }
                     }
                 }
-                else if (this._transType == TransferType.ToMac)
+                else if (this._transType == TransferType.ToMac || this._transType == TransferType.Import)
                 {
                     if (this._IsWillLimit)
                     {
@@ -644,8 +644,8 @@ namespace TransferUI.ViewModel.ShareViewModel
                     else
                     {
                         int importNum = 0;
-                        // To-computer transfers count imports against the source device.
-                        importNum = GetTransCount(this._srcIdentity, RegKeyEnum.Import);
+                        // Imports and to-computer transfers count imports against the source device.
+                        importNum = GetTransCount(this._srcIdentity, RegKeyEnum.IP2PMOVE);
                         int transNum = software.ImportNum - importNum;
                         transNum = transNum >= 0 ? transNum : 0;
                         if (transNum <= 0)
@@ -671,8 +671,8 @@ namespace TransferUI.ViewModel.ShareViewModel
                     else
                     {
                         int exportNum = 0;
-                        // Any other transfer type is counted as an export from the source device.
-                        exportNum = GetTransCount(this._srcIdentity, RegKeyEnum.Export);
+                        // Exports are counted against the source device.
+                        exportNum = GetTransCount(this._srcIdentity, RegKeyEnum.IPHONETOIPODTRANS);
                         int transNum = software.ExportNum - exportNum;
                         transNum = transNum >= 0 ? transNum : 0;
                         if (transNum <= 0)
