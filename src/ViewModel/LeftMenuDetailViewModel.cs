@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Windows.Controls;
 
-using CalrivioPodLib.Helper;
 using TransferUI.Utilities;
 using ToolsHelper.RegisterInfo;
 using CalrivioPodLib.Transfer.Entity;

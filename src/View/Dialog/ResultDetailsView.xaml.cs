@@ -12,7 +12,6 @@ using CalrivioPodLib.CommonEnum;
 using TransferUI.ViewModel;
 using TransferUI.Model.Entity;
 using CalrivioPodLib.Parsers.iTunesDB;
-using CalrivioPodLib.CommonLibrary;
 using IPhoneConnector;
 using CalrivioPodLib;
 using CalrivioPodLib.DataTypes;

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Controls;
 using iTunesAnalyze;
-using CalrivioPodLib.Helper;
 using ToolsHelper;
 
 namespace TransferUI.View.Windows
