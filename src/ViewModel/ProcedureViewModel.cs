@@ -57,9 +57,9 @@ namespace TransferUI.ViewModel
             _isMasterPlayList = flag;
             ProcedureViewObject = view;
             Message = LanguageResManager.GetResourceValue("MSG_Loading");
-            Procedure.ProcedureMessageEvent += Procedure_ProcedureMessageEvent;
-            Procedure.ProcedureCompleteEvent += Procedure_ProcedureCompleteEvent;
-            Procedure.startProcedure();
+            Procedure.TotalProgressMessageEvent += Procedure_ProcedureMessageEvent;
+            Procedure.AllCompleteEvent += Procedure_ProcedureCompleteEvent;
+            Procedure.startProgress();
         }
         #endregion
 
@@ -80,8 +80,8 @@ namespace TransferUI.ViewModel
         /// </summary>
         private void Procedure_ProcedureCompleteEvent(string messID, params object[] parms)
         {
-            Procedure.ProcedureMessageEvent -= Procedure_ProcedureMessageEvent;
-            Procedure.ProcedureCompleteEvent -= Procedure_ProcedureCompleteEvent;
+            Procedure.TotalProgressMessageEvent -= Procedure_ProcedureMessageEvent;
+            Procedure.AllCompleteEvent -= Procedure_ProcedureCompleteEvent;
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (ProcedureViewObject != null)

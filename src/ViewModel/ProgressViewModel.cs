@@ -9,6 +9,9 @@ using CalrivioPodLib.Transfer.MediaTrans;
 using TransferUI.Utilities;
 using TransferUI.View;
 using TransferUI.View.Dialog;
+using TransferUI.View.Windows;
+using TransferUI.ViewModel.ShareViewModel;
+using iTunesAnalyze.TransferHelpers;
 
 namespace TransferUI.ViewModel
 {
@@ -195,6 +198,7 @@ namespace TransferUI.ViewModel
             Progress.ProgressMessageEvent += Progress_ProgressMessageEvent;
             Progress.TotalProgressMessageEvent += Progress_TotalProgressMessageEvent;
             Progress.AllCompleteEvent += Progress_AllCompleteEvent;
+            Progress.ProductLimitShowEvent += Progress_ProductLimitShowEvent;
         }
 
         private void UnRegistMethod()
@@ -202,6 +206,7 @@ namespace TransferUI.ViewModel
             Progress.ProgressMessageEvent -= Progress_ProgressMessageEvent;
             Progress.TotalProgressMessageEvent -= Progress_TotalProgressMessageEvent;
             Progress.AllCompleteEvent -= Progress_AllCompleteEvent;
+            Progress.ProductLimitShowEvent -= Progress_ProductLimitShowEvent;
         }
 
         private void OnTimeTick(object sender, EventArgs e)
@@ -234,6 +239,36 @@ namespace TransferUI.ViewModel
                 mess = string.Format(mess, parms);
             }
             ProgressTotalMessage = mess;
+        }
+
+        /// <summary>
+        /// Raised when a trial quota stops the copying: the trial notice is shown, and the transfer
+        /// thread waits until it is closed.
+        /// </summary>
+        private void Progress_ProductLimitShowEvent(string srcIdentity, string desIdentity, TransTypeEnum transType)
+        {
+            Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                InformationWindow information = new InformationWindow();
+                InformationViewModel informationVM = null;
+                switch (transType)
+                {
+                    case TransTypeEnum.Error:
+                        return;
+                    case TransTypeEnum.Harass:
+                        informationVM = new InformationViewModel(information, InformationType.harass, TransferType.Import, string.IsNullOrEmpty(desIdentity) ? srcIdentity : desIdentity, true);
+                        break;
+                    case TransTypeEnum.iOS_to_PC:
+                        informationVM = new InformationViewModel(information, InformationType.harass, TransferType.Export, string.IsNullOrEmpty(desIdentity) ? srcIdentity : desIdentity, true);
+                        break;
+                    case TransTypeEnum.iOS_to_iOS:
+                        informationVM = new InformationViewModel(information, InformationType.harass, srcIdentity, desIdentity, true);
+                        break;
+                }
+                information.DataContext = informationVM;
+                information.Owner = MainViewManager.getInstence().MainWindowObject;
+                information.ShowDialog();
+            }));
         }
 
         /// <summary>
