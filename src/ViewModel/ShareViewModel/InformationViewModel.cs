@@ -704,11 +704,11 @@ namespace TransferUI.ViewModel.ShareViewModel
             {
                 DeviceRegInfo deviceInfo = DeviceRegInfo.getInstence();
                 int count = deviceInfo.CheckIniUsedTime(srcPod.DeviceInfo.SerialNumber, transEnum);
-                // Negative results from CheckIniUsedTime are clamped to 0, so the remaining count
-                // is never greater than the limit.
+                // A count that cannot be read (-1) blocks the transfer in TransLimitManager, so it
+                // is shown as used up: nothing remains.
                 if (count < 0)
                 {
-                    return 0;
+                    return int.MaxValue;
                 }
                 else
                 {
