@@ -15,7 +15,7 @@ namespace TransferUI.Tests
     /// </summary>
     public class TrackRepositoryTests
     {
-        private const string Serial = "PAGESTEST01";
+        private static string Serial;
 
         /// <summary>
         /// Makes a devices folder with one device (five tracks, one playlist), points the stand-in
@@ -23,7 +23,8 @@ namespace TransferUI.Tests
         /// </summary>
         private static void ConnectTestDevice()
         {
-            string devices = Path.Combine(Path.GetTempPath(), "TransferUI.PagesTests", Guid.NewGuid().ToString("N"));
+            Serial = Guid.NewGuid().ToString("N");
+            string devices = Path.Combine(Path.GetTempPath(), "TransferUI.PagesTests", Serial);
             string device = Path.Combine(devices, "device1");
             Directory.CreateDirectory(Path.Combine(device, "Media"));
             File.WriteAllText(Path.Combine(device, "device.ini"),
@@ -38,6 +39,11 @@ namespace TransferUI.Tests
                 "[Playlist 7]\r\nName=Road trip\r\nTracks=2,4\r\n");
             Environment.SetEnvironmentVariable("TRANSFERUI_DEVICES_DIR", devices);
             CIPodConnect.GetInstance().ConnectedAllIPod(IPodLoadAction.oneDevice);
+            // The stand-in scans the devices folder on a worker thread.
+            for (int i = 0; i < 50 && CIPodManager.getInstence().GetCIPodByKey(Serial) == null; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
         }
 
         [Fact]
