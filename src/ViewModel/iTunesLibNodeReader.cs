@@ -80,7 +80,7 @@ namespace TransferUI.ViewModel
         }
 
         /// <summary>
-        /// 用户播放列表：kind 0 and not smart.
+        /// 用户播放列表：kind 0, not smart and not the master list (that is the all-media node).
         /// </summary>
         public static List<Playlist> UserPlaylists(Library lib)
         {
@@ -88,7 +88,7 @@ namespace TransferUI.ViewModel
             {
                 return new List<Playlist>();
             }
-            return lib.Playlists.FindAll(p => p.Distinguishedkind == 0 && p.Smartinfo == null);
+            return lib.Playlists.FindAll(p => p.Distinguishedkind == 0 && p.Smartinfo == null && !p.Master);
         }
 
         /// <summary>
