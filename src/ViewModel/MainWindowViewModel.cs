@@ -66,6 +66,16 @@ namespace TransferUI.ViewModel
                 _mainWindow.NoConnectBorder.Child = noConnectView;
                 OpacityNoConnectBorder = _mainWindow.NoConnectBorder;
             }
+            // 资料库标签：资料库页面，其左侧菜单为 DictionaryLeftMenu["iTunesMenu"]
+            iTuneslibViewControl = new iTunesLibView();
+            iTuneslibViewControl.DataContext = new iTunesLibViewModel();
+            TabHeaderViewModel iTunesTab = new TabHeaderViewModel();
+            iTunesTab.IsiTunesLib = true;
+            iTunesTab.DeviceIdentity = "";
+            iTunesTab.DeviceName = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesLib.ToString());
+            iTunesTab.VisibilityClose = Visibility.Collapsed;
+            iTunesTab.PropertyChanged += new PropertyChangedEventHandler(Tab_PropertyChanged);
+            TabButtonControlList.Add(iTunesTab);
             IsInited = true;
         }
         #endregion
@@ -434,6 +444,7 @@ namespace TransferUI.ViewModel
                 {
                     LeftMenuDetailViewList = _devicesViewModel.DictionaryLeftMenu.ContainsKey("iTunesMenu") ? _devicesViewModel.DictionaryLeftMenu["iTunesMenu"] : null;
                     LoadControl = iTuneslibViewControl;
+                    SetNoConnectVisibility(Visibility.Collapsed);
                     return;
                 }
                 if (_devicesViewModel.DictionaryLeftMenu.ContainsKey(tab.DeviceIdentity))

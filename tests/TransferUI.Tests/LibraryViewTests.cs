@@ -81,6 +81,25 @@ namespace TransferUI.Tests
         }
 
         [Fact]
+        public void RowsOfANodeReadAndWriteThroughToTheLibraryTracks()
+        {
+            Library lib = LoadShippedLibrary();
+
+            var rows = iTunesLibNodeReader.NodeTracks(lib, "A000000000000002", false).Select(t => new iTunesLibTrackViewModel(t)).ToList();
+
+            Assert.Single(rows);
+            Assert.Equal("Film B", rows[0].Name);
+            Assert.Equal("Artist 2", rows[0].Artist);
+            Assert.Equal("MPEG-4 video file", rows[0].Kind);
+            Assert.Equal(2000, rows[0].Size);
+            Assert.Equal("2:00", rows[0].MediaTime);
+            Assert.True(rows[0].VideoImg);
+            Assert.False(rows[0].IsSelected);
+            rows[0].Rating = 80;
+            Assert.Equal(80, lib.Tracks.Single(t => t.Trackid == 2).Rating);
+        }
+
+        [Fact]
         public void PlaylistNodeListsUserPlaylistsAndTheirTracks()
         {
             Library lib = LoadShippedLibrary();

@@ -2,7 +2,6 @@
 
 using iTunesAnalyze.Entity;
 using CalrivioPodLib.Exceptions;
-using CalrivioPodLib.Structs;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using TransferUI.ViewModel;
 using TransferUI.Utilities;
 using TransferUI.View.Windows;
-using CalrivioPodLib.AppleDevices;
 using TransferUI.Model;
 using TransferUI.ViewModel.WizardViewModel;
 using ToolsHelper;
-using CalrivioPodLib.Helper;
 using System.Windows;
 
 
