@@ -12,10 +12,6 @@ using ToolsHelper.Tool;
 using TransferUI.Utilities;
 using Xunit;
 
-// The device stand-in reads its devices folder from a process-wide environment variable, so tests
-// that make device folders must not run at the same time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace TransferUI.Tests
 {
     /// <summary>
