@@ -7,5 +7,10 @@ namespace TransferUI
     /// </summary>
     public partial class App : Application
     {
+        public App()
+        {
+            // The automatic update check starts with the program and waits for the main window.
+            new ViewModel.UpdateViewModel().AutoGetSoftwareUpdateInfo();
+        }
     }
 }
