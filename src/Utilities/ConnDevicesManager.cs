@@ -7,7 +7,6 @@ using iTunesAnalyze.LibraryAnalyze;
 using iTunesAnalyze.Entity;
 using CalrivioPodLib.CPod;
 
-using iTunesAnalyze.Manager;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 
 using iTunesAnalyze.Entity;
-using iTunesAnalyze.Utilities;
 using TransferUI.Utilities;
 
 namespace TransferUI.ViewModel
