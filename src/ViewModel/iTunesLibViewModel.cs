@@ -104,14 +104,14 @@ namespace TransferUI.ViewModel
             LeftMenuCollection.Clear();
             Library lib = CommoniTunes.getInstence(false).Library;
             AddMenu("", LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesAllLib.ToString()), LeftTreeNodesEnum.Category_iTunesAllLib, 0,
-                iTunesLibNodeReader.NodeTracks(lib, "", false).Count);
-            foreach (Playlist playlist in iTunesLibNodeReader.CategoryPlaylists(lib))
+                NodeTracks(lib, "", false).Count);
+            foreach (Playlist playlist in CategoryPlaylists(lib))
             {
                 AddMenu(playlist.Playlistpersistentid, playlist.Name, LeftTreeNodesEnum.Category_iTunesLib, playlist.Distinguishedkind,
-                    iTunesLibNodeReader.NodeTracks(lib, playlist.Playlistpersistentid, playlist.Distinguishedkind == 8).Count);
+                    NodeTracks(lib, playlist.Playlistpersistentid, playlist.Distinguishedkind == 8).Count);
             }
             AddMenu(PlayListNodeKey, LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesLibPlayList.ToString()), LeftTreeNodesEnum.Category_iTunesLibPlayList, 0,
-                iTunesLibNodeReader.UserPlaylists(lib).Count);
+                UserPlaylists(lib).Count);
         }
 
         private void AddMenu(string identify, string title, LeftTreeNodesEnum resKey, int distinguishedkind, int count)
@@ -157,7 +157,7 @@ namespace TransferUI.ViewModel
             ITunesLibPlayLists.Clear();
             if (_identify == PlayListNodeKey)
             {
-                foreach (Playlist playlist in iTunesLibNodeReader.UserPlaylists(lib))
+                foreach (Playlist playlist in UserPlaylists(lib))
                 {
                     iTunesLibPlayListViewModel playlistvm = new iTunesLibPlayListViewModel(playlist);
                     playlistvm.PlayListMediaCount = playlist.Items != null && playlist.Items.Count > 0 ? " (" + playlist.Items.Count + ")" : "";
@@ -168,7 +168,7 @@ namespace TransferUI.ViewModel
             }
             else
             {
-                ShowTracks(iTunesLibNodeReader.NodeTracks(lib, _identify, _isAudioBookPlayList));
+                ShowTracks(NodeTracks(lib, _identify, _isAudioBookPlayList));
             }
         }
 
@@ -190,7 +190,7 @@ namespace TransferUI.ViewModel
             {
                 selected = ITunesLibPlayLists;
             }
-            ShowTracks(iTunesLibNodeReader.PlaylistTracks(CommoniTunes.getInstence(false).Library, selected.Select(p => p._playList).ToList()));
+            ShowTracks(PlaylistTracks(CommoniTunes.getInstence(false).Library, selected.Select(p => p._playList).ToList()));
         }
 
         private void ShowTracks(List<Track> tracks)
@@ -204,6 +204,113 @@ namespace TransferUI.ViewModel
             {
                 iTuneslibvm.CreateListBackGround(iTuneslibvm.ActualHeight, ITunesLibMediaTracks.Count);
             }
+        }
+
+        /// <summary>
+        /// 左侧菜单分类：kinds under 5 as they are, then podcasts, the course category, audiobooks, ringtones and
+        /// apps when they have items; audiobooks become a kind 8 copy named from resources.
+        /// </summary>
+        private static List<Playlist> CategoryPlaylists(Library lib)
+        {
+            List<Playlist> menu = new List<Playlist>();
+            if (lib == null || lib.Playlists == null)
+            {
+                return menu;
+            }
+            menu.AddRange(lib.Playlists.FindAll(p => p.Distinguishedkind == 2 || p.Distinguishedkind == 3 || p.Distinguishedkind == 4));
+            var OrdersKey = new iTunesType[] { iTunesType.PodcastiTunes, iTunesType.iTunesU, iTunesType.AudioBooks, iTunesType.Ring, iTunesType.Applications, };
+            foreach (iTunesType key in OrdersKey)
+            {
+                Playlist NextMenu = lib.Playlists.Find(p => p.Distinguishedkind == (int)key);
+                if (NextMenu == null || NextMenu.Items == null || NextMenu.Items.Count == 0)
+                {
+                    continue;
+                }
+                if (key == iTunesType.AudioBooks)
+                {
+                    var audiobookNode = new Playlist();
+                    audiobookNode.Name = LanguageResManager.GetResourceValue("iTunesLibrary_Menu_Audiobook");
+                    audiobookNode.Distinguishedkind = 8;
+                    audiobookNode.Items = NextMenu.Items;
+                    audiobookNode.Master = NextMenu.Master;
+                    audiobookNode.Music = NextMenu.Music;
+                    audiobookNode.Playlistid = NextMenu.Playlistid;
+                    audiobookNode.Playlistpersistentid = NextMenu.Playlistpersistentid;
+                    menu.Add(audiobookNode);
+                }
+                else
+                {
+                    menu.Add(NextMenu);
+                }
+            }
+            return menu;
+        }
+
+        /// <summary>
+        /// 节点媒体：an empty or unknown identify gives all media; otherwise the tracks of the playlist
+        /// with that persistent id whose Kind is set (the audiobook copy keeps only audiobooks).
+        /// </summary>
+        private static List<Track> NodeTracks(Library lib, string identify, bool isAudioBookPlayList)
+        {
+            if (lib == null || lib.Tracks == null)
+            {
+                return new List<Track>();
+            }
+            Playlist playlist = string.IsNullOrEmpty(identify) ? null : lib.Playlists.Find(p => p.Playlistpersistentid == identify);
+            if (playlist == null)
+            {
+                return lib.Tracks.FindAll(t => t.IsMediaFile == true && t.IsBooks == false && t.MediaType != ItlMediaType.Unknown);
+            }
+            var tracks = PlaylistTracks(lib, new Playlist[] { playlist });
+            if (isAudioBookPlayList)
+            {
+                return tracks.FindAll(t => t.MediaType == ItlMediaType.AudioBook);
+            }
+            if ((int)iTunesType.AudioBooks == playlist.Distinguishedkind)
+            {
+                return tracks.FindAll(t => t.MediaType != ItlMediaType.AudioBook);
+            }
+            return tracks;
+        }
+
+        /// <summary>
+        /// 用户播放列表：kind 0, not smart and not the master list (that is the all-media node).
+        /// </summary>
+        private static List<Playlist> UserPlaylists(Library lib)
+        {
+            if (lib == null || lib.Playlists == null)
+            {
+                return new List<Playlist>();
+            }
+            return lib.Playlists.FindAll(p => p.Distinguishedkind == 0 && p.Smartinfo == null && !p.Master);
+        }
+
+        /// <summary>
+        /// 播放列表媒体：library tracks listed in the playlists' Items, with a Kind, each once.
+        /// </summary>
+        private static List<Track> PlaylistTracks(Library lib, IEnumerable<Playlist> playlists)
+        {
+            List<Track> tracks = new List<Track>();
+            if (lib == null || lib.Tracks == null)
+            {
+                return tracks;
+            }
+            foreach (Playlist playlist in playlists)
+            {
+                if (playlist.Items == null)
+                {
+                    continue;
+                }
+                foreach (int id in playlist.Items)
+                {
+                    Track track = lib.Tracks.Find(t => t.Trackid == id && !string.IsNullOrEmpty(t.Kind));
+                    if (track != null && !tracks.Contains(track))
+                    {
+                        tracks.Add(track);
+                    }
+                }
+            }
+            return tracks;
         }
         #endregion 方法(Methods)
     }
