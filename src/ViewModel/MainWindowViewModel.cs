@@ -355,7 +355,7 @@ namespace TransferUI.ViewModel
                 case LeftTreeNodesEnum.Category_VoiceMemos:
                     return new VoiceMemosViewModel(identity);
                 case LeftTreeNodesEnum.Category_Photos:
-                    return new PhotosViewModel(identity, false);
+                    return new PhotosViewModel(identity, true);
             }
             return null;
         }
@@ -413,6 +413,20 @@ namespace TransferUI.ViewModel
             }
             view.DataContext = pages[menu.MenuTitle];
             LoadControl = view;
+            ShowPageTotals(pages[menu.MenuTitle]);
+        }
+
+        /// <summary>
+        /// The totals bar shows the page just shown; the summary has none.
+        /// </summary>
+        private void ShowPageTotals(ViewModelBase page)
+        {
+            if (page is MediaListViewModel) ((MediaListViewModel)page).UpdateTotal();
+            else if (page is PlayListViewModel) ((PlayListViewModel)page).TotalMediaInfo(((PlayListViewModel)page).PlaylistMediaTracks);
+            else if (page is ApplicationViewModel) ((ApplicationViewModel)page).SetAppTotalSize(false);
+            else if (page is VoiceMemosViewModel) ((VoiceMemosViewModel)page).TotalMediaInfo();
+            else if (page is PhotosViewModel) ((PhotosViewModel)page).TotalCollection();
+            else TotalMediaInfo(0, 0, 0);
         }
 
         private void LeftMenu_PropertyChanged(object sender, PropertyChangedEventArgs e)

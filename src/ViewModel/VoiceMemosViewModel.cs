@@ -79,7 +79,7 @@ namespace TransferUI.ViewModel
             TotalMediaInfo();
         }
 
-        private void TotalMediaInfo()
+        public void TotalMediaInfo()
         {
             UpdateLeftMenuViewModel();
             MainWindowViewModel mainWindowVm = MainViewManager.getInstence().MainWindowVm;
@@ -204,12 +204,14 @@ namespace TransferUI.ViewModel
                 }
                 else
                 {
-                    // On a null or empty list the previous items are kept, and only the totals are
-                    // recomputed.
+                    // On a null or empty list the list is emptied, the totals are recomputed and
+                    // the loading dialog is closed.
                     Thread.Sleep(400);
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
+                            VoiceMemosDetailCollection.Clear();
                             TotalMediaInfo();
+                            messageviewmodel.MessageViewObject.Close();
                         }));
                     return;
                 }

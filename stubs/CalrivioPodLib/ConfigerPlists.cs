@@ -107,8 +107,8 @@ namespace CalrivioPodLib.ConfigerPlists
         public ArchiveTypeEnum AppExportToiTunesType { get { return _plist.GetEnum("AppExportToiTunesType", ArchiveTypeEnum.IPhoneOS); } }
         public ArchiveTypeEnum AppExportToPCType { get { return _plist.GetEnum("AppExportToPCType", ArchiveTypeEnum.IPhoneOS); } }
         public ArchiveTypeEnum AppExportToDeviceType { get { return _plist.GetEnum("AppExportToDeviceType", ArchiveTypeEnum.IPhoneOS); } }
-        public bool IsAppImportJustData { get { return _plist.GetBool("IsAppImportJustData", false); } }
-        public bool IsAppUpgrade { get { return _plist.GetBool("IsAppUpgrade", false); } }
+        public bool IsAppImportJustData { get { return _plist.GetBool("IsAppImportJustData", true); } }
+        public bool IsAppUpgrade { get { return _plist.GetBool("IsAppUpgrade", true); } }
         public bool IsAppDowngrade { get { return _plist.GetBool("IsAppDowngrade", false); } }
 
         public void CreateConfigFile(ArchiveTypeEnum toiTunes, ArchiveTypeEnum toPC, ArchiveTypeEnum toDevice, bool importJustData, bool upgrade, bool downgrade)
