@@ -2,75 +2,28 @@
 // of a device's index (delete tracks with their files, playlist membership, add/rename/delete
 // playlists). Nothing is copied, so nothing is counted; the outcomes go to ResultList only.
 //
-// AbstractProcedure surface (for the program's procedure window), as AbstractProgress in
-// Transfer.MediaTrans: startProgress(), SyncCancel(), ProgressMessageEvent(int percentComplete,
-// string status, double totalPercent), TotalProgressMessageEvent(string messID, params object[]
-// parms), CancelCompleteEvent(), AllCompleteEvent(string MessID, params object[] parms),
-// ResultList, IsCancel, TotalCount. A playlist name that is empty or already used fails with the
-// reason key Ex_Op_NotAllowed_PlName_Cannot_Empty / MSG_Playlist_Name_Exists.
+// AbstractProcedure (for the program's procedure window) is an AbstractProgress of
+// Transfer.MediaTrans (same events, ResultList, IsCancel, TotalCount) whose outcomes stay out of
+// ResultSingleton and that never reaches a trial quota. A playlist name that is empty or already
+// used fails with the reason key Ex_Op_NotAllowed_PlName_Cannot_Empty / MSG_Playlist_Name_Exists.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CalrivioPodLib.CommonEnum;
-using CalrivioPodLib.CPod;
 using CalrivioPodLib.Exceptions;
 using CalrivioPodLib.Parsers.iTunesDB;
 using CalrivioPodLib.Transfer.Entity;
 
 namespace CalrivioPodLib.Transfer.MediaOperate
 {
-    public abstract class AbstractProcedure
+    public abstract class AbstractProcedure : MediaTrans.AbstractProgress
     {
-        public delegate void ProgressMessageHandle(int percentComplete, string status, double totalPercent);
-        public delegate void TotalProgressMessageHandler(string messID, params object[] parms);
-        public delegate void AllCompleteHandle(string MessID, params object[] parms);
-        public delegate void CancelCompleteHandle();
-
-        public event ProgressMessageHandle ProgressMessageEvent;
-        public event TotalProgressMessageHandler TotalProgressMessageEvent;
-        public event AllCompleteHandle AllCompleteEvent;
-        public event CancelCompleteHandle CancelCompleteEvent;
-
-        internal readonly JobRunner Runner = new JobRunner { RecordShared = false };
-        internal readonly string DeviceKey;
-
         internal AbstractProcedure(string deviceKey)
+            : base(deviceKey, null)
         {
-            DeviceKey = deviceKey;
-            Runner.HasCompleteHandler = () => AllCompleteEvent != null;
-            Runner.OnProgress = (percent, status, total) => { var h = ProgressMessageEvent; if (h != null) h(percent, status, total); };
-            Runner.OnTotal = (messID, parms) => { var h = TotalProgressMessageEvent; if (h != null) h(messID, parms); };
-            Runner.OnCancelled = () => { var h = CancelCompleteEvent; if (h != null) h(); };
-            Runner.OnComplete = (messID, parms) => { var h = AllCompleteEvent; if (h != null) h(messID, parms); };
+            Runner.RecordShared = false;
         }
-
-        public ResultList ResultList
-        {
-            get { return Runner.ResultList; }
-        }
-
-        public bool IsCancel
-        {
-            get { return Runner.IsCancel; }
-        }
-
-        public int TotalCount
-        {
-            get { return Runner.TotalCount; }
-        }
-
-        public void startProgress()
-        {
-            Runner.Start(Run);
-        }
-
-        public void SyncCancel()
-        {
-            Runner.Cancel();
-        }
-
-        internal abstract void Run();
 
         /// <summary>
         /// Runs edit for each item under the device's index lock and saves the index after it.
@@ -79,11 +32,8 @@ namespace CalrivioPodLib.Transfer.MediaOperate
         {
             Runner.Each(items, null, null, name, item =>
             {
-                IPod ipod = CIPodManager.getInstence().GetCIPodByKey(DeviceKey);
-                if (ipod == null)
-                {
-                    throw new BaseCalrivioTransLibException("MSG_Device_NotConnected");
-                }
+                IPod ipod = Device(SourceKey);
+                Require(ipod);
                 lock (ipod.IndexLocker)
                 {
                     Outcome outcome = edit(ipod, item);
@@ -172,43 +122,34 @@ namespace CalrivioPodLib.Transfer.MediaOperate
             {
                 Playlist playlist = UserPlaylist(ipod, _playlistId);
                 Track track = ipod.FindTrack(t.Id);
-                if (track == null)
-                {
-                    return Outcome.Missing;
-                }
-                if (playlist.BindingTrackList.Contains(track))
-                {
-                    return Outcome.Exists;
-                }
-                playlist.BindingTrackList.Add(track);
-                return Outcome.Success;
+                return track == null ? Outcome.Missing : Edit(playlist, track);
             });
+        }
+
+        internal virtual Outcome Edit(Playlist playlist, Track track)
+        {
+            if (playlist.BindingTrackList.Contains(track))
+            {
+                return Outcome.Exists;
+            }
+            playlist.BindingTrackList.Add(track);
+            return Outcome.Success;
         }
     }
 
     /// <summary>
     /// Removes tracks from a playlist (they stay on the device).
     /// </summary>
-    public class RemoveTrackFromList : AbstractProcedure
+    public class RemoveTrackFromList : AddTrackToList
     {
-        private readonly List<Track> _tracks;
-        private readonly long _playlistId;
-
         public RemoveTrackFromList(string deviceKey, List<Track> tracks, long playlistId)
-            : base(deviceKey)
+            : base(deviceKey, tracks, playlistId)
         {
-            _tracks = tracks;
-            _playlistId = playlistId;
         }
 
-        internal override void Run()
+        internal override Outcome Edit(Playlist playlist, Track track)
         {
-            EachEdit(_tracks, t => t.Title, (ipod, t) =>
-            {
-                Playlist playlist = UserPlaylist(ipod, _playlistId);
-                Track track = ipod.FindTrack(t.Id);
-                return track != null && playlist.BindingTrackList.Remove(track) ? Outcome.Success : Outcome.Missing;
-            });
+            return playlist.BindingTrackList.Remove(track) ? Outcome.Success : Outcome.Missing;
         }
     }
 

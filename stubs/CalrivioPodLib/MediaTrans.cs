@@ -242,31 +242,47 @@ namespace CalrivioPodLib.Transfer.MediaTrans
         /// </summary>
         internal void CopyPlaylists(IPod dst, List<Playlist> playlists, Dictionary<Track, Track> copies)
         {
+            foreach (Playlist playlist in playlists.Where(p => !p.IsMaster && !p.IsPurchases))
+            {
+                MakePlaylist(dst, playlist.Name, playlist.BindingTrackList.Where(copies.ContainsKey).Select(t => copies[t]));
+            }
+        }
+
+        /// <summary>
+        /// Makes a playlist of that name on dst holding the tracks, unless one exists; records the outcome.
+        /// </summary>
+        internal void MakePlaylist(IPod dst, string name, IEnumerable<Track> tracks)
+        {
             if (dst == null || IsCancel)
             {
                 return;
             }
-            foreach (Playlist playlist in playlists.Where(p => !p.IsMaster && !p.IsPurchases))
+            lock (dst.IndexLocker)
             {
-                lock (dst.IndexLocker)
+                bool exists = dst.Playlists.Any(p => !p.IsMaster && p.Name == name);
+                if (!exists)
                 {
-                    bool exists = dst.Playlists.Any(p => !p.IsMaster && p.Name == playlist.Name);
-                    if (!exists)
+                    Playlist created = dst.AddPlaylist(name);
+                    foreach (Track track in tracks)
                     {
-                        Playlist created = dst.AddPlaylist(playlist.Name);
-                        foreach (Track track in playlist.BindingTrackList)
-                        {
-                            Track copy;
-                            if (copies.TryGetValue(track, out copy))
-                            {
-                                created.BindingTrackList.Add(copy);
-                            }
-                        }
-                        dst.SaveIndex();
+                        created.BindingTrackList.Add(track);
                     }
-                    TransferRules.Record(playlist.Name, exists ? Outcome.Exists : Outcome.Success, null, false, true, true);
+                    dst.SaveIndex();
                 }
+                TransferRules.Record(name, exists ? Outcome.Exists : Outcome.Success, null, false, true, true);
             }
+        }
+
+        /// <summary>
+        /// Copies the tags of a desktop-library track onto a new device track.
+        /// </summary>
+        internal static void CopyTags(Track track, iTunesAnalyze.Entity.Track t)
+        {
+            track.Album = t.Album;
+            track.Genre = t.Genre;
+            track.Bitrate = (uint)Math.Max(0, t.Bitrate);
+            track.PlayCount = t.Playcount;
+            track.LengthMilliSeconds = (uint)Math.Max(0, t.Totaltime);
         }
     }
 
@@ -317,11 +333,7 @@ namespace CalrivioPodLib.Transfer.MediaTrans
                     {
                         if (f.Track != null)
                         {
-                            track.Album = f.Track.Album;
-                            track.Genre = f.Track.Genre;
-                            track.Bitrate = (uint)Math.Max(0, f.Track.Bitrate);
-                            track.PlayCount = f.Track.Playcount;
-                            track.LengthMilliSeconds = (uint)Math.Max(0, f.Track.Totaltime);
+                            CopyTags(track, f.Track);
                         }
                         Playlist playlist = dst.FindPlaylist(_playlistId);
                         if (playlist != null && !playlist.IsMaster)
@@ -572,11 +584,7 @@ namespace CalrivioPodLib.Transfer.MediaTrans
                     Outcome outcome = TransferRules.ImportFile(dst, t.Location, type, t.Name, t.Artist, out track);
                     if (track != null)
                     {
-                        track.Album = t.Album;
-                        track.Genre = t.Genre;
-                        track.Bitrate = (uint)Math.Max(0, t.Bitrate);
-                        track.PlayCount = t.Playcount;
-                        track.LengthMilliSeconds = (uint)Math.Max(0, t.Totaltime);
+                        CopyTags(track, t);
                         if (_withRatings)
                         {
                             track.Rating = new DataTypes.IPodRating(t.Rating);
@@ -587,30 +595,9 @@ namespace CalrivioPodLib.Transfer.MediaTrans
                     return outcome;
                 }
             });
-            if (dst == null || IsCancel)
-            {
-                return;
-            }
             foreach (iTunesAnalyze.Entity.Playlist playlist in _playlists.Where(p => !p.Master))
             {
-                lock (dst.IndexLocker)
-                {
-                    bool exists = dst.Playlists.Any(p => !p.IsMaster && p.Name == playlist.Name);
-                    if (!exists)
-                    {
-                        Playlist created = dst.AddPlaylist(playlist.Name);
-                        foreach (int id in playlist.Items ?? new List<int>())
-                        {
-                            Track track;
-                            if (copies.TryGetValue(id, out track))
-                            {
-                                created.BindingTrackList.Add(track);
-                            }
-                        }
-                        dst.SaveIndex();
-                    }
-                    TransferRules.Record(playlist.Name, exists ? Outcome.Exists : Outcome.Success, null, false, true, true);
-                }
+                MakePlaylist(dst, playlist.Name, (playlist.Items ?? new List<int>()).Where(copies.ContainsKey).Select(id => copies[id]));
             }
         }
     }
