@@ -310,6 +310,12 @@ namespace TransferUI.ViewModel
         #endregion
         #region 构造体
         /// <summary>
+        /// For the media progress window (ProgressViewModel), which shares the properties and texts.
+        /// </summary>
+        protected AppProgressViewModel()
+        {
+        }
+        /// <summary>
         /// 构造体
         /// </summary>
         /// <param name="progress"></param>
@@ -549,7 +555,7 @@ namespace TransferUI.ViewModel
         /// Percent values are in the range 0 to 100 and are scaled to the bar width. For example,
         /// 37 gives round(37 × 360 / 100, 2) = 133.2.
         /// </summary>
-        private void Progress_AppProgressMessageEvent(int percentComplete, string status,double totalPercent)
+        protected void Progress_AppProgressMessageEvent(int percentComplete, string status,double totalPercent)
         {
             CurrentProrgess = Math.Round(percentComplete * ProgramWidth / 100, 2);
             CurrProgressValues = Math.Round((double)percentComplete, 2) + "%";
@@ -561,7 +567,7 @@ namespace TransferUI.ViewModel
         /// messID is a resource key. When parameters are passed, the resource is used as a format
         /// string, and a missing resource leaves the message empty.
         /// </summary>
-        private void Progress_AppTotalProgressMessageEvent(string messID, params object[] parms)
+        protected void Progress_AppTotalProgressMessageEvent(string messID, params object[] parms)
         {
             string Mess = "";
             if (parms != null && parms.Count() > 0)
@@ -648,7 +654,7 @@ namespace TransferUI.ViewModel
         /// <param name="srcIdentity"></param>
         /// <param name="desIdentity"></param>
         /// <param name="transType"></param>
-        private void DialogInformationWindow(string srcIdentity, string desIdentity, TransTypeEnum transType)
+        protected void DialogInformationWindow(string srcIdentity, string desIdentity, TransTypeEnum transType)
         {
             // Invoke blocks the transfer thread until the user closes the notice.
             Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -769,7 +775,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 关闭进度窗口
         /// </summary>
-        private void CloseProgressWindow()
+        protected virtual void CloseProgressWindow()
         {
             try
             {

@@ -89,14 +89,14 @@ namespace TransferUI.ViewModel
                     ProcedureViewObject.Close();
                     ProcedureViewObject = null;
                 }
-                ReloadMediaViewModel();
+                ReloadMediaViewModel(_mediaVM, _isMasterPlayList);
             }));
         }
 
         /// <summary>
-        /// 刷新界面
+        /// 刷新界面 (also after a media transfer, on the UI thread)
         /// </summary>
-        private void ReloadMediaViewModel()
+        internal static void ReloadMediaViewModel(ViewModelBase _mediaVM, bool _isMasterPlayList)
         {
             try
             {

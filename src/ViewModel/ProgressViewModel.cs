@@ -20,15 +20,12 @@ namespace TransferUI.ViewModel
     /// its progress events to bar widths and texts, cancels it on request, and when the transfer
     /// ends closes the window, reloads the page that shows the target and opens the result window.
     /// </summary>
-    public class ProgressViewModel : ViewModelBase
+    public class ProgressViewModel : AppProgressViewModel
     {
         #region 属性
         private AbstractProgress Progress = null;
         private ViewModelBase _mediaVM = null;
         private bool _isMasterPlayList = false;
-        private OperatingType _operate;
-        private string _identify = "";
-        private string _didentify = "";
         private ProgressView ProgressViewObject = null;
         private bool _isCancel = false;
         /// <summary>
@@ -39,109 +36,6 @@ namespace TransferUI.ViewModel
         private int _seconds = 0;
         private double _totalPercent = 0;
         MessageView MV = null;
-
-        public ICommand CloseCommand
-        {
-            get
-            {
-                return new RelayCommand(param => CloseProgressWindow());
-            }
-        }
-
-        private double _programWidth = 360;
-        public double ProgramWidth
-        {
-            get { return _programWidth; }
-            set { _programWidth = value; }
-        }
-
-        private string _progressMessage = "";
-        public string ProgressMessage
-        {
-            get { return _progressMessage; }
-            set
-            {
-                _progressMessage = value;
-                OnPropertyChanged("ProgressMessage");
-            }
-        }
-
-        private string _progressTotalMessage = "";
-        public string ProgressTotalMessage
-        {
-            get { return _progressTotalMessage; }
-            set
-            {
-                _progressTotalMessage = value;
-                OnPropertyChanged("ProgressTotalMessage");
-            }
-        }
-
-        private string _elapsedTime = "";
-        public string ElapsedTime
-        {
-            get { return _elapsedTime; }
-            set
-            {
-                _elapsedTime = value;
-                OnPropertyChanged("ElapsedTime");
-            }
-        }
-
-        private string _remainTime = "Analyzing";
-        public string RemainTime
-        {
-            get { return _remainTime; }
-            set
-            {
-                _remainTime = value;
-                OnPropertyChanged("RemainTime");
-            }
-        }
-
-        private double _currentProrgess = 0;
-        public double CurrentProrgess
-        {
-            get { return _currentProrgess; }
-            set
-            {
-                _currentProrgess = value;
-                OnPropertyChanged("CurrentProrgess");
-            }
-        }
-
-        private double _totalProrgess = 0;
-        public double TotalProrgess
-        {
-            get { return _totalProrgess; }
-            set
-            {
-                _totalProrgess = value;
-                OnPropertyChanged("TotalProrgess");
-            }
-        }
-
-        private string _currProgressValues = "0%";
-        public string CurrProgressValues
-        {
-            get { return _currProgressValues; }
-            set
-            {
-                _currProgressValues = value;
-                OnPropertyChanged("CurrProgressValues");
-            }
-        }
-
-        private string _totalProgressValues = "0%";
-        public string TotalProgressValues
-        {
-            get { return _totalProgressValues; }
-            set
-            {
-                _totalProgressValues = value;
-                OnPropertyChanged("TotalProgressValues");
-            }
-        }
         #endregion
 
         #region 构造体
@@ -175,9 +69,6 @@ namespace TransferUI.ViewModel
         {
             Progress = progress;
             _mediaVM = mediaVm;
-            _operate = operate;
-            _identify = srcIdentify;
-            _didentify = desIdentify;
             _isMasterPlayList = flag;
             ProgressViewObject = view;
             ElapsedTime = CalrivioPodLib.Parsers.Helpers.GetProgressTimeString(0);
@@ -196,17 +87,17 @@ namespace TransferUI.ViewModel
             // A new run starts with an empty result store.
             ResultSingleton.getInstence().ReInit();
             Progress.ProgressMessageEvent += Progress_ProgressMessageEvent;
-            Progress.TotalProgressMessageEvent += Progress_TotalProgressMessageEvent;
+            Progress.TotalProgressMessageEvent += Progress_AppTotalProgressMessageEvent;
             Progress.AllCompleteEvent += Progress_AllCompleteEvent;
-            Progress.ProductLimitShowEvent += Progress_ProductLimitShowEvent;
+            Progress.ProductLimitShowEvent += DialogInformationWindow;
         }
 
         private void UnRegistMethod()
         {
             Progress.ProgressMessageEvent -= Progress_ProgressMessageEvent;
-            Progress.TotalProgressMessageEvent -= Progress_TotalProgressMessageEvent;
+            Progress.TotalProgressMessageEvent -= Progress_AppTotalProgressMessageEvent;
             Progress.AllCompleteEvent -= Progress_AllCompleteEvent;
-            Progress.ProductLimitShowEvent -= Progress_ProductLimitShowEvent;
+            Progress.ProductLimitShowEvent -= DialogInformationWindow;
         }
 
         private void OnTimeTick(object sender, EventArgs e)
@@ -223,52 +114,7 @@ namespace TransferUI.ViewModel
         private void Progress_ProgressMessageEvent(int percentComplete, string status, double totalPercent)
         {
             _totalPercent = totalPercent;
-            CurrentProrgess = Math.Round(percentComplete * ProgramWidth / 100, 2);
-            CurrProgressValues = Math.Round((double)percentComplete, 2) + "%";
-            TotalProrgess = (totalPercent * ProgramWidth / 100);
-            TotalProgressValues = Math.Round(totalPercent, 0) + "%";
-            string text = LanguageResManager.GetResourceValue(status);
-            ProgressMessage = string.IsNullOrEmpty(text) ? status : text;
-        }
-
-        private void Progress_TotalProgressMessageEvent(string messID, params object[] parms)
-        {
-            string mess = LanguageResManager.GetResourceValue(messID);
-            if (parms != null && parms.Length > 0 && !string.IsNullOrEmpty(mess))
-            {
-                mess = string.Format(mess, parms);
-            }
-            ProgressTotalMessage = mess;
-        }
-
-        /// <summary>
-        /// Raised when a trial quota stops the copying: the trial notice is shown, and the transfer
-        /// thread waits until it is closed.
-        /// </summary>
-        private void Progress_ProductLimitShowEvent(string srcIdentity, string desIdentity, TransTypeEnum transType)
-        {
-            Application.Current.Dispatcher.Invoke(new Action(() =>
-            {
-                InformationWindow information = new InformationWindow();
-                InformationViewModel informationVM = null;
-                switch (transType)
-                {
-                    case TransTypeEnum.Error:
-                        return;
-                    case TransTypeEnum.Harass:
-                        informationVM = new InformationViewModel(information, InformationType.harass, TransferType.Import, string.IsNullOrEmpty(desIdentity) ? srcIdentity : desIdentity, true);
-                        break;
-                    case TransTypeEnum.iOS_to_PC:
-                        informationVM = new InformationViewModel(information, InformationType.harass, TransferType.Export, string.IsNullOrEmpty(desIdentity) ? srcIdentity : desIdentity, true);
-                        break;
-                    case TransTypeEnum.iOS_to_iOS:
-                        informationVM = new InformationViewModel(information, InformationType.harass, srcIdentity, desIdentity, true);
-                        break;
-                }
-                information.DataContext = informationVM;
-                information.Owner = MainViewManager.getInstence().MainWindowObject;
-                information.ShowDialog();
-            }));
+            Progress_AppProgressMessageEvent(percentComplete, status, totalPercent);
         }
 
         /// <summary>
@@ -283,9 +129,9 @@ namespace TransferUI.ViewModel
             CurrProgressValues = "100%";
             TotalProgressValues = "100%";
             RemainTime = CalrivioPodLib.Parsers.Helpers.GetProgressTimeString(0);
-            ReloadMediaViewModel();
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
+                ProcedureViewModel.ReloadMediaViewModel(_mediaVM, _isMasterPlayList);
                 _timer.Stop();
                 if (this.MV != null)
                 {
@@ -295,39 +141,6 @@ namespace TransferUI.ViewModel
                 _closeTimer.Interval = TimeSpan.FromSeconds(1);
                 _closeTimer.Start();
             }));
-        }
-
-        /// <summary>
-        /// 刷新目标界面
-        /// </summary>
-        private void ReloadMediaViewModel()
-        {
-            try
-            {
-                MediaListViewModel mediaVm = _mediaVM as MediaListViewModel;
-                if (mediaVm != null)
-                {
-                    mediaVm.ResetMediaDate(mediaVm._identifyKey, mediaVm._selectType);
-                }
-                PlayListViewModel playListVm = _mediaVM as PlayListViewModel;
-                if (playListVm != null)
-                {
-                    Application.Current.Dispatcher.Invoke(new Action(() =>
-                    {
-                        if (_isMasterPlayList)
-                        {
-                            playListVm.RefreshMasterplayListvm();
-                        }
-                        else
-                        {
-                            playListVm.ResetPlayListDate();
-                        }
-                    }));
-                }
-            }
-            catch (System.Exception)
-            {
-            }
         }
 
         private void OnCloseTick(object sender, EventArgs e)
@@ -352,7 +165,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 关闭进度窗口：确认后取消传输
         /// </summary>
-        private void CloseProgressWindow()
+        protected override void CloseProgressWindow()
         {
             MV = new MessageView(true);
             string message = LanguageResManager.GetResourceValue("Message_Operation_Executing");
