@@ -169,16 +169,23 @@ namespace CalrivioPodLib.CPod
             ThreadPool.QueueUserWorkItem(state => Scan());
         }
 
+        /// <summary>
+        /// The disconnect runs on a worker thread once the scan that raised the events is done: the
+        /// caller may eject from the UI thread while the scan thread waits for it.
+        /// </summary>
         internal void Eject(IPod ipod)
         {
-            lock (_scanLocker)
+            ThreadPool.QueueUserWorkItem(state =>
             {
-                _ignoredFolders.Add(ipod.FolderPath);
-                if (_keyByFolder.Remove(ipod.FolderPath))
+                lock (_scanLocker)
                 {
-                    Disconnect(ipod.Key);
+                    _ignoredFolders.Add(ipod.FolderPath);
+                    if (_keyByFolder.Remove(ipod.FolderPath))
+                    {
+                        Disconnect(ipod.Key);
+                    }
                 }
-            }
+            });
         }
 
         private void Scan()
@@ -252,12 +259,13 @@ namespace CalrivioPodLib.CPod
                 return;
             }
             _keyByFolder[folder] = key;
+            // Known to the manager before the connect event: its handler builds the tab from the device.
+            CIPodManager.getInstence().Add(key, ipod);
             DeviceConnectedHandler connected = OnIPodConnected;
             if (connected != null)
             {
                 connected(new DeviceBaseInfo { Serialnumber = key }, EventArgs.Empty);
             }
-            CIPodManager.getInstence().Add(key, ipod);
             IPodCreatedFinishedEventHander finished = OnIPodCreatedFinished;
             if (finished != null)
             {

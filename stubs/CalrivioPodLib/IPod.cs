@@ -29,7 +29,7 @@ namespace CalrivioPodLib
     /// <summary>
     /// The description of a device, read from its device.ini. Keys (all optional):
     /// SerialNumber (default: folder name), DeviceName (default: folder name), DeviceType (a
-    /// DeviceTypeEnum name, default iPod), Family, Version, DeviceColor, PhoneNumber,
+    /// DeviceTypeEnum name, default iPod), Family, Version (none: the OS is not checked), DeviceColor, PhoneNumber,
     /// TotalDiskCapacity and TotalSystemCapacity (bytes), CurrentCapacity (battery percent),
     /// BarreyCharging, IsIosDevice, IsAirSync, WifiSync, IsSupportVideo, IsSupportIBook,
     /// IsSupportRingtone (1/true), TimeZoneOffsetFromUTC (seconds).
@@ -96,7 +96,7 @@ namespace CalrivioPodLib
 
         public string Version
         {
-            get { return Text("Version", "0.0"); }
+            get { return _values.Get("Version"); }
         }
 
         public string DeviceColor
