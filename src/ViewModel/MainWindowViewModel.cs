@@ -287,10 +287,15 @@ namespace TransferUI.ViewModel
 
         /// <summary>
         /// Creates the pages of every side-menu node of the device and shows its summary. Called
-        /// from the library's thread, so the work runs on the UI thread after the tab was built.
+        /// from the library's thread, so the work runs on the UI thread after the tab was built,
+        /// once the main window is open (the pages fill their lists only then).
         /// </summary>
         public void IPodLoadFinish(string serialNumber)
         {
+            while (MainViewManager.getInstence().MainWindowObject == null)
+            {
+                Thread.Sleep(100);
+            }
             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 TabHeaderViewModel tab = TabButtonControlList.FirstOrDefault(t => t.DeviceIdentity == serialNumber);
@@ -413,6 +418,35 @@ namespace TransferUI.ViewModel
             }
             view.DataContext = pages[menu.MenuTitle];
             LoadControl = view;
+            ShowPageTotal(pages[menu.MenuTitle]);
+        }
+
+        /// <summary>
+        /// The totals bar follows the shown page: each page sums its own list.
+        /// </summary>
+        private void ShowPageTotal(ViewModelBase page)
+        {
+            TotalTextInfo = "";
+            if (page is MediaListViewModel)
+            {
+                ((MediaListViewModel)page).UpdateTotal();
+            }
+            else if (page is PlayListViewModel)
+            {
+                ((PlayListViewModel)page).TotalMediaInfo(((PlayListViewModel)page).PlaylistMediaTracks);
+            }
+            else if (page is ApplicationViewModel)
+            {
+                ((ApplicationViewModel)page).SetAppTotalSize(false);
+            }
+            else if (page is VoiceMemosViewModel)
+            {
+                ((VoiceMemosViewModel)page).TotalMediaInfo();
+            }
+            else if (page is PhotosViewModel)
+            {
+                ((PhotosViewModel)page).TotalCollection();
+            }
         }
 
         private void LeftMenu_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -463,8 +497,8 @@ namespace TransferUI.ViewModel
 
         /// <summary>
         /// Removes the tab at index (count = tabs before removal), its side menu, its pages and its
-        /// connected-device entry; the neighbour tab is selected, or after the last tab the
-        /// no-device screen comes back.
+        /// connected-device entry; the neighbour tab is selected, or after the last device tab
+        /// (the library tab stays) the no-device screen comes back.
         /// </summary>
         public void CheckRemoveTabIndexOf(int index, int count, TabHeaderViewModel tab)
         {
@@ -485,7 +519,7 @@ namespace TransferUI.ViewModel
                 ConnDevicesManager.getInstence().RemoveConnDevicesSerialnumber(identity);
             }
 
-            if (TabButtonControlList.Count > 0)
+            if (TabButtonControlList.Any(t => !t.IsiTunesLib))
             {
                 if (tab.IsSelectTab || !TabButtonControlList.Any(t => t.IsSelectTab))
                 {

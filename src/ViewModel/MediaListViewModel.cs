@@ -428,7 +428,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 计算MainWindow左侧TreeView节点下MediaList播放列表的量
         /// </summary>
-        private void UpdateTotal()
+        internal void UpdateTotal()
         {
             UpdateLeftMenuViewModel();
             if (!IsLoad && IsUpdateTotal)

@@ -581,7 +581,7 @@ namespace TransferUI.ViewModel
         /// 计算右边歌曲列表数据总数
         /// </summary>
         /// <param name="MediaList"></param>
-        private void TotalMediaInfo(ObservableCollection<TrackViewModel> MediaList)
+        internal void TotalMediaInfo(ObservableCollection<TrackViewModel> MediaList)
         {
             MainWindowViewModel mainwindowvm = MainViewManager.getInstence().MainWindowVm;
             if (MediaList != null && MediaList.Count > 0)

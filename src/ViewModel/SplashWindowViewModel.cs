@@ -477,15 +477,15 @@ namespace TransferUI.ViewModel
         /// <param name="errorMsgKey"></param>
         private void OnFailToConnect(string errorMsgKey)
         {
-            // Raised off the UI thread, so the dialog is marshalled to the dispatcher; with no
-            // main window it has no owner.
+            // Raised off the UI thread, so the dialog is marshalled to the dispatcher; before the
+            // main window is shown it has no owner.
             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 string errorMsg = LanguageResManager.GetResourceValue(errorMsgKey);
                 MessageViewModel viewmodel = new MessageViewModel(errorMsg, ButtonType.Ok);
                 TransferUI.View.Dialog.MessageView view = new TransferUI.View.Dialog.MessageView();
                 view.DataContext = viewmodel;
-                if (_mainwindow != null)
+                if (_mainwindow != null && _mainwindow.IsVisible)
                 {
                     view.Owner = _mainwindow;
                 }

@@ -79,7 +79,7 @@ namespace TransferUI.ViewModel
             TotalMediaInfo();
         }
 
-        private void TotalMediaInfo()
+        internal void TotalMediaInfo()
         {
             UpdateLeftMenuViewModel();
             MainWindowViewModel mainWindowVm = MainViewManager.getInstence().MainWindowVm;
