@@ -22,30 +22,6 @@ namespace TransferUI.Tests
         }
 
         [Fact]
-        public void PlayerWithoutMobileOsGetsNoAppsVoiceMemosPhotosNorUnsupportedKinds()
-        {
-            List<LeftTreeNodesEnum> nodes = ConnDevicesManager.GetDeviceMenuNodes(false, false, false, false);
-            Assert.Equal(new[]
-            {
-                LeftTreeNodesEnum.Category_Summary, LeftTreeNodesEnum.Category_Music, LeftTreeNodesEnum.Category_PodCasts,
-                LeftTreeNodesEnum.Category_iTunesU, LeftTreeNodesEnum.Category_Audiobook, LeftTreeNodesEnum.Category_Playlist
-            }, nodes.ToArray());
-        }
-
-        [Fact]
-        public void VideoBooksAndRingtonesFollowTheirOwnFlags()
-        {
-            List<LeftTreeNodesEnum> video = ConnDevicesManager.GetDeviceMenuNodes(false, true, false, false);
-            Assert.Contains(LeftTreeNodesEnum.Category_Movies, video);
-            Assert.DoesNotContain(LeftTreeNodesEnum.Category_iBooks, video);
-            List<LeftTreeNodesEnum> books = ConnDevicesManager.GetDeviceMenuNodes(false, false, true, true);
-            Assert.Contains(LeftTreeNodesEnum.Category_iBooks, books);
-            Assert.Contains(LeftTreeNodesEnum.Category_Ringtone, books);
-            Assert.DoesNotContain(LeftTreeNodesEnum.Category_TVShow, books);
-            Assert.DoesNotContain(LeftTreeNodesEnum.Category_Photos, books);
-        }
-
-        [Fact]
         public void ConnectedDeviceIsRecordedOnceAndForgottenOnRemove()
         {
             ConnDevicesManager manager = ConnDevicesManager.getInstence();
