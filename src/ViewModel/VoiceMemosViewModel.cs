@@ -79,7 +79,7 @@ namespace TransferUI.ViewModel
             TotalMediaInfo();
         }
 
-        public void TotalMediaInfo()
+        internal void TotalMediaInfo()
         {
             UpdateLeftMenuViewModel();
             MainWindowViewModel mainWindowVm = MainViewManager.getInstence().MainWindowVm;
