@@ -47,6 +47,8 @@ namespace TransferUI.Tests
         [Fact]
         public void LibraryRowsReadAndWriteThroughToTheLibraryTracks()
         {
+            // No library file yet: an empty library, no error.
+            Assert.Empty(CommoniTunes.getInstence(true).Library.Tracks);
             Library lib = LoadShippedLibrary();
 
             var rows = lib.Tracks.Where(t => t.Trackid == 2).Select(t => new iTunesLibTrackViewModel(t)).ToList();
