@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Media;
-using System.Windows.Media.Effects;
 using TransferUI.Utilities;
 
 namespace TransferUI.View.Windows
@@ -18,24 +16,6 @@ namespace TransferUI.View.Windows
             string result = CommonTool.SetWindowTitle();
             this.lblTitle.Content = result;
             this.Title = result;
-        }
-
-        private void Window_Deactivated(object sender, EventArgs e)
-        {
-            DropShadowEffect myDropShadowEffect = new DropShadowEffect();
-            myDropShadowEffect.Color = Colors.Black;
-            myDropShadowEffect.BlurRadius = 5;
-            myDropShadowEffect.ShadowDepth = 0;
-            MainPanel.Effect = myDropShadowEffect;
-        }
-
-        private void Window_Activated(object sender, EventArgs e)
-        {
-            DropShadowEffect myDropShadowEffect = new DropShadowEffect();
-            myDropShadowEffect.Color = Colors.Black;
-            myDropShadowEffect.BlurRadius = 8;
-            myDropShadowEffect.ShadowDepth = 0;
-            MainPanel.Effect = myDropShadowEffect;
         }
 
         #region 关闭窗口
