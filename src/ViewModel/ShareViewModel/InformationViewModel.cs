@@ -635,7 +635,7 @@ namespace TransferUI.ViewModel.ShareViewModel
                         }
                     }
                 }
-                else if (this._transType == TransferType.ToMac || this._transType == TransferType.Import)
+                else if (this._transType == TransferType.ToMac)
                 {
                     if (this._IsWillLimit)
                     {
@@ -644,7 +644,7 @@ namespace TransferUI.ViewModel.ShareViewModel
                     else
                     {
                         int importNum = 0;
-                        // Imports and to-computer transfers count imports against the source device.
+                        // To-computer transfers count imports against the source device.
                         importNum = GetTransCount(this._srcIdentity, RegKeyEnum.IP2PMOVE);
                         int transNum = software.ImportNum - importNum;
                         transNum = transNum >= 0 ? transNum : 0;
@@ -671,7 +671,7 @@ namespace TransferUI.ViewModel.ShareViewModel
                     else
                     {
                         int exportNum = 0;
-                        // Exports are counted against the source device.
+                        // Any other transfer type is counted as an export from the source device.
                         exportNum = GetTransCount(this._srcIdentity, RegKeyEnum.IPHONETOIPODTRANS);
                         int transNum = software.ExportNum - exportNum;
                         transNum = transNum >= 0 ? transNum : 0;
@@ -704,11 +704,11 @@ namespace TransferUI.ViewModel.ShareViewModel
             {
                 DeviceRegInfo deviceInfo = DeviceRegInfo.getInstence();
                 int count = deviceInfo.CheckIniUsedTime(srcPod.DeviceInfo.SerialNumber, transEnum);
-                // A count that cannot be read (-1) blocks the transfer in TransLimitManager, so it
-                // is shown as used up: nothing remains.
+                // Negative results from CheckIniUsedTime are clamped to 0, so the remaining count
+                // is never greater than the limit.
                 if (count < 0)
                 {
-                    return int.MaxValue;
+                    return 0;
                 }
                 else
                 {
