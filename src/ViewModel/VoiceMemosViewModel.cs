@@ -204,12 +204,11 @@ namespace TransferUI.ViewModel
                 }
                 else
                 {
-                    // On a null or empty list the list is emptied, the totals are recomputed and
-                    // the loading dialog is closed.
+                    // On a null or empty list the previous items are kept, the totals are
+                    // recomputed and the loading dialog is closed.
                     Thread.Sleep(400);
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            VoiceMemosDetailCollection.Clear();
                             TotalMediaInfo();
                             messageviewmodel.MessageViewObject.Close();
                         }));
