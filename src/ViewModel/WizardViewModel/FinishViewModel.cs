@@ -1053,12 +1053,6 @@ namespace TransferUI.ViewModel.WizardViewModel
                                 break;
                         }
                     }
-                    // As after the menu's copy to the library, the library page reloads from disk next time.
-                    MainWindowViewModel toiTunesMvm = MainViewManager.getInstence().MainWindowVm;
-                    if (toiTunesMvm != null)
-                    {
-                        toiTunesMvm.IsToiTunesData = true;
-                    }
                     break;
                 // Any other wizard type exports to the PC folder stored in WinzardToPcPath;
                 // nothing happens when that setting is empty.
