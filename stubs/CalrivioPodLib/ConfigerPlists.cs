@@ -166,7 +166,6 @@ namespace CalrivioPodLib.ConfigerPlists
 
         public bool EnableWifi { get { return _plist.GetBool("EnableWifi", false); } }
         public bool EnableSwitchUSBToWifi { get { return _plist.GetBool("EnableSwitchUSBToWifi", false); } }
-        public bool EnableSwitchWifiToUSB { get { return _plist.GetBool("EnableSwitchWifiToUSB", false); } }
 
         public void CreateConfigFile(bool wifiConnection, bool usbToWifi, bool wifiToUsb)
         {

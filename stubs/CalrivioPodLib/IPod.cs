@@ -31,7 +31,7 @@ namespace CalrivioPodLib
     /// SerialNumber (default: folder name), DeviceName (default: folder name), DeviceType (a
     /// DeviceTypeEnum name, default iPod), Family, Version (none: the OS is not checked), DeviceColor, PhoneNumber,
     /// TotalDiskCapacity and TotalSystemCapacity (bytes), CurrentCapacity (battery percent),
-    /// BarreyCharging, IsIosDevice, IsAirSync, WifiSync, IsSupportVideo, IsSupportIBook,
+    /// BarreyCharging, IsIosDevice, IsAirSync, IsSupportVideo, IsSupportIBook,
     /// IsSupportRingtone (1/true), TimeZoneOffsetFromUTC (seconds).
     /// The free space is TotalDiskCapacity - TotalSystemCapacity - the size of the device folder.
     /// </summary>
@@ -147,14 +147,6 @@ namespace CalrivioPodLib
         public bool IsAirSync
         {
             get { return DeviceFolder.ToBool(_values.Get("IsAirSync")); }
-        }
-
-        /// <summary>
-        /// Wi-Fi sync is switched on (IPod.EnableWifi).
-        /// </summary>
-        public bool WifiSync
-        {
-            get { return DeviceFolder.ToBool(_values.Get("WifiSync")); }
         }
 
         public bool IsSupportVideo

@@ -32,7 +32,6 @@ namespace CalrivioPodLib.Transfer
         public Action<int, string, double> OnProgress;
         public Action<string, object[]> OnTotal;
         public Action<TransTypeEnum> OnLimit;
-        public Action OnCancelled;
         public Action<string, object[]> OnComplete;
 
         public bool IsCancel
@@ -78,10 +77,6 @@ namespace CalrivioPodLib.Transfer
             catch (Exception ex)
             {
                 LogMessager.Write(string.Format("StackTrace:{0}---Message:{1}", ex.StackTrace, ex.Message), LogMessager.LogMessageType.Error);
-            }
-            if (_cancel && OnCancelled != null)
-            {
-                OnCancelled();
             }
             if (OnComplete != null)
             {

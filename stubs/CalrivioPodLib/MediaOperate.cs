@@ -3,7 +3,7 @@
 // playlists). Nothing is copied, so nothing is counted; the outcomes go to ResultList only.
 //
 // AbstractProcedure (for the program's procedure window) is an AbstractProgress of
-// Transfer.MediaTrans (same events, ResultList, IsCancel, TotalCount) whose outcomes stay out of
+// Transfer.MediaTrans (same events, ResultList) whose outcomes stay out of
 // ResultSingleton and that never reaches a trial quota. A playlist name that is empty or already
 // used fails with the reason key Ex_Op_NotAllowed_PlName_Cannot_Empty / MSG_Playlist_Name_Exists.
 using System;

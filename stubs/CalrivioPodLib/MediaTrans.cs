@@ -15,11 +15,10 @@
 //                     before each item: Trans_Progress_Item with {0} item name, {1} number, {2} count.
 //   ProductLimitShowEvent(srcIdentity, desIdentity, TransTypeEnum)
 //                     once, when a trial quota stops the copying (remaining items are skipped).
-//   CancelCompleteEvent()  when the job ended because of SyncCancel (just before AllCompleteEvent).
 //   AllCompleteEvent(string MessID, params object[] parms)
 //                     once at the end: Trans_Progress_Finished or Trans_Progress_Cancelled, with
 //                     {0} items copied, {1} items in total.
-//   ResultList.ResultInfoList  this run's outcomes; IsCancel, TotalCount.
+//   ResultList.ResultInfoList  this run's outcomes.
 // Events are raised on the worker thread.
 using System;
 using System.Collections.Generic;
@@ -112,13 +111,11 @@ namespace CalrivioPodLib.Transfer.MediaTrans
         public delegate void ProgressMessageHandle(int percentComplete, string status, double totalPercent);
         public delegate void TotalProgressMessageHandler(string messID, params object[] parms);
         public delegate void AllCompleteHandle(string MessID, params object[] parms);
-        public delegate void CancelCompleteHandle();
         public delegate void ProductLimitShowHandle(string srcIdentity, string desIdentity, TransTypeEnum transType);
 
         public event ProgressMessageHandle ProgressMessageEvent;
         public event TotalProgressMessageHandler TotalProgressMessageEvent;
         public event AllCompleteHandle AllCompleteEvent;
-        public event CancelCompleteHandle CancelCompleteEvent;
         public event ProductLimitShowHandle ProductLimitShowEvent;
 
         internal readonly JobRunner Runner = new JobRunner();
@@ -133,23 +130,12 @@ namespace CalrivioPodLib.Transfer.MediaTrans
             Runner.OnProgress = (percent, status, total) => { var h = ProgressMessageEvent; if (h != null) h(percent, status, total); };
             Runner.OnTotal = (messID, parms) => { var h = TotalProgressMessageEvent; if (h != null) h(messID, parms); };
             Runner.OnLimit = type => { var h = ProductLimitShowEvent; if (h != null) h(SourceKey, DestKey, type); };
-            Runner.OnCancelled = () => { var h = CancelCompleteEvent; if (h != null) h(); };
             Runner.OnComplete = (messID, parms) => { var h = AllCompleteEvent; if (h != null) h(messID, parms); };
         }
 
         public ResultList ResultList
         {
             get { return Runner.ResultList; }
-        }
-
-        public bool IsCancel
-        {
-            get { return Runner.IsCancel; }
-        }
-
-        public int TotalCount
-        {
-            get { return Runner.TotalCount; }
         }
 
         public void startProgress()
@@ -253,7 +239,7 @@ namespace CalrivioPodLib.Transfer.MediaTrans
         /// </summary>
         internal void MakePlaylist(IPod dst, string name, IEnumerable<Track> tracks)
         {
-            if (dst == null || IsCancel)
+            if (dst == null || Runner.IsCancel)
             {
                 return;
             }

@@ -309,7 +309,7 @@ namespace CalrivioPodLib.Transfer
                     FormatArgument = args
                 }, outcome, isPlaylist);
             }
-            return new ResultInfo { Name = name, IsSuccess = outcome == Outcome.Success, Reason = prefix + reason };
+            return new ResultInfo { Name = name };
         }
     }
 }

@@ -20,7 +20,5 @@ namespace iTunesAnalyze.TransferHelpers
     public class ResultInfo
     {
         public string Name { get; set; }
-        public bool IsSuccess { get; set; }
-        public string Reason { get; set; }
     }
 }
