@@ -22,8 +22,7 @@ namespace CalrivioPodLib
 {
     public enum IPodLoadAction
     {
-        oneDevice,
-        allDevice
+        oneDevice
     }
 
     /// <summary>

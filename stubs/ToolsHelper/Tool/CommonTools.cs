@@ -32,13 +32,8 @@ namespace ToolsHelper.Tool
 
         public enum SystemOSEnum
         {
-            Win32S,
-            Win32Windows,
             Win32NT,
-            WinCE,
-            Unix,
-            Xbox,
-            MacOSX
+            Other
         }
 
         /// <summary>
@@ -160,23 +155,7 @@ namespace ToolsHelper.Tool
         /// </summary>
         public static SystemOSEnum GetSystemVersion()
         {
-            switch (Environment.OSVersion.Platform)
-            {
-                case PlatformID.Win32S:
-                    return SystemOSEnum.Win32S;
-                case PlatformID.Win32Windows:
-                    return SystemOSEnum.Win32Windows;
-                case PlatformID.WinCE:
-                    return SystemOSEnum.WinCE;
-                case PlatformID.Unix:
-                    return SystemOSEnum.Unix;
-                case PlatformID.Xbox:
-                    return SystemOSEnum.Xbox;
-                case PlatformID.MacOSX:
-                    return SystemOSEnum.MacOSX;
-                default:
-                    return SystemOSEnum.Win32NT;
-            }
+            return Environment.OSVersion.Platform == PlatformID.Win32NT ? SystemOSEnum.Win32NT : SystemOSEnum.Other;
         }
 
         /// <summary>
@@ -201,11 +180,6 @@ namespace ToolsHelper.Tool
                 return Math.Round(mb, decimalPoints, MidpointRounding.AwayFromZero).ToString() + "MB";
             }
             return Math.Round(kb, decimalPoints, MidpointRounding.AwayFromZero).ToString() + "KB";
-        }
-
-        public static string GetFileSizeString(ulong fileSizeBytes, int decimalPoints)
-        {
-            return GetFileSizeString((long)Math.Min(fileSizeBytes, (ulong)long.MaxValue), decimalPoints);
         }
 
         const string AudioPatterns = "*.mp3;*.m4a;*.m4b;*.m4r;*.aac;*.wav;*.aif;*.aiff";
