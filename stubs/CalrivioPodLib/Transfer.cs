@@ -82,7 +82,7 @@ namespace CalrivioPodLib.Transfer
     internal static class TransferRules
     {
         static readonly string[] VideoExtensions = { ".mp4", ".m4v", ".mov", ".avi", ".wmv", ".mkv", ".mpg", ".mpeg" };
-        static readonly string[] AudiobookExtensions = { ".m4b", ".aa", ".aax" };
+        internal static readonly string[] AudiobookExtensions = { ".m4b", ".aa", ".aax" };
 
         /// <summary>
         /// The media type a node stands for; null for nodes without one (all media and the rest).
@@ -112,11 +112,10 @@ namespace CalrivioPodLib.Transfer
         }
 
         /// <summary>
-        /// The media type of a file by its extension.
+        /// Books, PDF books and ringtones are known by their (lower-case) extension alone; null for the rest.
         /// </summary>
-        public static MediaType TypeForFile(string path, bool isVideo)
+        public static MediaType? TypeForExtension(string ext)
         {
-            string ext = (Path.GetExtension(path) ?? "").ToLowerInvariant();
             if (ext == ".epub" || ext == ".ibooks")
             {
                 return MediaType.Book;
@@ -128,6 +127,20 @@ namespace CalrivioPodLib.Transfer
             if (ext == ".m4r")
             {
                 return MediaType.Ringtone;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The media type of a file by its extension.
+        /// </summary>
+        public static MediaType TypeForFile(string path, bool isVideo)
+        {
+            string ext = (Path.GetExtension(path) ?? "").ToLowerInvariant();
+            MediaType? known = TypeForExtension(ext);
+            if (known != null)
+            {
+                return known.Value;
             }
             if (AudiobookExtensions.Contains(ext))
             {

@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using Claunia.PropertyList;
 using CalrivioPodLib.Parsers.iTunesDB;
+using CalrivioPodLib.Transfer;
 using iTunesAnalyze.LibraryAnalyze;
 using ToolsHelper.SysLog;
 using ToolsHelper.Tool;
@@ -20,7 +21,6 @@ namespace iTunesAnalyze.Entity
         static readonly string[] LibraryFileNames = { "iTunes Music Library.xml", "iTunes Library.xml" };
         static readonly string[] AudioExtensions = { ".mp3", ".m4a", ".m4p", ".aac", ".wav", ".aif", ".aiff", ".flac", ".wma" };
         static readonly string[] VideoExtensions = { ".mp4", ".m4v", ".mov", ".avi", ".wmv" };
-        static readonly string[] AudiobookExtensions = { ".m4b", ".aa", ".aax" };
 
         private static CommoniTunes _commoniTunes;
         private static readonly object _locker = new object();
@@ -170,19 +170,12 @@ namespace iTunesAnalyze.Entity
         {
             string ext = string.IsNullOrEmpty(track.Location) ? "" : Path.GetExtension(track.Location).ToLowerInvariant();
             bool video = track.HasVideo || VideoExtensions.Contains(ext);
-            if (ext == ".epub" || ext == ".ibooks")
+            MediaType? known = TransferRules.TypeForExtension(ext);
+            if (known != null)
             {
-                return MediaType.Book;
+                return known.Value;
             }
-            if (ext == ".pdf")
-            {
-                return MediaType.PdfBook;
-            }
-            if (ext == ".m4r")
-            {
-                return MediaType.Ringtone;
-            }
-            if (!AudioExtensions.Contains(ext) && !VideoExtensions.Contains(ext) && !AudiobookExtensions.Contains(ext))
+            if (!AudioExtensions.Contains(ext) && !VideoExtensions.Contains(ext) && !TransferRules.AudiobookExtensions.Contains(ext))
             {
                 // Applications, streams and anything else that is not a local media file.
                 return MediaType.Unknown;
@@ -207,7 +200,7 @@ namespace iTunesAnalyze.Entity
             {
                 return MediaType.Video;
             }
-            if (AudiobookExtensions.Contains(ext))
+            if (TransferRules.AudiobookExtensions.Contains(ext))
             {
                 return MediaType.Audiobook;
             }
