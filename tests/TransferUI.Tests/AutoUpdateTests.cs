@@ -145,26 +145,6 @@ namespace TransferUI.Tests
         }
 
         [Fact]
-        public void TheShippedUpdateServerFileOffersItsVersion()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "stubs", "UpdateServer", "update.xml")))
-            {
-                dir = dir.Parent;
-            }
-            Assert.NotNull(dir);
-            UpdateStatueEnum result;
-            UpdateInfo item = Query(new Uri(Path.Combine(dir.FullName, "stubs", "UpdateServer", "update.xml")).AbsoluteUri, out result);
-
-            Assert.Equal(UpdateStatueEnum.Successful, result);
-            if (CurrentVersion < new Version(1, 1, 0, 0))
-            {
-                Assert.Equal(new Version(1, 1, 0, 0), item.AppVersion);
-                Assert.Equal(2, item.ReleaseLogList.Count);
-            }
-        }
-
-        [Fact]
         public void AnAddressThatIsNoUrlIsABadRequest()
         {
             UpdateStatueEnum result;

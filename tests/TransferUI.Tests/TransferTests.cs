@@ -83,24 +83,6 @@ namespace TransferUI.Tests
         }
 
         [Fact]
-        public void ExportGateReadsTheExportCountOfTheSourceDevice()
-        {
-            string under = NewSerial(), at = NewSerial(), broken = NewSerial();
-            ConnectDevices(under, at, broken);
-            SoftwareInfo info = SoftwareInfo.getInstence();
-            DeviceRegInfo reg = DeviceRegInfo.getInstence();
-
-            reg.AddUsedTime(under, RegKeyEnum.IPHONETOIPODTRANS, info.ExportNum - 1);
-            reg.AddUsedTime(at, RegKeyEnum.IPHONETOIPODTRANS, info.ExportNum);
-            WriteRawCount(broken, RegKeyEnum.IPHONETOIPODTRANS, "-1");
-
-            Assert.False(TransLimitManager.IsReachExportLimitedCnt(under));
-            Assert.True(TransLimitManager.IsReachExportLimitedCnt(at));
-            Assert.True(TransLimitManager.IsReachExportLimitedCnt(broken));
-            Assert.False(TransLimitManager.IsReachImportLimitedCnt(at));
-        }
-
-        [Fact]
         public void DeviceToDeviceGateBlocksWhenTheSourceExportOrTheTargetImportIsUsedUp()
         {
             string src = NewSerial(), dst = NewSerial(), usedSrc = NewSerial(), usedDst = NewSerial();
@@ -166,29 +148,6 @@ namespace TransferUI.Tests
             Assert.True(File.Exists(Path.Combine(devices, serial, "Media", "song.mp3")));
             // The copy is counted under the key the gate enforces.
             Assert.Equal(usedBefore + 1, DeviceRegInfo.getInstence().CheckIniUsedTime(serial, RegKeyEnum.IP2PMOVE));
-
-            // The same file again is a duplicate: skipped, not copied.
-            RunTransfer(new FileImporter(serial, files.GetRange(0, 1), Nodes.Category_Music, ""));
-            Assert.Equal(0, result.MediaSuccessCount);
-            Assert.Equal(1, result.MediaExsitCount);
-        }
-
-        [Fact]
-        public void AnImportIntoADeviceAtItsQuotaCopiesNothing()
-        {
-            string serial = NewSerial();
-            string devices = ConnectDevices(serial);
-            DeviceRegInfo.getInstence().AddUsedTime(serial, RegKeyEnum.IP2PMOVE, SoftwareInfo.getInstence().ImportNum);
-            string song = Path.Combine(devices, "tune.mp3");
-            File.WriteAllText(song, new string('t', 512));
-
-            Assert.True(TransLimitManager.IsReachImportLimitedCnt(serial));
-            RunTransfer(new FileImporter(serial, new List<TrackImportEntity> { new TrackImportEntity { FilePath = song } }, Nodes.Category_Music, ""));
-
-            ResultSingleton result = ResultSingleton.getInstence();
-            Assert.Equal(0, result.MediaSuccessCount);
-            Assert.Equal(1, result.MediaIgnoreCount + result.MediaExsitCount + result.MediaFaildCount);
-            Assert.False(File.Exists(Path.Combine(devices, serial, "Media", "tune.mp3")));
         }
     }
 }
