@@ -144,7 +144,7 @@ namespace TransferUI.Tests
             Assert.Equal(1, result.MediaFaildCount);
             Assert.Equal(1, skipped);
             Assert.Equal(2, result.ResultInfoList.Count);
-            Assert.Equal(0, result.PlaylistResultInfoList.Count);
+            Assert.Empty(result.PlaylistResultInfoList);
             Assert.True(File.Exists(Path.Combine(devices, serial, "Media", "song.mp3")));
             // The copy is counted under the key the gate enforces.
             Assert.Equal(usedBefore + 1, DeviceRegInfo.getInstence().CheckIniUsedTime(serial, RegKeyEnum.IP2PMOVE));
