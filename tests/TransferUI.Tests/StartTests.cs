@@ -22,6 +22,17 @@ namespace TransferUI.Tests
         }
 
         [Fact]
+        public void PlainPlayerGetsNoVideoRingtoneBookAppVoiceMemoOrPhotoNodes()
+        {
+            List<LeftTreeNodesEnum> nodes = ConnDevicesManager.GetDeviceMenuNodes(false, false, false, false);
+            Assert.Equal(new[]
+            {
+                LeftTreeNodesEnum.Category_Summary, LeftTreeNodesEnum.Category_Music, LeftTreeNodesEnum.Category_PodCasts,
+                LeftTreeNodesEnum.Category_iTunesU, LeftTreeNodesEnum.Category_Audiobook, LeftTreeNodesEnum.Category_Playlist
+            }, nodes.ToArray());
+        }
+
+        [Fact]
         public void ConnectedDeviceIsRecordedOnceAndForgottenOnRemove()
         {
             ConnDevicesManager manager = ConnDevicesManager.getInstence();
