@@ -415,7 +415,7 @@ namespace TransferUI.ViewModel
                 MainWindowViewModel mainwindow = Main.DataContext as MainWindowViewModel;
                 var photoCount = ApplicationCollection.Count();
                 var Duration = GetAllAppSize(isReadLoadApp);
-                mainwindow.TotalMediaInfo(photoCount, 0, Duration);
+                if (MainWindowViewModel.IsShownPage(this)) mainwindow.TotalMediaInfo(photoCount, 0, Duration);
             }
 
         }

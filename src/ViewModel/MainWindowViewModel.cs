@@ -66,16 +66,19 @@ namespace TransferUI.ViewModel
                 _mainWindow.NoConnectBorder.Child = noConnectView;
                 OpacityNoConnectBorder = _mainWindow.NoConnectBorder;
             }
-            // 资料库标签：资料库页面，其左侧菜单为 DictionaryLeftMenu["iTunesMenu"]
-            iTuneslibViewControl = new iTunesLibView();
-            iTuneslibViewControl.DataContext = new iTunesLibViewModel();
-            TabHeaderViewModel iTunesTab = new TabHeaderViewModel();
-            iTunesTab.IsiTunesLib = true;
-            iTunesTab.DeviceIdentity = "";
-            iTunesTab.DeviceName = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesLib.ToString());
-            iTunesTab.VisibilityClose = Visibility.Collapsed;
-            iTunesTab.PropertyChanged += new PropertyChangedEventHandler(Tab_PropertyChanged);
-            TabButtonControlList.Add(iTunesTab);
+            // 资料库标签：资料库页面，其左侧菜单为 DictionaryLeftMenu["iTunesMenu"]；资料库检查未通过时不建
+            if (_mainWindow != null && _mainWindow.isLoadiTunes)
+            {
+                iTuneslibViewControl = new iTunesLibView();
+                iTuneslibViewControl.DataContext = new iTunesLibViewModel();
+                TabHeaderViewModel iTunesTab = new TabHeaderViewModel();
+                iTunesTab.IsiTunesLib = true;
+                iTunesTab.DeviceIdentity = "";
+                iTunesTab.DeviceName = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesLib.ToString());
+                iTunesTab.VisibilityClose = Visibility.Collapsed;
+                iTunesTab.PropertyChanged += new PropertyChangedEventHandler(Tab_PropertyChanged);
+                TabButtonControlList.Add(iTunesTab);
+            }
             IsInited = true;
         }
         #endregion
@@ -287,8 +290,9 @@ namespace TransferUI.ViewModel
 
         /// <summary>
         /// Creates the pages of every side-menu node of the device and shows its summary. Called
-        /// from the library's thread, so the work runs on the UI thread after the tab was built,
-        /// once the main window is open (the pages fill their lists only then).
+        /// from the library's thread, so the work is queued on the UI thread behind the connect
+        /// handler that builds the tab, once the main window is open (the pages fill their lists
+        /// only then).
         /// </summary>
         public void IPodLoadFinish(string serialNumber)
         {
@@ -296,7 +300,7 @@ namespace TransferUI.ViewModel
             {
                 Thread.Sleep(100);
             }
-            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 TabHeaderViewModel tab = TabButtonControlList.FirstOrDefault(t => t.DeviceIdentity == serialNumber);
                 if (tab == null || !_devicesViewModel.DictionaryLeftMenu.ContainsKey(serialNumber))
@@ -384,6 +388,7 @@ namespace TransferUI.ViewModel
             {
                 return;
             }
+            LeaveShownPage();
             UserControl view = null;
             switch (menu.MenuResKey)
             {
@@ -419,6 +424,56 @@ namespace TransferUI.ViewModel
             view.DataContext = pages[menu.MenuTitle];
             LoadControl = view;
             ShowPageTotal(pages[menu.MenuTitle]);
+        }
+
+        /// <summary>
+        /// The shown page is left: its selections (and the filter's picks) are cleared, and the
+        /// settings page saves its options and gives Summary back its reload button, as its Back
+        /// button does.
+        /// </summary>
+        private void LeaveShownPage()
+        {
+            FrameworkElement view = LoadControl as FrameworkElement;
+            object page = (view != null) ? view.DataContext : null;
+            if (page is MediaListViewModel)
+            {
+                if (view is FilterMediaView && ((MediaListViewModel)page).AlbumTracks != null)
+                {
+                    ((MediaListViewModel)page).ClearFilterListInfo();
+                }
+                ((MediaListViewModel)page).CleanSelectItems();
+            }
+            else if (page is PlayListViewModel)
+            {
+                ((PlayListViewModel)page).ClearSelectPlayList();
+            }
+            else if (page is ApplicationViewModel)
+            {
+                ((ApplicationViewModel)page).ClearAppListSelect();
+            }
+            else if (page is VoiceMemosViewModel)
+            {
+                ((VoiceMemosViewModel)page).ClearSelectVoiceMemos();
+            }
+            else if (page is PhotosViewModel)
+            {
+                ((PhotosViewModel)page).ClearSelectItems();
+            }
+            else if (page is SettingViewModel)
+            {
+                ((SettingViewModel)page).SetConfigInfo();
+                ((SettingViewModel)page).HideSummaryReLoad(Visibility.Visible);
+            }
+        }
+
+        /// <summary>
+        /// True while page is the one shown: the totals bar takes only its numbers.
+        /// </summary>
+        public static bool IsShownPage(ViewModelBase page)
+        {
+            MainWindowViewModel main = MainViewManager.getInstence().MainWindowVm;
+            FrameworkElement view = (main != null) ? main.LoadControl as FrameworkElement : null;
+            return view != null && view.DataContext == page;
         }
 
         /// <summary>
@@ -474,10 +529,12 @@ namespace TransferUI.ViewModel
                 {
                     other.IsSelectTab = false;
                 }
+                LeaveShownPage();
                 if (tab.IsiTunesLib)
                 {
                     LeftMenuDetailViewList = _devicesViewModel.DictionaryLeftMenu.ContainsKey("iTunesMenu") ? _devicesViewModel.DictionaryLeftMenu["iTunesMenu"] : null;
                     LoadControl = iTuneslibViewControl;
+                    TotalTextInfo = "";
                     SetNoConnectVisibility(Visibility.Collapsed);
                     return;
                 }

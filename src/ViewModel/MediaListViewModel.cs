@@ -392,7 +392,7 @@ namespace TransferUI.ViewModel
                     // 240 s, 4,000,000 and 5,000,000 bytes, give (2, 420, 9000000).
                     long totaltime = _trackRepository.TrackEnittyList.Sum((TrackEntity t) => { return t.TimeSeconds; });
                     long totalsize = _trackRepository.TrackEnittyList.Sum((TrackEntity t) => { return t.FileSize.ByteCount; });
-                    viewmodel.TotalMediaInfo(count, totaltime, totalsize);
+                    if (MainWindowViewModel.IsShownPage(this)) viewmodel.TotalMediaInfo(count, totaltime, totalsize);
                     foreach (TrackEntity entity in _trackRepository.TrackEnittyList)
                     {
                         TrackViewModel model = new TrackViewModel(entity);
@@ -404,7 +404,7 @@ namespace TransferUI.ViewModel
                 {
                     // An empty or missing list still resets the main window totals to zero, so
                     // values from the previously shown node are not left behind.
-                    viewmodel.TotalMediaInfo(0, 0, 0);
+                    if (MainWindowViewModel.IsShownPage(this)) viewmodel.TotalMediaInfo(0, 0, 0);
                 }
             }
             IsLoad = false;
@@ -431,7 +431,7 @@ namespace TransferUI.ViewModel
         internal void UpdateTotal()
         {
             UpdateLeftMenuViewModel();
-            if (!IsLoad && IsUpdateTotal)
+            if (!IsLoad && IsUpdateTotal && MainWindowViewModel.IsShownPage(this))
             {
                 MainWindow window = MainViewManager.getInstence().MainWindowObject;
                 if (window != null)
@@ -583,7 +583,7 @@ namespace TransferUI.ViewModel
                                 int count = AllSelectTracks.Count();
                                 long totaltime = AllSelectTracks.Sum((TrackViewModel t) => { return t.TimeSeconds; });
                                 long totalsize = AllSelectTracks.Sum((TrackViewModel t) => { return t.ByteCount; });
-                                viewmodel.TotalMediaInfo(count, totaltime, totalsize);
+                                if (MainWindowViewModel.IsShownPage(this)) viewmodel.TotalMediaInfo(count, totaltime, totalsize);
                             }
                             #endregion
 

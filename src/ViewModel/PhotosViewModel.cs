@@ -178,7 +178,7 @@ namespace TransferUI.ViewModel
         public void TotalCollection()
         {
             MainWindow mainWin = MainViewManager.getInstence().MainWindowObject;
-            if (mainWin != null&&this.PhotoCollection!=null)
+            if (mainWin != null&&this.PhotoCollection!=null&&MainWindowViewModel.IsShownPage(this))
             {
                 MainWindowViewModel baseInfo = mainWin.DataContext as MainWindowViewModel;
                 if (baseInfo != null)

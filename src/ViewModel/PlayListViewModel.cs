@@ -583,6 +583,7 @@ namespace TransferUI.ViewModel
         /// <param name="MediaList"></param>
         internal void TotalMediaInfo(ObservableCollection<TrackViewModel> MediaList)
         {
+            if (!MainWindowViewModel.IsShownPage(this)) return;
             MainWindowViewModel mainwindowvm = MainViewManager.getInstence().MainWindowVm;
             if (MediaList != null && MediaList.Count > 0)
             {

@@ -82,6 +82,7 @@ namespace TransferUI.ViewModel
         internal void TotalMediaInfo()
         {
             UpdateLeftMenuViewModel();
+            if (!MainWindowViewModel.IsShownPage(this)) return;
             MainWindowViewModel mainWindowVm = MainViewManager.getInstence().MainWindowVm;
             if (VoiceMemosDetailCollection != null && VoiceMemosDetailCollection.Count > 0)
             {
