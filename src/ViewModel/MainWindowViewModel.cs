@@ -76,6 +76,7 @@ namespace TransferUI.ViewModel
                 iTunesTab.DeviceIdentity = "";
                 iTunesTab.DeviceName = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesLib.ToString());
                 iTunesTab.VisibilityClose = Visibility.Collapsed;
+                iTunesTab.VisibilityCharging = Visibility.Collapsed;
                 iTunesTab.PropertyChanged += new PropertyChangedEventHandler(Tab_PropertyChanged);
                 TabButtonControlList.Add(iTunesTab);
             }
@@ -257,7 +258,6 @@ namespace TransferUI.ViewModel
             TabHeaderViewModel tab = new TabHeaderViewModel();
             tab.DeviceIdentity = identity;
             tab.DeviceName = (ipod != null) ? ipod.DeviceInfo.DeviceName : identity;
-            tab.VisibilityCharging = Visibility.Hidden;
             tab.VisibilityWifi = identity.Contains(DeviceBaseInfo.WIFI) ? Visibility.Visible : Visibility.Hidden;
             ConnDevicesManager.getInstence().AddConnDevicesSerialnumber(identity);
 
