@@ -635,7 +635,7 @@ namespace TransferUI.ViewModel.ShareViewModel
                         }
                     }
                 }
-                else if (this._transType == TransferType.ToMac)
+                else if (this._transType == TransferType.Import)
                 {
                     if (this._IsWillLimit)
                     {
@@ -644,7 +644,7 @@ namespace TransferUI.ViewModel.ShareViewModel
                     else
                     {
                         int importNum = 0;
-                        // To-computer transfers count imports against the source device.
+                        // Imports are counted against the device given, as the import gate counts them.
                         importNum = GetTransCount(this._srcIdentity, RegKeyEnum.IP2PMOVE);
                         int transNum = software.ImportNum - importNum;
                         transNum = transNum >= 0 ? transNum : 0;
