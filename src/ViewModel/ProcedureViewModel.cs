@@ -114,7 +114,7 @@ namespace TransferUI.ViewModel
                     }
                     else
                     {
-                        playListVm.ResetPlayListDate();
+                        playListVm.RefreshPlayList();
                     }
                 }
             }
