@@ -121,7 +121,9 @@ namespace TransferUI.ViewModel
             transResult.MessageContent = successcount > 1 ? LanguageResManager.GetResourceValue("Message_Result_Havebeen") :
                 LanguageResManager.GetResourceValue("Message_Result_Hasbeen");
             transResult.FailCount = failedcount.ToString();
-            transResult.SkippedCount = skippedcount.ToString();
+            transResult.SkippedCount = skippedcount > 1 ? skippedcount + LanguageResManager.GetResourceValue("Message_Result_Items") :
+                skippedcount + LanguageResManager.GetResourceValue("Message_Result_Item");
+            transResult.Message = LanguageResManager.GetResourceValue("Message_Result_SkippedOrFailed");
             transResult.ProductName = SoftwareInfo.getInstence().ProductName;
             int playlistCount = result.PlaylistResultInfoList.Count;
             transResult.PlaylistCount = playlistCount > 1 ? playlistCount + LanguageResManager.GetResourceValue("Message_Result_Playlists") :
