@@ -260,14 +260,33 @@ namespace CalrivioPodLib.ToolsAction
     public static class WinProcessHelper
     {
         /// <summary>
-        /// Running processes (name without extension, id).
+        /// Running processes of the desktop library's sync software: those whose program file lies
+        /// in the desktop library's folder (program file name such as "ath.exe", id). None when that
+        /// folder is not set.
         /// </summary>
         public static List<ProcessEntry> GetUsedProcess()
         {
             List<ProcessEntry> list = new List<ProcessEntry>();
+            string folder = ToolsHelper.Tool.CommonTools.iTunesFolderPath(ToolsHelper.Tool.CommonTools.FolderType.Folder);
+            if (string.IsNullOrEmpty(folder))
+            {
+                return list;
+            }
+            folder = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             foreach (Process process in Process.GetProcesses())
             {
-                list.Add(new ProcessEntry { Processname = process.ProcessName, Pid = process.Id });
+                try
+                {
+                    string file = process.MainModule.FileName;
+                    if (file.StartsWith(folder, StringComparison.OrdinalIgnoreCase))
+                    {
+                        list.Add(new ProcessEntry { Processname = Path.GetFileName(file), Pid = process.Id });
+                    }
+                }
+                catch (Exception)
+                {
+                    // Processes of other users and of the system do not show their program file.
+                }
                 process.Dispose();
             }
             return list;
