@@ -128,6 +128,10 @@ namespace CalrivioPodLib.Transfer
                         detail = ex.Message;
                     }
                 }
+                if (outcome == Outcome.Unsupported)
+                {
+                    detail = dst.DeviceInfo.DeviceName;
+                }
                 if (outcome == Outcome.Success)
                 {
                     SuccessCount++;

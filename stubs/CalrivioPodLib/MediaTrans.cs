@@ -273,7 +273,8 @@ namespace CalrivioPodLib.Transfer.MediaTrans
     }
 
     /// <summary>
-    /// Files of this machine into a device.
+    /// Files of this machine into a device. A file whose extension the target node's file dialog
+    /// does not offer (CommonTools.GetSupportFilterFile) is not copied and fails.
     /// </summary>
     public class FileImporter : AbstractProgress
     {
@@ -306,6 +307,11 @@ namespace CalrivioPodLib.Transfer.MediaTrans
             {
                 Require(dst);
                 string source = string.IsNullOrEmpty(f.FilePath) && f.Track != null ? f.Track.Location : f.FilePath;
+                string patterns = CommonTools.GetSupportFilterFile(_targetNode == Nodes.Category_BooksMedia ? "Category_iBooks" : _targetNode.ToString(), dst.DeviceInfo.IsSupportVideo);
+                if (!patterns.Split(';').Contains("*" + Path.GetExtension(source).ToLowerInvariant()))
+                {
+                    return Outcome.Unsupported;
+                }
                 MediaType type = f.IsContainMediaType ? (MediaType)f.MediaTypeInt : nodeType ?? TransferRules.TypeForFile(source, f.IsVideo);
                 if (type == MediaType.Book && Path.GetExtension(source).Equals(".pdf", StringComparison.OrdinalIgnoreCase))
                 {

@@ -9,7 +9,8 @@
 // Result reason texts are language resource keys: Trans_Result_Success, Trans_Result_Exist,
 // Trans_Result_NotFound ({0} = path), Trans_Result_Failed ({0} = error), Trans_Result_Limit, and
 // the same keys with "App" after "Trans_Result_" for apps; playlists use
-// Trans_Result_Playlist_Success and Trans_Result_Playlist_Exist.
+// Trans_Result_Playlist_Success and Trans_Result_Playlist_Exist. A file the target node does not
+// take gets MSG_IMP_Device_Supported_Media ({0} = device name, {1} = the file's extension).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +77,8 @@ namespace CalrivioPodLib.Transfer
         Exists,
         Missing,
         Failed,
-        Limit
+        Limit,
+        Unsupported
     }
 
     internal static class TransferRules
@@ -300,6 +302,12 @@ namespace CalrivioPodLib.Transfer
                 case Outcome.Limit:
                     reason = "Limit";
                     type = ResultTypeEnum.Skip;
+                    break;
+                case Outcome.Unsupported:
+                    prefix = "";
+                    reason = "MSG_IMP_Device_Supported_Media";
+                    args = new object[] { detail ?? "", Path.GetExtension(name) };
+                    type = ResultTypeEnum.Failed;
                     break;
                 case Outcome.Missing:
                     reason = "NotFound";
