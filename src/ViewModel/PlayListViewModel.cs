@@ -319,6 +319,7 @@ namespace TransferUI.ViewModel
                         {
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
+                                PlaylistMediaTracks = new ObservableCollection<TrackViewModel>();
                                 if (IsUpdateTotal)
                                 {
                                     TotalMediaInfo(null);
