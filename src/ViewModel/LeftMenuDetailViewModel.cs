@@ -1430,6 +1430,7 @@ namespace TransferUI.ViewModel
                     appProgressView.Owner = MainViewManager.getInstence().MainWindowObject;
                     appProgressView.DataContext = appPro;
                     appProgressView.ShowDialog();
+                    appVM.RefreshApp(); // the progress adds installed apps to the page only for a device source
                 }
             }
         }

@@ -107,7 +107,8 @@ namespace TransferUI.ViewModel
                 NodeTracks(lib, "", false).Count);
             foreach (Playlist playlist in CategoryPlaylists(lib))
             {
-                AddMenu(playlist.Playlistpersistentid, playlist.Name, LeftTreeNodesEnum.Category_iTunesLib, playlist.Distinguishedkind,
+                // Apps node: titled like a device's apps page, which ImporterPart looks up by title
+                AddMenu(playlist.Playlistpersistentid, playlist.Distinguishedkind == (int)iTunesType.Applications ? LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_Applications.ToString()) : playlist.Name, LeftTreeNodesEnum.Category_iTunesLib, playlist.Distinguishedkind,
                     NodeTracks(lib, playlist.Playlistpersistentid, playlist.Distinguishedkind == 8).Count);
             }
             AddMenu(PlayListNodeKey, LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesLibPlayList.ToString()), LeftTreeNodesEnum.Category_iTunesLibPlayList, 0,
