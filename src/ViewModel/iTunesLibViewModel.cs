@@ -275,7 +275,7 @@ namespace TransferUI.ViewModel
         }
 
         /// <summary>
-        /// 用户播放列表：kind 0, not smart and not the master list (that is the all-media node).
+        /// 用户播放列表：kind 0 and not smart.
         /// </summary>
         private static List<Playlist> UserPlaylists(Library lib)
         {
@@ -283,7 +283,7 @@ namespace TransferUI.ViewModel
             {
                 return new List<Playlist>();
             }
-            return lib.Playlists.FindAll(p => p.Distinguishedkind == 0 && p.Smartinfo == null && !p.Master);
+            return lib.Playlists.FindAll(p => p.Distinguishedkind == 0 && p.Smartinfo == null);
         }
 
         /// <summary>

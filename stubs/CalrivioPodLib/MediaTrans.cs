@@ -581,7 +581,7 @@ namespace CalrivioPodLib.Transfer.MediaTrans
                     return outcome;
                 }
             });
-            foreach (iTunesAnalyze.Entity.Playlist playlist in _playlists.Where(p => !p.Master))
+            foreach (iTunesAnalyze.Entity.Playlist playlist in _playlists)
             {
                 MakePlaylist(dst, playlist.Name, (playlist.Items ?? new List<int>()).Where(copies.ContainsKey).Select(id => copies[id]));
             }

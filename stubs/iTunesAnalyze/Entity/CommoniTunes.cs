@@ -101,7 +101,8 @@ namespace iTunesAnalyze.Entity
                     foreach (NSObject item in playlists)
                     {
                         NSDictionary dict = item as NSDictionary;
-                        if (dict == null)
+                        // The library's master list is not handed on: the program never expects it
+                        if (dict == null || GetBool(dict, "Master"))
                         {
                             continue;
                         }
@@ -211,7 +212,6 @@ namespace iTunesAnalyze.Entity
         {
             Playlist playlist = new Playlist();
             playlist.Name = GetString(dict, "Name");
-            playlist.Master = GetBool(dict, "Master");
             playlist.Playlistid = GetInt(dict, "Playlist ID");
             playlist.Playlistpersistentid = GetString(dict, "Playlist Persistent ID");
             playlist.Distinguishedkind = GetInt(dict, "Distinguished Kind");
