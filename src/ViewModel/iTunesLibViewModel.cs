@@ -107,7 +107,8 @@ namespace TransferUI.ViewModel
                 NodeTracks(lib, "", false).Count);
             foreach (Playlist playlist in CategoryPlaylists(lib))
             {
-                AddMenu(playlist.Playlistpersistentid, playlist.Name, LeftTreeNodesEnum.Category_iTunesLib, playlist.Distinguishedkind,
+                // Apps node: titled like a device's apps page, which ImporterPart looks up by title
+                AddMenu(playlist.Playlistpersistentid, playlist.Distinguishedkind == (int)iTunesType.Applications ? LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_Applications.ToString()) : playlist.Name, LeftTreeNodesEnum.Category_iTunesLib, playlist.Distinguishedkind,
                     NodeTracks(lib, playlist.Playlistpersistentid, playlist.Distinguishedkind == 8).Count);
             }
             AddMenu(PlayListNodeKey, LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_iTunesLibPlayList.ToString()), LeftTreeNodesEnum.Category_iTunesLibPlayList, 0,
@@ -274,7 +275,7 @@ namespace TransferUI.ViewModel
         }
 
         /// <summary>
-        /// 用户播放列表：kind 0, not smart and not the master list (that is the all-media node).
+        /// 用户播放列表：kind 0 and not smart.
         /// </summary>
         private static List<Playlist> UserPlaylists(Library lib)
         {
@@ -282,7 +283,7 @@ namespace TransferUI.ViewModel
             {
                 return new List<Playlist>();
             }
-            return lib.Playlists.FindAll(p => p.Distinguishedkind == 0 && p.Smartinfo == null && !p.Master);
+            return lib.Playlists.FindAll(p => p.Distinguishedkind == 0 && p.Smartinfo == null);
         }
 
         /// <summary>
