@@ -780,6 +780,10 @@ namespace TransferUI.ViewModel
                 }
                 Battery = ipod.DeviceInfo.CurrentCapacity + "%";
             }
+            if (_tabViewModel != null)
+            {
+                _tabViewModel.VisibilityCharging = Visibility.Visible;
+            }
         }
         /// <summary>
         /// 加载容量信息

@@ -1751,9 +1751,10 @@ namespace TransferUI.ViewModel
                                 }
 
                                 View.Dialog.ProgressView progressView = new View.Dialog.ProgressView();
-                                // The trailing true is forwarded to ProgressViewModel for playlist
-                                // imports.
-                                ProgressViewModel pro = new ProgressViewModel(abstractFileImporter, playListVM, OperatingType.Import, IdentifyKey, progressView,true);
+                                // The trailing flag tells ProgressViewModel whether the master
+                                // playlist is the target: its songs are then reloaded, otherwise
+                                // the playlist page reloads the selected playlist.
+                                ProgressViewModel pro = new ProgressViewModel(abstractFileImporter, playListVM, OperatingType.Import, IdentifyKey, progressView,isSmartPlaylist.IsMaster);
                                 progressView.DataContext = pro;
                                 //设置进度框的父窗口为主窗口                        
                                 progressView.Owner = MainViewManager.getInstence().MainWindowObject;

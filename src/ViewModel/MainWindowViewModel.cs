@@ -258,6 +258,7 @@ namespace TransferUI.ViewModel
             TabHeaderViewModel tab = new TabHeaderViewModel();
             tab.DeviceIdentity = identity;
             tab.DeviceName = (ipod != null) ? ipod.DeviceInfo.DeviceName : identity;
+            tab.VisibilityCharging = Visibility.Hidden;
             tab.VisibilityWifi = identity.Contains(DeviceBaseInfo.WIFI) ? Visibility.Visible : Visibility.Hidden;
             ConnDevicesManager.getInstence().AddConnDevicesSerialnumber(identity);
 
@@ -585,6 +586,7 @@ namespace TransferUI.ViewModel
             }
             else
             {
+                LeaveShownPage();
                 IsCloseLastTab = true;
                 LeftMenuDetailViewList = null;
                 LoadControl = null;
