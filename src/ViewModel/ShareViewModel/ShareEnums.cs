@@ -16,7 +16,6 @@ namespace TransferUI.ViewModel.ShareViewModel
     {
         Import,
         Export,
-        ToDevice,
-        ToMac
+        ToDevice
     }
 }
