@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using CalrivioPodLib;
 using CalrivioPodLib.CPod;
 using ToolsHelper.RegisterInfo;
@@ -462,6 +463,9 @@ namespace TransferUI.ViewModel
             }
             else if (page is SettingViewModel)
             {
+                // A tab click takes no focus: the box still being typed in gives its value first.
+                TextBox box = FocusManager.GetFocusedElement(FocusManager.GetFocusScope(view)) as TextBox;
+                if (box != null && view.IsAncestorOf(box)) box.GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 ((SettingViewModel)page).SetConfigInfo();
                 ((SettingViewModel)page).HideSummaryReLoad(Visibility.Visible);
             }

@@ -331,8 +331,8 @@ namespace TransferUI.ViewModel
                     IsLoad = false;
                     IsUpdateTotal = true;
                     // Called directly because the handler is detached, so the side menu count
-                    // would otherwise keep the old value.
-                    UpdateLeftMenuViewModel();
+                    // and the totals bar would otherwise keep the old values.
+                    UpdateTotal();
                     AllSelectTracks.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(OnCollectionChanged);
                 }));
 
