@@ -309,7 +309,10 @@ namespace TransferUI.ViewModel
         {
             // Turning totals off keeps UpdateTotal from pushing partial counts to the main window
             // while the list is rebuilt; it is turned back on inside the dispatcher block, after
-            // the last track is added.
+            // the last track is added. The node is stored first, as in the constructor, since the
+            // count update and every later command look it up by these two values.
+            _identifyKey = identfy;
+            _selectType = selectType;
             IsUpdateTotal = false;
             _trackRepository = TrackRepository.CreateInstence();
             _trackRepository.QueryMediaOrPlayList(identfy, selectType, false);
@@ -334,6 +337,10 @@ namespace TransferUI.ViewModel
                     // and the totals bar would otherwise keep the old values.
                     UpdateTotal();
                     AllSelectTracks.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(OnCollectionChanged);
+                    // As in a refresh, an open filter bar is rebuilt from the reloaded tracks, so
+                    // it no longer lists deleted tracks or the replaced track objects.
+                    MainWindowViewModel mainvm = MainViewManager.getInstence().MainWindowVm;
+                    if (mainvm != null && mainvm.FilterEnabled) LoadFilterMeadiaTrachs();
                 }));
 
         }
@@ -972,8 +979,9 @@ namespace TransferUI.ViewModel
 
         #region 移除过滤信息
         /// <summary>
-        /// Removes a track from the filtered view and drops its genre, artist and album entries,
-        /// then recounts each header. The full list is not touched.
+        /// Removes a track from the filtered view and drops its genre, artist and album entries
+        /// that no other track left in the view has, then recounts each header. The full list is
+        /// not touched.
         /// </summary>
         public void RemoveFiltersDate(TrackViewModel t)
         {
@@ -995,7 +1003,7 @@ namespace TransferUI.ViewModel
             string GenreMsg = LanguageResManager.GetResourceValue("Filter_No_genre");
             string checkValue = string.IsNullOrEmpty(t.Genre) ? GenreMsg : t.Genre;
             FilterListDataViewModel ff = GenreTracks.Count <= 0 ? null : GenreTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-            if (ff != null)
+            if (ff != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Genre) ? GenreMsg : m.Genre) == checkValue; }))
             {
                 if (GenreTracks != null && GenreTracks.Count() > 0)
                 {
@@ -1009,7 +1017,7 @@ namespace TransferUI.ViewModel
             string AristMsg = LanguageResManager.GetResourceValue("Filter_No_arist");
             string checkValue = string.IsNullOrEmpty(t.Artist) ? AristMsg : t.Artist;
             FilterListDataViewModel ff = AristTracks.Count <= 0 ? null : AristTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-            if (ff != null)
+            if (ff != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Artist) ? AristMsg : m.Artist) == checkValue; }))
             {
                 if (AristTracks != null && AristTracks.Count() > 0)
                 {
@@ -1023,7 +1031,7 @@ namespace TransferUI.ViewModel
             string AlbumMsg = LanguageResManager.GetResourceValue("Filter_No_album");
             string checkValue = string.IsNullOrEmpty(t.Album) ? AlbumMsg : t.Album;
             FilterListDataViewModel ff = AlbumTracks.Count <= 0 ? null : AlbumTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-            if (ff != null)
+            if (ff != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Album) ? AlbumMsg : m.Album) == checkValue; }))
             {
                 if (AlbumTracks != null && AlbumTracks.Count() > 0)
                 {
@@ -1096,7 +1104,7 @@ namespace TransferUI.ViewModel
                 {
                     if (!isShiftDown && AllSelectTracks != null && AllSelectTracks.Count > 0)
                     {
-                        Thread thread = new Thread(() =>
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
                                 if (filtervM.IsAllSelect)
                                 {
@@ -1110,8 +1118,9 @@ namespace TransferUI.ViewModel
                                 {
                                     trackGenreVM = AllSelectTracks.SelectMany(t => GenreTracks, (t, d) => new { t, d }).Where(a => a.d.IsSelected == true && a.t.Genre == IsNoName(a.d.DisplayValue)).Select(a => a.t).ToList();
                                 }
-                                // The query runs off the UI thread, but the bound collections are
-                                // only changed on the dispatcher.
+                                // The query runs queued on the UI thread, after this selection
+                                // change is done: the bound lists are read and changed only there,
+                                // and quick picks are applied one after another in their order.
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
                                     {
 									FilterMediaTracks.Clear();
@@ -1137,8 +1146,7 @@ namespace TransferUI.ViewModel
                                         #endregion
                                     }));
 
-                            });
-                        thread.Start();
+                            }));
                     }
 
 
@@ -1162,7 +1170,7 @@ namespace TransferUI.ViewModel
                 FilterListDataViewModel filtervM = sender as FilterListDataViewModel;
                 if (e.PropertyName == "IsSelected" && filtervM.IsSelected && !isShiftDown)
                 {
-                    Thread thread = new Thread(() =>
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                             if (trackGenreVM == null || trackGenreVM.Count == 0)
                             {
@@ -1209,8 +1217,7 @@ namespace TransferUI.ViewModel
 
                                     #endregion
                                 }));
-                    });
-                    thread.Start();
+                    }));
 
                 }
             }
@@ -1231,7 +1238,7 @@ namespace TransferUI.ViewModel
                 FilterListDataViewModel filtervM = sender as FilterListDataViewModel;
                 if (e.PropertyName == "IsSelected" && (sender as FilterListDataViewModel).IsSelected && !isShiftDown)
                 {
-                    Thread thread = new Thread(() =>
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                             List<TrackViewModel> trackVM = null;
                             if (trackAristVM == null || trackAristVM.Count == 0)
@@ -1266,8 +1273,7 @@ namespace TransferUI.ViewModel
 
                                 }));
 
-                    });
-                    thread.Start();
+                    }));
                 }
             }
             catch (Exception ex)
