@@ -255,7 +255,8 @@ namespace TransferUI.ViewModel
                         foreach (PlayListEntity playListEntity in _trackRepository.PlayEntityList)
                         {
                             playlistVm = new PlayListDetailViewModel(playListEntity);
-                            if (playListEntity.Id == playlistid)
+                            // The highlight follows the playlist whose songs are loaded below.
+                            if ((IsRefresh && playlistid != 0L) ? playListEntity.Id == playlistid : playListEntity.IsMaster)
                             {
                                 playlistVm.IsSelected = true;
                             }
@@ -334,20 +335,21 @@ namespace TransferUI.ViewModel
                         // load.
                         Thread.Sleep(500);
                     }
-                    // While this flag is true, the IsSelected change made above does not start a
-                    // second track load in playlistVm_PropertyChanged. It is cleared only after
-                    // this thread has loaded the songs.
-                    IsRefreshLoading = false;
-                    if (IsRefresh)
+                }
+                // While this flag is true, the IsSelected change made above does not start a
+                // second track load in playlistVm_PropertyChanged. It is cleared only after this
+                // thread has loaded the songs, or found no playlists, and the loading dialog closes
+                // either way.
+                IsRefreshLoading = false;
+                if (IsRefresh)
+                {
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        if (messageviewmodel != null)
                         {
-                            if (messageviewmodel != null)
-                            {
-                                messageviewmodel.MessageViewObject.Close();
-                            }
-                        }));
-                    }
+                            messageviewmodel.MessageViewObject.Close();
+                        }
+                    }));
                 }
                 // IsUpdateTotal is restored at the end of every load, so the skip set by
                 // ResetPlayListDate lasts for one load only.
@@ -523,6 +525,9 @@ namespace TransferUI.ViewModel
                     }
                     else
                     {
+                        // A master playlist left empty, e.g. after its last songs were deleted,
+                        // empties the right list too.
+                        PlaylistMediaTracks.Clear();
                         TotalMediaInfo(null);
                     }
                 }
@@ -537,10 +542,10 @@ namespace TransferUI.ViewModel
             if (playlistvmitem != null && mediaListview != null && mediaListview.ContextMenu != null && mediaListview.ContextMenu.Items.Count > 0)
             {
                 int itemscount = mediaListview.ContextMenu.Items.Count;
-                // The last context-menu item is taken as the "add to playlist" parent. Its
-                // children are rebuilt only if it already has some entries.
+                // The last context-menu item is taken as the "add to playlist" parent when it is
+                // the menu's playlist entry; its children are rebuilt even when it is empty.
                 MenuItem AddMediaToPlayListparentmenu = mediaListview.ContextMenu.Items[itemscount - 1] as MenuItem;
-                if (AddMediaToPlayListparentmenu != null && AddMediaToPlayListparentmenu.Items != null && AddMediaToPlayListparentmenu.Items.Count > 0)
+                if (AddMediaToPlayListparentmenu != null && AddMediaToPlayListparentmenu.Items != null && "playlist".Equals(AddMediaToPlayListparentmenu.Tag))
                 {
                     AddMediaToPlayListparentmenu.Items.Clear();
                     // Only ordinary user playlists are valid targets. Podcast, audiobook, iTunes
