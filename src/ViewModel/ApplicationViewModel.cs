@@ -336,6 +336,12 @@ namespace TransferUI.ViewModel
                 t.Start();
 
             }
+            else
+            {
+                // With no apps no loader runs, so the reload button disabled above is enabled
+                // again here.
+                SetMainWidowToolBtn(true);
+            }
             // Runs right away, without waiting for the background loader.
             _ipod.ApplicationManager.SetHandleInfo();
         }

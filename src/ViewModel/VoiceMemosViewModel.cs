@@ -47,9 +47,9 @@ namespace TransferUI.ViewModel
                 {
                     VoiceMemosDetailCollection = new ObservableCollection<VoiceMemosDetailViewModel>();
                 }
-                // The handler is attached only to this collection instance. The property setter
-                // does not attach it again, so code that replaces the collection calls
-                // TotalMediaInfo itself.
+                // The handler is attached to this collection instance. The property setter does
+                // not attach it again, so code that replaces the collection attaches it to the new
+                // instance and calls TotalMediaInfo itself.
                 VoiceMemosDetailCollection.CollectionChanged += VoiceMemosDetailCollection_CollectionChanged;
                 if (CheckVoiceMemosDB())
                 {
@@ -196,20 +196,22 @@ namespace TransferUI.ViewModel
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         // Replacing the collection raises one property change instead of one event
-                        // per item. The new instance has no CollectionChanged handler, hence the
-                        // explicit TotalMediaInfo call.
+                        // per item. The handler is attached to the new instance so later deletes
+                        // update the counts; the explicit call covers the replacement itself.
                         VoiceMemosDetailCollection = new ObservableCollection<VoiceMemosDetailViewModel>(voicememoslist);
+                        VoiceMemosDetailCollection.CollectionChanged += VoiceMemosDetailCollection_CollectionChanged;
                         TotalMediaInfo();
                         messageviewmodel.MessageViewObject.Close();
                     }));
                 }
                 else
                 {
-                    // On a null or empty list the previous items are kept, the totals are
-                    // recomputed and the loading dialog is closed.
+                    // On a null or empty list the list is emptied, the totals are recomputed and
+                    // the loading dialog is closed.
                     Thread.Sleep(400);
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
+                            VoiceMemosDetailCollection.Clear();
                             TotalMediaInfo();
                             messageviewmodel.MessageViewObject.Close();
                         }));
