@@ -662,11 +662,10 @@ namespace TransferUI.ViewModel
 
                                             string strCachePath = Properties.Settings.Default.ConvertCachePath.Trim();
                                             CalrivioPodLib.Transfer.MediaTrans.AbstractProgress abstractFileImporter = null;
-                                            // The pod was only tested for null in the AirSync gate
-                                            // above. Here it is dereferenced directly, so this
-                                            // branch assumes the device is still registered with
-                                            // the manager.
-                                            if (pod.DeviceInfo.IsAirSync)
+                                            // As in the AirSync gate above, a device no longer
+                                            // registered with the manager takes the plain importer,
+                                            // which then fails each file as not connected.
+                                            if (null != pod && pod.DeviceInfo.IsAirSync)
                                             {
                                                 abstractFileImporter = new CalrivioPodLib.Transfer.MediaTrans.AirSyncImporter(
                                                     IdentifyKey, trackImportList, CommonTool.ConvertNodesEnumByName(this.MenuResKey.ToString()), strCachePath);
@@ -1674,7 +1673,7 @@ namespace TransferUI.ViewModel
                                     CalrivioPodLib.ConfigerPlists.AppConfigPlist appConfigPlist = new CalrivioPodLib.ConfigerPlists.AppConfigPlist(iPod);
                                     View.Dialog.AppProgressView progressView = new View.Dialog.AppProgressView();
                                     CalrivioPodLib.Transfer.AppOperate.AbstractProgress abstractProcedure
-                                        = new CalrivioPodLib.Transfer.AppOperate.AppInstall(this.IdentifyKey, fileNames.ToList(), default(IPhoneConnector.ArchiveTypeEnum));
+                                        = new CalrivioPodLib.Transfer.AppOperate.AppInstall(this.IdentifyKey, fileNames.ToList(), appConfigPlist.AppExportToPCType);
                                     AppProgressViewModel pro = new AppProgressViewModel(abstractProcedure, appVM, OperatingType.Import, IdentifyKey, progressView);
                                     //设置进度框的父窗口为主窗口                        
                                     progressView.Owner = MainViewManager.getInstence().MainWindowObject;
@@ -2539,9 +2538,9 @@ namespace TransferUI.ViewModel
         {
             PlayListDetailViewModel playListDetailVM = null;
             PlayListViewModel playListVM = this.GetPlayListViewModel();
-            // The first selected playlist wins, and null means none is selected. The playlist view
-            // model must exist, because it is dereferenced without a test.
-            var playListSelect = playListVM.PlaylistTracks.Where(p => p.IsSelected);
+            // The first selected playlist wins, and null means none is selected or the playlist
+            // view model is missing.
+            var playListSelect = playListVM == null ? null : playListVM.PlaylistTracks.Where(p => p.IsSelected);
             if (playListSelect != null && playListSelect.Count() > 0)
             {
                 playListDetailVM = playListSelect.First();
@@ -2570,8 +2569,8 @@ namespace TransferUI.ViewModel
             CalrivioPodLib.IPod iPod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(IdentifyKey);
             // On every lookup the app view model's transfer settings are overwritten from the
             // device's app plist. Callers therefore always see current values, but only when the
-            // device is registered with the manager.
-            if (iPod != null)
+            // device is registered with the manager and has the page.
+            if (appViewModel != null && iPod != null)
             {
                 CalrivioPodLib.ConfigerPlists.AppConfigPlist appConfigPlist = new CalrivioPodLib.ConfigerPlists.AppConfigPlist(iPod);
                 appViewModel.ExportToiTunesType = appConfigPlist.AppExportToiTunesType;
