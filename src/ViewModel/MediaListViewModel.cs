@@ -340,7 +340,10 @@ namespace TransferUI.ViewModel
                     // As in a refresh, an open filter bar is rebuilt from the reloaded tracks, so
                     // it no longer lists deleted tracks or the replaced track objects.
                     MainWindowViewModel mainvm = MainViewManager.getInstence().MainWindowVm;
-                    if (mainvm != null && mainvm.FilterEnabled) LoadFilterMeadiaTrachs();
+                    if (mainvm != null && mainvm.FilterEnabled)
+                    {
+                        LoadFilterMeadiaTrachs();
+                    }
                 }));
 
         }
