@@ -591,6 +591,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                 dispatcher.Invoke(new Action(() =>
                 {
                     AristTracks.Clear();
+                    // The rebuilt list starts on "all", so tracks of artists picked before are
+                    // dropped.
+                    AristList = null;
                     //索引第一项为全选项的时候
                     string displayText = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), 0);
                     FilterListDataViewModel filtervM = new FilterListDataViewModel()
@@ -875,9 +878,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                             artisityems.First().IsSelected = false;
                         }
                     }
-                    // The artist-to-track match runs on a worker thread. CreateAlbum then rebuilds
-                    // the album list on the UI thread from the result.
-                    new Thread(() =>
+                    // The artist-to-track match is queued on the UI thread, so it runs after this
+                    // handler and before a later click changes the lists. CreateAlbum then
+                    // rebuilds the album list from the result.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         if (filtervM.IsAllSelect == false)
                         {
@@ -896,7 +900,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                             AristList = MediaTrackList;
                         }
                         CreateAlbum(AristList);
-                    }).Start();
+                    }));
 
                 }
                 else if (e.PropertyName == "IsSelected" && filtervM.IsSelected == false)
@@ -1062,7 +1066,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     // instead.
                     if (temps.First().IsAllSelect == true)
                     {
-                        selectFilterList = this.MediaTrackList;
+                        selectFilterList.AddRange(this.MediaTrackList);
                     }
                     else
                     {

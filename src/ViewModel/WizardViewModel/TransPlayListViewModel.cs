@@ -288,9 +288,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                     foreach (PlayListEntity playlistemtity in playlist)
                     {
                         WizardPlayListViewModel playlistVm = new WizardPlayListViewModel();
-                        // This tests a freshly constructed view model, not the entity, so it
-                        // reflects that type's default DistinguishedKind.
-                        if (playlistVm.DistinguishedKind != 17)
+                        // Playlists of distinguished kind 17 are left out.
+                        if (playlistemtity.DistinguishedKind != 17)
                         {
                             playlistVm.Name = playlistemtity.Name;
                             playlistVm.Id = playlistemtity.Id;

@@ -466,10 +466,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                 var tempItlPlayllist = tempPlayList.First();
                 if (tempPlayList != null)
                 {
-                    string audiobookName = LanguageResManager.GetResourceValue("iTunesLibrary_Menu_Audiobook");
-                    // The audiobook copy is recognised only by its MenuTitle matching the resource
-                    // name exactly.
-                    if (leftMenuDetailViewModel.MenuTitle == audiobookName)
+                    // The audiobook copy is recognised by the kind 8 it was given, since its
+                    // MenuTitle carries the file count after the name.
+                    if (8 == leftMenuDetailViewModel.Distinguishedkind)
                     {
                         FilteriTunesLib(tempItlPlayllist, TrackList, true);
                     }
@@ -559,6 +558,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
 
                     AristTracks.Clear();
+                    // The rebuilt list starts on "all", so tracks of artists picked before are
+                    // dropped.
+                    AristList = new List<Track>();
                     // The title starts with 0 and is rewritten each time a new artist is added.
                     // The count leaves out the "all" row. For example, 3 artists give Count 4 and
                     // a title showing 3.
@@ -958,7 +960,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     if (SelectFilterListAristTrackDataViewModel.First().IsAllSelect == true)
                     {
 
-                        ListFilterAlbums = ListEntity;
+                        ListFilterAlbums.AddRange(ListEntity);
 
                     }
                     else
