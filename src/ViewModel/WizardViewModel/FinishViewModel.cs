@@ -103,7 +103,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             set
             {
                 _cancelBtnCommand = value;
-                OnPropertyChanged("NextBtnCommand");
+                OnPropertyChanged("CancelBtnCommand");
             }
         }
 
@@ -386,13 +386,16 @@ namespace TransferUI.ViewModel.WizardViewModel
                 string di = WinzardStepManager.getInstence().SelectDeviceIdentity;
                 if (!string.IsNullOrEmpty(di))
                 {
-                    // Result of GetCIPodByKey is used without a null check, so the selected
-                    // identity must still match a connected device.
+                    // A target that is no longer connected keeps the wizard on the current page.
                     IPod ip = CIPodManager.getInstence().GetCIPodByKey(di);
+                    if (ip == null)
+                    {
+                        isNext = false;
+                    }
                     // A target reached over AirSync may only continue once
                     // CommonTool.CheckAirSyncProcess confirms it; otherwise the wizard stays on
                     // the current page.
-                    if (ip.DeviceInfo.IsAirSync)
+                    else if (ip.DeviceInfo.IsAirSync)
                     {
                         bool isAirOk = CommonTool.CheckAirSyncProcess();
                         if (isAirOk)
@@ -1383,10 +1386,8 @@ namespace TransferUI.ViewModel.WizardViewModel
 
                                     if (itunesTransFileList != null && itunesTransFileList.Count() > 0)
                                     {
-                                        // When the selection is neither apps nor books, and in the
-                                        // app case, toDeviceProgress is set only in the branches
-                                        // below, so the shared dialog further down still opens
-                                        // after the app dialog with a null transfer.
+                                        // Apps leave toDeviceProgress null, so the shared dialog
+                                        // further down opens only for books and other media.
                                         toDeviceProgress = new BookFileImporter(identify, itunesTransFileList);
                                     }
 
@@ -1400,12 +1401,15 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     toDeviceProgress = new iTunesToDevice(identify, trackList, convertPath);
                                 }
 
-                                ProgressView progress = new ProgressView();
-                                ProgressViewModel progressViewModel = new ProgressViewModel(toDeviceProgress,
-                                    null, OperatingType.toDevice, "", identify, progress);
-                                progress.DataContext = progressViewModel;
-                                progress.Owner = MainViewManager.getInstence().MainWindowObject;
-                                progress.ShowDialog();
+                                if (toDeviceProgress != null)
+                                {
+                                    ProgressView progress = new ProgressView();
+                                    ProgressViewModel progressViewModel = new ProgressViewModel(toDeviceProgress,
+                                        null, OperatingType.toDevice, "", identify, progress);
+                                    progress.DataContext = progressViewModel;
+                                    progress.Owner = MainViewManager.getInstence().MainWindowObject;
+                                    progress.ShowDialog();
+                                }
                             }
                         }
                         break;
@@ -1544,7 +1548,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     ProgressViewModel progressViewModel =
                                         new ProgressViewModel(toPCProgress,
                                                               null,
-                                                              OperatingType.toDevice,
+                                                              OperatingType.toPC,
                                                               "",
                                                               progress);
                                     progress.DataContext = progressViewModel;
@@ -1831,8 +1835,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogMessager.Write(string.Format("StackTrace:{0}---Message:{1}", ex.StackTrace, ex.Message), LogMessager.LogMessageType.Error);
             }
             return playlist;
         }
@@ -1864,15 +1869,14 @@ namespace TransferUI.ViewModel.WizardViewModel
                     string did = WinzardStepManager.getInstence().SelectDeviceIdentity;
                     if (!string.IsNullOrEmpty(did))
                     {
-                        // Result of GetCIPodByKey is used without a null check, as in
-                        // NextWizardPage.
+                        // A target that is no longer connected leaves the name empty.
                         IPod ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(did);
-                        string name = ipod.DeviceInfo.DeviceName;
+                        string name = ipod != null ? ipod.DeviceInfo.DeviceName : "";
                         if (!string.IsNullOrEmpty(name))
                         {
                             // Quote marks are removed from the device name before it is placed
                             // into the localized format string.
-                            name = name.Replace("\"", "").Replace("“", "");
+                            name = name.Replace("\"", "").Replace("“", "").Replace("”", "");
                         }
                         transfertoDevice.MenuTitle = string.Format(
                         LanguageResManager.GetResourceValue("iWizard_Menu_toOtherDevice"), name);
@@ -1912,10 +1916,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                     if (!string.IsNullOrEmpty(did))
                     {
                         IPod ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(did);
-                        string name = ipod.DeviceInfo.DeviceName;
+                        string name = ipod != null ? ipod.DeviceInfo.DeviceName : "";
                         if (!string.IsNullOrEmpty(name))
                         {
-                            name = name.Replace("\"", "").Replace("“", "");
+                            name = name.Replace("\"", "").Replace("“", "").Replace("”", "");
                         }
                         transfertoDevice.MenuTitle = string.Format(
                         LanguageResManager.GetResourceValue("iWizard_Menu_toOtherDevice"), name);

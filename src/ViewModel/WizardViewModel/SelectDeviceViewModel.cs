@@ -126,16 +126,14 @@ namespace TransferUI.ViewModel.WizardViewModel
                     }
 
                 }
-                // devices is never null here; only the count decides whether the target buttons
-                // are enabled.
+                // devices is never null here; only its count decides which branch runs.
                 if (devices != null && devices.Count > 0)
                 {
                     int count = 0;
                     foreach (var str in devices)
                     {
-                        // An identity with no IPod object is skipped without an entry, but count
-                        // still advances. If the first one is missing, no entry starts out
-                        // selected.
+                        // An identity with no IPod object is skipped without an entry, and count
+                        // advances only for listed entries, so the first listed one is selected.
                         CalrivioPodLib.IPod cIPod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(str);
                         if (cIPod != null)
                         {
@@ -144,9 +142,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                             string deviceName = cIPod.DeviceInfo.DeviceName;
                             if (!string.IsNullOrEmpty(deviceName))
                             {
-                                // Removes straight and left curly double quotes from the name
-                                // before it is shown.
-                                deviceName = deviceName.Replace("\"", "").Replace("“", "");
+                                // Removes straight and curly double quotes from the name before it
+                                // is shown.
+                                deviceName = deviceName.Replace("\"", "").Replace("“", "").Replace("”", "");
                             }
                             todevicesdVm.DeviceName = deviceName;
                             todevicesdVm.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDataAvailable, 2);
@@ -174,14 +172,14 @@ namespace TransferUI.ViewModel.WizardViewModel
                             // to keep the step manager in sync.
                             todevicesdVm.PropertyChanged += new PropertyChangedEventHandler(todevicesdVm_PropertyChanged);
                             DevicesCollection.Add(todevicesdVm);
-
+                            count++;
                         }
-                        count++;
                     }
                     // finsihViewModel is not null-checked on either branch, so page 1 must be a
-                    // FinishViewModel.
-                    selectViewModel.ToDeviceIsEnabled = true;
-                    finsihViewModel.IsNextEnabled = true;
+                    // FinishViewModel. The target buttons are enabled only when an entry was
+                    // listed.
+                    selectViewModel.ToDeviceIsEnabled = DevicesCollection.Count > 0;
+                    finsihViewModel.IsNextEnabled = DevicesCollection.Count > 0;
                     selectViewModel.SetToDevicesButton();
                 }
                 else

@@ -539,7 +539,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         {
                             // Straight and curly quote marks are removed from the name before it
                             // is placed inside the hint texts.
-                            devicename = devicename.Replace("\"", "").Replace("“", "");
+                            devicename = devicename.Replace("\"", "").Replace("“", "").Replace("”", "");
                         }
 
                     }

@@ -115,8 +115,9 @@ namespace TransferUI.ViewModel.WizardViewModel
         {
             isiTunesLib = iTunesLib;
             
-            // Pages are built in iTunes mode here, and the flag is stored before they are built.
-            this.CreatePages(true, iWizardOpen);
+            // Pages are built in the mode the argument gives, and the flag is stored before they
+            // are built.
+            this.CreatePages(iTunesLib, iWizardOpen);
             WintestObject = wintest; 
             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.WinzardStartView;
             WinzardStepManager.getInstence().WinzardType = WinzardType.Winzard;
