@@ -247,11 +247,13 @@ namespace TransferUI.ViewModel
         }
 
         /// <summary>
-        /// Stops the timer so the popup hides once, two seconds after it opened.
+        /// Stops the timer so the popup hides once, two seconds after it opened, and detaches this
+        /// handler, which the next opening attaches again.
         /// </summary>
         private void OnTick(Object sender, EventArgs e) 
         {
             _timer.Stop();
+            _timer.Tick -= new EventHandler(OnTick);
             this.IsOpen = false;
         } 
         

@@ -552,11 +552,18 @@ namespace TransferUI.ViewModel
             IsProgressShowLoadTips = System.Windows.Visibility.Visible;
             Thread thread = new Thread(delegate()
             {
-                // Unlike LoadDeviceCapacityDetail, nothing here is caught. If the refresh throws,
-                // the loading dialog is never closed.
-                ipod.RefreshDeviceInfo();
-                ipod.RefreshMusic();
-                ipod.EndSync();
+                // A failed read is caught so that it cannot end the program on this thread; the
+                // panels then show what was read before the failure, and the loading dialog still
+                // closes.
+                try
+                {
+                    ipod.RefreshDeviceInfo();
+                    ipod.RefreshMusic();
+                    ipod.EndSync();
+                }
+                catch (Exception)
+                {
+                }
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     SizePanel = System.Windows.Visibility.Visible;
@@ -807,8 +814,7 @@ namespace TransferUI.ViewModel
             {
                 // Only tracks whose file exists are counted. Music leaves out podcasts, audiobooks
                 // and video, while on iOS the books figure is made of exactly those podcasts and
-                // audiobooks. Ringtones are not excluded from music, so a ringtone track can be
-                // counted in both.
+                // audiobooks. On iOS ringtones are counted on their own and taken out of music.
                 DataBoundList<Track> tracks = ipod.Tracks.BindingList;
                 var audiofiles =
                     from p in tracks
@@ -835,6 +841,7 @@ namespace TransferUI.ViewModel
                     where p.MediaType == MediaType.Ringtone && p.FileIsExist == true
                     select p.FileSize.ByteCount;
                     RingTonesSize = ringfiles.Sum();
+                    MusicTotalSize -= RingTonesSize;
                 }
             }
         }

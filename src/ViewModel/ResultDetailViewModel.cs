@@ -331,23 +331,23 @@ namespace TransferUI.ViewModel
                             ResultDetailCollection.Add(RsultInfoEntity);
                         }));
                     }
-
-                    // Queued after all the row adds, so the count it reads includes every row. The
-                    // result is plural when there is more than one item and singular for 0 or 1.
-                    // For an empty or null list nothing is queued and the previous total stays.
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        if (this.ResultDetailCollection.Count() > 1)
-                        {
-                            this.TotalMessageCount = this.ResultDetailCollection.Count().ToString() + Utilities.LanguageResManager.GetResourceValue("Messsage_ResultDetail_items");
-                        }
-                        else
-                        {
-                            this.TotalMessageCount = this.ResultDetailCollection.Count().ToString() + Utilities.LanguageResManager.GetResourceValue("Messsage_ResultDetail_item");
-                        }
-                    })
-                    );
                 }
+
+                // Queued after all the row adds, so the count it reads includes every row. The
+                // result is plural when there is more than one item and singular for 0 or 1, so
+                // an empty or null list shows a count of 0 rather than the previous total.
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (this.ResultDetailCollection.Count() > 1)
+                    {
+                        this.TotalMessageCount = this.ResultDetailCollection.Count().ToString() + Utilities.LanguageResManager.GetResourceValue("Messsage_ResultDetail_items");
+                    }
+                    else
+                    {
+                        this.TotalMessageCount = this.ResultDetailCollection.Count().ToString() + Utilities.LanguageResManager.GetResourceValue("Messsage_ResultDetail_item");
+                    }
+                })
+                );
             });
 
             runAction.Start();

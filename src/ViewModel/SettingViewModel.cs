@@ -51,8 +51,8 @@ namespace TransferUI.ViewModel
         bool _exportAppToiTunesChecked;
         /// <summary>
         /// The field defaults here (export all, overwrite existing, allow upgrade, ringtone length)
-        /// match the fallbacks used when loading and saving, so a page that is saved before loading
-        /// writes those values.
+        /// match the fallbacks used when loading and saving; SetConfigInfo saves no group that was
+        /// hidden and so never loaded.
         /// </summary>
         bool _exportAllToiTunesChecked = true;
         bool _exportAppToPCChecked;
@@ -650,16 +650,27 @@ namespace TransferUI.ViewModel
         }
 
         /// <summary>
-        /// Saves all four option groups for the device in this order: transcoding, Wi-Fi, ringtone,
-        /// app. Each setter builds its values from the current UI state and returns without writing
-        /// when the device is not found.
+        /// Saves the option groups for the device in this order: transcoding, Wi-Fi, ringtone, app.
+        /// A group that SetDevicesOptionVisibility hides (all three general groups on Android, Wi-Fi
+        /// without Wi-Fi sync, ringtones without ringtone support) was never loaded, so it is not
+        /// saved over the device's stored options. Each setter builds its values from the current
+        /// UI state and returns without writing when the device is not found.
         /// </summary>
         public void SetConfigInfo()
         {
             this.SetTransCodingConfig();
-            this.SetWifiConfig();
-            this.SetRingToneConfig();
-            this.SetAppConfig();
+            if (GeneralVisibility == Visibility.Visible && WifiGroupVisibility == Visibility.Visible)
+            {
+                this.SetWifiConfig();
+            }
+            if (GeneralVisibility == Visibility.Visible && RingtoneGroupVisibility == Visibility.Visible)
+            {
+                this.SetRingToneConfig();
+            }
+            if (GeneralVisibility == Visibility.Visible)
+            {
+                this.SetAppConfig();
+            }
         }
         #endregion
         #region Private Methods

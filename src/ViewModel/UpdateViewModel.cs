@@ -467,9 +467,11 @@ namespace TransferUI.ViewModel
                     }
                     else
                     {
-                        // The collection is bound to the UI, so it is changed on the dispatcher.
-                        // The Count check stops a second entry being added when checks overlap.
-                        Application.Current.Dispatcher.BeginInvoke(new Action(
+                        // The collection is bound to the UI, so it is changed on the dispatcher,
+                        // and waited for, so the automatic window setup that follows sees the
+                        // entry. The Count check stops a second entry being added when checks
+                        // overlap.
+                        Application.Current.Dispatcher.Invoke(new Action(
                             delegate()
                             {
                                 if (UpgradeDetailViewList.Count == 0)
@@ -638,11 +640,11 @@ namespace TransferUI.ViewModel
         {
             InitialTips = LanguageResManager.GetResourceValue("UpdateView_Checking");
             linkwebhttp = "";
-            // Called from a worker thread in auto mode, where clearing the bound collection off
-            // the dispatcher thread can throw.
+            // Called from a worker thread in auto mode, so the bound collection is cleared on the
+            // dispatcher thread.
             if (UpgradeDetailViewList != null && UpgradeDetailViewList.Count > 0)
             {
-                UpgradeDetailViewList.Clear();
+                Application.Current.Dispatcher.Invoke(new Action(() => UpgradeDetailViewList.Clear()));
             }
         }
 

@@ -177,8 +177,8 @@ namespace TransferUI.ViewModel.WindowViewModel
                                 detailmodel.DeviceImage = "/Resources/Image/Wizard/ipod.png";
                             }
                             
-                            // i counts every tab that matched, even those with no device found, so
-                            // if the first tab's device is missing then no device starts selected.
+                            // i counts the devices listed, so the first one listed starts
+                            // selected even when an earlier tab's device is not found.
                             if (i == 0)
                             {
                                 _selectRestoreIdentity = tabbutton.DeviceIdentity;
@@ -188,8 +188,8 @@ namespace TransferUI.ViewModel.WindowViewModel
                             // _selectRestoreIdentity to the chosen device.
                             detailmodel.PropertyChanged += new PropertyChangedEventHandler(todevicesdVm_PropertyChanged);
                             DevicesCollection.Add(detailmodel);
+                            i++;
                         }
-                        i++;
                     }
                 }
             }
