@@ -42,9 +42,8 @@ namespace TransferUI.AttachBehavior.ListViewMenu
         private static double ContextMenuHeight = 0.0;
 
         /// <summary>
-        /// Only the most recently loaded ListView is kept here, and every Opened handler works on
-        /// it. With several lists attached, the menu content and commands come from whichever list
-        /// loaded last.
+        /// The ListView whose menu is opening; each Opened handler sets it from the menu's
+        /// PlacementTarget, so with several lists attached every menu works on its own list.
         /// </summary>
         private static ListView listview = null;
 
@@ -137,12 +136,12 @@ namespace TransferUI.AttachBehavior.ListViewMenu
 
         private static void listView_Loaded(object sender, RoutedEventArgs e)
         {
-            listview = sender as ListView;
+            ListView view = sender as ListView;
             ContextMenu menu = new ContextMenu();
 
             menu.Opened += new RoutedEventHandler(contextmenu_Opened);
             // Starts empty; entries are only added when the menu opens.
-            listview.ContextMenu = menu;
+            view.ContextMenu = menu;
 
         }
 
@@ -154,6 +153,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
         /// </summary>
         private static void contextmenu_Opened(object sender, RoutedEventArgs e)
         {
+            listview = ((ContextMenu)sender).PlacementTarget as ListView;
             if (listview == null)
             {
                 return;
@@ -270,8 +270,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
             }
             else if (listview.DataContext is VoiceMemosViewModel)
             {
-                // Voice memos get no media-library command even though that entry is still added
-                // to the menu.
+                // Voice memos get no media-library command, so that entry is added disabled.
                 VoiceMemosViewModel appvm = listview.DataContext as VoiceMemosViewModel;
                 deletemenu.Command = appvm.DeleteCommand;
                 ExportMenu.Command = appvm.ExportCommand;
@@ -286,6 +285,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
 
             if (softinfo.ProgramBaseInfo.AppType != ProgramType.ipodTransferBackup)
             {
+                iTunesMenu.IsEnabled = iTunesMenu.Command != null;
                 contextmenu.Items.Add(iTunesMenu);
             }
 
@@ -429,8 +429,9 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                         }
                     }
 
-                    // Added even when no command was set, so with one device the entry shows but
-                    // does nothing.
+                    // Added even when no command was set, so with one device the entry shows
+                    // disabled.
+                    tomainlibmenu.IsEnabled = tomainlibmenu.Command != null;
                     contextmenu.Items.Add(tomainlibmenu);
                 }
                 catch (Exception)
