@@ -18,8 +18,8 @@ namespace TransferUI.View
     public partial class ResultView : Window
     {
         /// <summary>
-        /// Set only in Window_Loaded; closing before a successful load makes CloseBtn_Click fail on
-        /// null.
+        /// Set only in Window_Loaded; it stays null when the load fails before the browser is made,
+        /// so CloseBtn_Click disposes it only when set.
         /// </summary>
         private WebBrowser wb;
         private WebBrowserOverlay wbo;
@@ -61,7 +61,8 @@ namespace TransferUI.View
         /// </summary>
         private void CloseBtn_Click(object sender, RoutedEventArgs e)
         {
-            wb.Dispose();
+            if (wb != null)
+                wb.Dispose();
             Process currentProcess = Process.GetCurrentProcess();
             try
             {
@@ -169,11 +170,11 @@ namespace TransferUI.View
 
             // 现在根据菜单实际高度调整窗体高度
             this.Height = e.NewSize.Height + MessagePromptPanel.Margin.Top + likeBorder.ActualHeight + likeBorder.Margin.Top + txtTitle.ActualHeight + txtTitle.Margin.Top + shareGrid.ActualHeight + shareGrid.Margin.Top + shareGrid.Margin.Bottom + lblTitle.ActualHeight + BottomBorder.ActualHeight + 18;
-            double height = System.Windows.Forms.SystemInformation.WorkingArea.Height;
+            double height = SystemParameters.WorkArea.Height;
             MainWindow mainWin = Utilities.MainViewManager.getInstence().MainWindowObject;
             if (mainWin != null)
             {
-                this.Top = height / 2 - this.Height / 2;
+                this.Top = SystemParameters.WorkArea.Top + height / 2 - this.Height / 2;
             }
         }
 

@@ -21,8 +21,8 @@ namespace TransferUI.View.Dialog
         }
 
         /// <summary>
-        /// The inactive window gets blur 5 and a greyed title. The title colour is not reset in
-        /// Window_Activated.
+        /// The inactive window gets blur 5 and a greyed title; Window_Activated restores the
+        /// title colour.
         /// </summary>
         void Window_Deactivated(object sender, EventArgs e)
         {
@@ -40,6 +40,7 @@ namespace TransferUI.View.Dialog
             dropShadow.BlurRadius = 8;
             dropShadow.ShadowDepth = 0;
             MainPanel.Effect = dropShadow;
+            lblTitle.ClearValue(ForegroundProperty);
         }
 
         private void CloseBtn_Click(object sender, RoutedEventArgs e)

@@ -148,8 +148,8 @@ namespace TransferUI.View.Dialog
                 + wpanelButton.ActualHeight + wpanelButton.Margin.Bottom + BottomBorder.ActualHeight
                 + CheckPanel.ActualHeight + 11 + CheckPanel.Margin.Top + wpanelButton.Margin.Top;
 
-            // WorkingArea is the primary screen without the taskbar, in pixels.
-            double workArea = SystemInformation.WorkingArea.Height;
+            // WorkArea is the primary screen without the taskbar, in device-independent units.
+            double workArea = SystemParameters.WorkArea.Height;
             MainWindow vx = MainViewManager.getInstence().MainWindowObject;
             // The dialog is repositioned only while a main window exists; otherwise it stays where
             // it is.
@@ -163,7 +163,7 @@ namespace TransferUI.View.Dialog
         {
             if (_isLoadMainWindow)
                 this.WindowPosition(mainwindow);
-            else this.Top = workArea / 2 - this.ActualHeight / 2;
+            else this.Top = SystemParameters.WorkArea.Top + workArea / 2 - this.Height / 2;
         }
 
         /// <summary>

@@ -65,12 +65,13 @@ namespace TransferUI.View.Dialog
         /// </summary>
         private void Window_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            double screenheight = System.Windows.Forms.SystemInformation.WorkingArea.Height;
+            // WorkArea is in device-independent units, like Top.
+            double screenheight = SystemParameters.WorkArea.Height;
             MainWindow model = MainViewManager.getInstence().MainWindowObject;
             // Repositioning happens only after the main window object exists.
             if (model != null)
             {
-                this.Top = (screenheight / 2) - e.NewSize.Height / 2;
+                this.Top = SystemParameters.WorkArea.Top + (screenheight / 2) - e.NewSize.Height / 2;
             }
         }
         #endregion

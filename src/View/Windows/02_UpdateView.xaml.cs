@@ -66,10 +66,11 @@ namespace TransferUI.View.Windows
                      updateContentPanel.Margin.Bottom + buttonPanel.ActualHeight + BottomBorder.ActualHeight +
                      HeadPanel.ActualHeight+10;
 
-           // Re-centres the window vertically on the primary screen's working area after each
-           // resize. For example, 1040 / 2 - 265 / 2 gives a Top of 387.5.
-           var height= System.Windows.Forms.SystemInformation.WorkingArea.Height;
-           Top = height/2 - Height/2;
+           // Re-centres the window vertically on the primary screen's working area (in
+           // device-independent units, like Top) after each resize. For example, with the work
+           // area at 0, 1040 / 2 - 265 / 2 gives a Top of 387.5.
+           var height= SystemParameters.WorkArea.Height;
+           Top = SystemParameters.WorkArea.Top + height/2 - Height/2;
         }
 
         private void Button_SizeChanged(object sender, SizeChangedEventArgs e)

@@ -962,7 +962,8 @@ namespace TransferUI.View.Windows
         private void FocusClick(object sender , RoutedEventArgs e)
         {
             TransferUI.Controls.ImageRadioButton rbtn = sender as TransferUI.Controls.ImageRadioButton;
-            if(rbtn != null)
+            // Like the arrow buttons, a click while a step is still animating is ignored.
+            if(rbtn != null && !IsPlayAnimation)
             {
                 ImageSourceModel centerImgModel = CenterImage.Tag as ImageSourceModel;
                 ImageSourceModel rbtnTagModel = rbtn.DataContext as ImageSourceModel;
