@@ -126,8 +126,10 @@ namespace TransferUI.Controls
             //Whether the new image is null
             if (e.NewValue != null && !string.IsNullOrEmpty(e.NewValue.ToString()))
             {
-                //Load resource
-                System.Windows.Application.GetResourceStream(new Uri("pack://application:,,," + e.NewValue.ToString()));
+                //Load resource, then close the stream it opens
+                System.Windows.Resources.StreamResourceInfo info = System.Windows.Application.GetResourceStream(new Uri("pack://application:,,," + e.NewValue.ToString()));
+                if (info != null)
+                    info.Stream.Dispose();
             }
         }
         #endregion

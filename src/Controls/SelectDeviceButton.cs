@@ -131,7 +131,7 @@ namespace TransferUI.Controls
 
         /// <summary>
         /// Resolves the new path as an application resource, so a bad path throws when it is set
-        /// rather than later at render. The stream it returns is not kept.
+        /// rather than later at render. The stream it returns is closed at once.
         /// </summary>
         private static void ImageSourceChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -139,7 +139,9 @@ namespace TransferUI.Controls
             // throw here.
             if (!string.IsNullOrEmpty(e.NewValue.ToString()))
             {
-                Application.GetResourceStream(new Uri("pack://application:,,," + ((string)e.NewValue)));
+                System.Windows.Resources.StreamResourceInfo info = Application.GetResourceStream(new Uri("pack://application:,,," + ((string)e.NewValue)));
+                if (info != null)
+                    info.Stream.Dispose();
             }
         }
 
@@ -165,7 +167,9 @@ namespace TransferUI.Controls
         {
             if (!string.IsNullOrEmpty(e.NewValue.ToString()))
             {
-                Application.GetResourceStream(new Uri("pack://application:,,," + ((string)e.NewValue)));
+                System.Windows.Resources.StreamResourceInfo info = Application.GetResourceStream(new Uri("pack://application:,,," + ((string)e.NewValue)));
+                if (info != null)
+                    info.Stream.Dispose();
             }
         }
 

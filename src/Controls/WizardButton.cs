@@ -175,7 +175,9 @@ namespace TransferUI.Controls
         {
             if (e.NewValue != null && !String.IsNullOrEmpty(e.NewValue.ToString()))
             {
-                Application.GetResourceStream(new Uri("pack://application:,,," + (string)e.NewValue));
+                System.Windows.Resources.StreamResourceInfo info = Application.GetResourceStream(new Uri("pack://application:,,," + (string)e.NewValue));
+                if (info != null)
+                    info.Stream.Dispose();
             }
         }
 
@@ -264,7 +266,9 @@ namespace TransferUI.Controls
             if (e.NewValue != null && !String.IsNullOrEmpty(e.NewValue.ToString()))
             {
                 // The same pack-path rule as ImageSourceChanged applies to SelectImage.
-                Application.GetResourceStream(new Uri("pack://application:,,," + (string)e.NewValue));
+                System.Windows.Resources.StreamResourceInfo info = Application.GetResourceStream(new Uri("pack://application:,,," + (string)e.NewValue));
+                if (info != null)
+                    info.Stream.Dispose();
             }
         }
 
