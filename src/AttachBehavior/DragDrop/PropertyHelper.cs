@@ -27,15 +27,19 @@ namespace TransferUI.AttachBehavior.DragDrop
             if (((command = e.NewValue as ICommand) != null) &&
                 ((el = d as UIElement) != null))
             {
-                // Handlers are only added, never removed, so setting the property twice on one
-                // element runs both commands on each drop.
-                el.Drop += new DragEventHandler(delegate(object sender, DragEventArgs args)
-                {
-                    // The command gets the dragged data object, not the DragEventArgs, and
-                    // CanExecute is not checked.
-                    command.Execute(args.Data);
-                });
+                // One handler per element, which runs the command the property holds at the drop,
+                // so setting the property again replaces the command instead of adding one.
+                el.Drop -= OnDrop;
+                el.Drop += OnDrop;
             }
+        }
+        static void OnDrop(object sender, DragEventArgs args)
+        {
+            ICommand command = GetDropCommand((DependencyObject)sender);
+            // The command gets the dragged data object, not the DragEventArgs, and CanExecute is
+            // not checked.
+            if (command != null)
+                command.Execute(args.Data);
         }
         public static readonly DependencyProperty DropCommandProperty = DependencyProperty.RegisterAttached("DropCommand", typeof(ICommand), typeof(PropertyHelper), new PropertyMetadata(null, OnDropCommandChange));
     }

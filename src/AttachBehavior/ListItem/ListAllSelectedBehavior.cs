@@ -127,9 +127,9 @@ namespace TransferUI.AttachBehavior.ListItem
                 //unselected ,只选择一个的时候，需要把记录选中的标志更新
                 else
                 {
-                    // If the removals leave a single item, for example 3 items with 2 removed, the
-                    // remaining selected item gets its flag set again.
-                    if (listview.Items.Count - e.RemovedItems.Count == 1)
+                    // If the removals leave a single selected item, for example 2 selected and 1
+                    // deselected, that item gets its flag set again.
+                    if (listview.SelectedItems.Count == 1)
                     {
                         var item = listview.SelectedItem as FilterListDataViewModel;
                         item.IsSelected = true;
@@ -178,8 +178,8 @@ namespace TransferUI.AttachBehavior.ListItem
         private static int downcount = 0;
 
         /// <summary>
-        /// Shift is recorded for the next selection change. Any key pressed while Ctrl is held sets
-        /// the Ctrl marker, and Ctrl+A key releases are counted.
+        /// Shift is recorded for the next selection change and forgotten when it is released. Any
+        /// key pressed while Ctrl is held sets the Ctrl marker, and Ctrl+A key releases are counted.
         /// </summary>
         private static void HandleKeyDownEvent(object sender, KeyEventArgs e)
         {
@@ -194,6 +194,10 @@ namespace TransferUI.AttachBehavior.ListItem
         }
         private static void HandleKeyUpEvent(object sender, KeyEventArgs e)
         {
+            if (e.Key == Key.LeftShift||e.Key == Key.RightShift)
+            {
+                IsKeyDownShift = false;
+            }
             if(keyDownCtrlA=="ctrl" && e.Key == Key.A)
             {
                 downcount++;
