@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Media.Effects;
 using System.Windows.Input;
-using System.Windows.Forms;
 
 using TransferUI.Utilities;
 using System.Windows.Media;
@@ -154,8 +153,8 @@ namespace TransferUI.View.Dialog
                 + 8;
             // Only the vertical position is recomputed, to keep the window centred on the primary
             // working area after its height changes; left stays where it was.
-            double workingAreaHeight = SystemInformation.WorkingArea.Height;
-            this.Top = workingAreaHeight / 2 - this.Height / 2;
+            double workingAreaHeight = SystemParameters.WorkArea.Height;
+            this.Top = SystemParameters.WorkArea.Top + workingAreaHeight / 2 - this.Height / 2;
         }
     }
 }

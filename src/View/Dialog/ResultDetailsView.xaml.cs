@@ -112,15 +112,14 @@ namespace TransferUI.View.Dialog
             // Fits the window to its content; the 18 covers the MainPanel margin of 8 on each side
             // plus 2.
             this.Height = e.NewSize.Height + lblTitle.ActualHeight + BottomBorder.ActualHeight + 18;
-            // The working area height is read through Windows Forms because WPF has no direct
-            // equivalent here.
-            double screenHeight = System.Windows.Forms.SystemInformation.WorkingArea.Height;
+            // The working area height, in device-independent units like Top.
+            double screenHeight = SystemParameters.WorkArea.Height;
             MainWindow mainwindow = MainViewManager.getInstence().MainWindowObject;
             if (mainwindow != null)
             {
                 // Vertical centering only happens when the main window exists; the window is
                 // centered on the screen's working area, not on its owner.
-                this.Top = screenHeight / 2 - this.Height / 2;
+                this.Top = SystemParameters.WorkArea.Top + screenHeight / 2 - this.Height / 2;
             }
         }
 

@@ -65,15 +65,16 @@ namespace TransferUI.View.Windows
             // margins. For example, 300 + 30 + 40 + 18 = 388.
             this.Height = e.NewSize.Height + this.lblTitle.ActualHeight + this.BottomBorder.ActualHeight+18;
 
-            // Uses the working area of the primary screen, which excludes the taskbar.
-            double screenHeight = System.Windows.Forms.SystemInformation.WorkingArea.Height;
+            // Uses the working area of the primary screen, which excludes the taskbar, in
+            // device-independent units like Top.
+            double screenHeight = SystemParameters.WorkArea.Height;
             MainWindow main = MainViewManager.getInstence().MainWindowObject;
 
             // The window is re-centred vertically only when a main window exists; for example,
             // 1040 / 2 - 388 / 2 = 326.
             if (main != null)
             {
-                this.Top = screenHeight / 2 - this.Height / 2;
+                this.Top = SystemParameters.WorkArea.Top + screenHeight / 2 - this.Height / 2;
 
             }
         }

@@ -61,13 +61,14 @@ namespace TransferUI.View.Windows
             // 30 + 20 + 18 = 268.
             this.Height = e.NewSize.Height + this.lblTitle.ActualHeight + this.BottomBorder.ActualHeight + 18;
 
-            double screenheight = System.Windows.Forms.SystemInformation.WorkingArea.Height;
+            double screenheight = SystemParameters.WorkArea.Height;
             MainWindow mw = MainViewManager.getInstence().MainWindowObject;
-            // The window is centred vertically in the working area only when a main window exists.
-            // For example, a working height of 1040 and a window of 268 give Top 386.
+            // The window is centred vertically in the working area (device-independent units, like
+            // Top) only when a main window exists. For example, a working height of 1040 and a
+            // window of 268 give Top 386.
             if (mw != null)
             {
-                this.Top = screenheight / 2 - this.Height / 2; 
+                this.Top = SystemParameters.WorkArea.Top + screenheight / 2 - this.Height / 2; 
             }
         }
     }
