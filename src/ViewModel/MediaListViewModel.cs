@@ -726,6 +726,10 @@ namespace TransferUI.ViewModel
             // Attached after the copy, so the main window totals follow the filtered view from its
             // first change on, not during construction.
             FilterMediaTracks.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(FilterMediaTracks_CollectionChanged);
+            // Genre and artist picks made before the rebuild hold the old track objects, so they
+            // are dropped as the lists start over.
+            if (trackGenreVM != null) trackGenreVM.Clear();
+            if (trackAristVM != null) trackAristVM.Clear();
             CreateFilterListView();
             CreateArist();
             CreateAlbum();
