@@ -659,16 +659,16 @@ namespace TransferUI.ViewModel
         public void SetConfigInfo()
         {
             this.SetTransCodingConfig();
-            if (GeneralVisibility == Visibility.Visible && WifiGroupVisibility == Visibility.Visible)
-            {
-                this.SetWifiConfig();
-            }
-            if (GeneralVisibility == Visibility.Visible && RingtoneGroupVisibility == Visibility.Visible)
-            {
-                this.SetRingToneConfig();
-            }
             if (GeneralVisibility == Visibility.Visible)
             {
+                if (WifiGroupVisibility == Visibility.Visible)
+                {
+                    this.SetWifiConfig();
+                }
+                if (RingtoneGroupVisibility == Visibility.Visible)
+                {
+                    this.SetRingToneConfig();
+                }
                 this.SetAppConfig();
             }
         }
