@@ -110,8 +110,8 @@ namespace TransferUI.Utilities
         /// </summary>
         public static string GetFileSizeString(long fileSizeBytes, int decimalPoints)
         {
-            Double kb = (Double)fileSizeBytes / (Double)1024;
-            Double mb = (Double)fileSizeBytes / (Double)(1024 * 1024);
+            Double kb = (Double)fileSizeBytes / 1024;
+            Double mb = (Double)fileSizeBytes / (1024 * 1024);
             // Exactly 1024 bytes falls to the KB branch and gives "1KB"; exactly 1024 MB also
             // stays in the MB branch because the test is strict.
             if (fileSizeBytes < 1024)
@@ -121,7 +121,7 @@ namespace TransferUI.Utilities
             else if (mb > 1024)
             {
                 // 1024*1024*1024 still fits in an int, so this product does not overflow.
-                Double gb = (Double)fileSizeBytes / (Double)(1024 * 1024 * 1024);
+                Double gb = (Double)fileSizeBytes / (1024 * 1024 * 1024);
                 Double gbData = Math.Round(gb, 1, MidpointRounding.ToEven);
                 return gbData.ToString() + "GB";
             }
