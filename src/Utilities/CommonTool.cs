@@ -244,17 +244,17 @@ namespace TransferUI.Utilities
                         {
                             if (o is SupportWindow)
                             {
-                                msgView.Owner = o as SupportWindow;
+                                msgView.Owner = o;
                                 break;
                             }
                             else if (o is AboutWindow)
                             {
-                                msgView.Owner = o as AboutWindow;
+                                msgView.Owner = o;
                                 break;
                             }
                             else if (o is RegisterWindow)
                             {
-                                msgView.Owner = o as RegisterWindow;
+                                msgView.Owner = o;
                                 break;
                             }
                         }
@@ -482,22 +482,22 @@ namespace TransferUI.Utilities
                                 {
                                     if (o is View.Windows.WizardWindow)
                                     {
-                                        msgView.Owner = o as View.Windows.WizardWindow;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                     else if (o is View.Dialog.ProgressView)
                                     {
-                                        msgView.Owner = o as View.Dialog.ProgressView;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                     else if (o is View.Dialog.ProcedureView)
                                     {
-                                        msgView.Owner = o as View.Dialog.ProcedureView;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                     else if (o is View.Dialog.AppProgressView)
                                     {
-                                        msgView.Owner = o as View.Dialog.AppProgressView;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                 }
