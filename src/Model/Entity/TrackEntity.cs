@@ -261,13 +261,11 @@ namespace TransferUI.Model.Entity
             // reports IsVideo; a music video file without video data shows no play icon.
             get
             {
-                // Some comparisons go through int so that combined or out-of-range MediaType
-                // values still compare by raw number.
                 if (MediaType.MusicVideo == this.MediaType ||
                     MediaType.ITunesU == this.MediaType ||
-                    (int)MediaType.VideoPodcast == (int)this.MediaType ||
-                    (int)MediaType.HighDefVideo == (int)this.MediaType ||
-                    (int)MediaType.Video == (int)this.MediaType)
+                    MediaType.VideoPodcast == this.MediaType ||
+                    MediaType.HighDefVideo == this.MediaType ||
+                    MediaType.Video == this.MediaType)
                 {
                     if (_track.IsVideo)
                         return true;
