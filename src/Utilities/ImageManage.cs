@@ -12,7 +12,7 @@ namespace TransferUI.Utilities
         private static ImageManage _imageManage;
 
         private ImageSource _placeholdeIcon;
-        private ImageSource _smartplaylistIcon;
+        private ImageSource _playlistIcon;
         private ImageSource _systemplaylistIcon;
 
         private ImageManage()
@@ -43,12 +43,12 @@ namespace TransferUI.Utilities
         /// <summary>
         /// 普通播放列表图标
         /// </summary>
-        public ImageSource SmartplaylistIcon
+        public ImageSource PlaylistIcon
         {
             get
             {
-                if (_smartplaylistIcon == null) _smartplaylistIcon = LoadImage("playlist_smart.png");
-                return _smartplaylistIcon;
+                if (_playlistIcon == null) _playlistIcon = LoadImage("playlist_smart.png");
+                return _playlistIcon;
             }
         }
 

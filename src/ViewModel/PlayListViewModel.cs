@@ -397,7 +397,7 @@ namespace TransferUI.ViewModel
                     }
                     else
                     {
-                        playlistVm.PlaylistIcon = ImageManage.getInstence().SmartplaylistIcon;
+                        playlistVm.PlaylistIcon = ImageManage.getInstence().PlaylistIcon;
                     }
                 }
             }
@@ -570,7 +570,7 @@ namespace TransferUI.ViewModel
                                 Image playlistIcon = new Image();
                                 playlistIcon.Width = 12;
                                 playlistIcon.Height = 12;
-                                playlistIcon.Source = ImageManage.getInstence().SmartplaylistIcon;
+                                playlistIcon.Source = ImageManage.getInstence().PlaylistIcon;
                                 playlistitemmenu.Icon = playlistIcon;
                                 // The target id is read from the menu item's own Tag when the
                                 // command runs, so each entry sends its own playlist id as a

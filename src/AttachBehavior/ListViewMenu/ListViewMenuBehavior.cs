@@ -550,7 +550,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                                                 Image Smartimage = new Image();
                                                 Smartimage.Width = 12;
                                                 Smartimage.Height = 12;
-                                                Smartimage.Source = ImageManage.getInstence().SmartplaylistIcon;
+                                                Smartimage.Source = ImageManage.getInstence().PlaylistIcon;
                                                 playlistitemmenu.Icon = Smartimage;
                                                 if (listview.DataContext is MediaListViewModel)
                                                 {

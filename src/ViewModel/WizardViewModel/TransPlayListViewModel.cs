@@ -223,7 +223,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                             playlistvm.IsSelected = true;
                             playlistvm.PlayIconVisibility = System.Windows.Visibility.Collapsed;
                         }
-                        playlistvm.PlaylistIcon = ImageManage.getInstence().SmartplaylistIcon;
+                        playlistvm.PlaylistIcon = ImageManage.getInstence().PlaylistIcon;
 
                         if (playlist.Items != null && playlist.Items.Count > 0)
                         {
@@ -332,7 +332,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 }
                 else
                 {
-                    playlistVm.PlaylistIcon = ImageManage.getInstence().SmartplaylistIcon;
+                    playlistVm.PlaylistIcon = ImageManage.getInstence().PlaylistIcon;
                 }
             }
         }
