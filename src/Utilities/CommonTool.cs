@@ -567,13 +567,13 @@ namespace TransferUI.Utilities
         /// Returns the left-menu entry of the given node for one device key, or null. If several
         /// entries share the node, the last one wins.
         /// </summary>
-        public static LeftMenuDetailViewModel GetLeftMenuDetail(string _identifyKey, LeftTreeNodesEnum nodesEnum)
+        public static LeftMenuDetailViewModel GetLeftMenuDetail(string identifyKey, LeftTreeNodesEnum nodesEnum)
         {
             DeviceViewModel devVm = DeviceViewModel.getInstence();
             LeftMenuDetailViewModel leftMenuVm = null;
-            if (!string.IsNullOrEmpty(_identifyKey) && devVm.DictionaryLeftMenu.ContainsKey(_identifyKey))
+            if (!string.IsNullOrEmpty(identifyKey) && devVm.DictionaryLeftMenu.ContainsKey(identifyKey))
             {
-                var tempMenulist = devVm.DictionaryLeftMenu[_identifyKey];
+                var tempMenulist = devVm.DictionaryLeftMenu[identifyKey];
                 if (tempMenulist != null && tempMenulist.Count > 0)
                 {
                     foreach (LeftMenuDetailViewModel tempmenu in tempMenulist)
