@@ -110,8 +110,8 @@ namespace TransferUI.Utilities
         /// </summary>
         public static string GetFileSizeString(long fileSizeBytes, int decimalPoints)
         {
-            Double kb = (Double)fileSizeBytes / (Double)1024;
-            Double mb = (Double)fileSizeBytes / (Double)(1024 * 1024);
+            Double kb = (Double)fileSizeBytes / 1024;
+            Double mb = (Double)fileSizeBytes / (1024 * 1024);
             // Exactly 1024 bytes falls to the KB branch and gives "1KB"; exactly 1024 MB also
             // stays in the MB branch because the test is strict.
             if (fileSizeBytes < 1024)
@@ -121,7 +121,7 @@ namespace TransferUI.Utilities
             else if (mb > 1024)
             {
                 // 1024*1024*1024 still fits in an int, so this product does not overflow.
-                Double gb = (Double)fileSizeBytes / (Double)(1024 * 1024 * 1024);
+                Double gb = (Double)fileSizeBytes / (1024 * 1024 * 1024);
                 Double gbData = Math.Round(gb, 1, MidpointRounding.ToEven);
                 return gbData.ToString() + "GB";
             }
@@ -244,17 +244,17 @@ namespace TransferUI.Utilities
                         {
                             if (o is SupportWindow)
                             {
-                                msgView.Owner = o as SupportWindow;
+                                msgView.Owner = o;
                                 break;
                             }
                             else if (o is AboutWindow)
                             {
-                                msgView.Owner = o as AboutWindow;
+                                msgView.Owner = o;
                                 break;
                             }
                             else if (o is RegisterWindow)
                             {
-                                msgView.Owner = o as RegisterWindow;
+                                msgView.Owner = o;
                                 break;
                             }
                         }
@@ -482,22 +482,22 @@ namespace TransferUI.Utilities
                                 {
                                     if (o is View.Windows.WizardWindow)
                                     {
-                                        msgView.Owner = o as View.Windows.WizardWindow;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                     else if (o is View.Dialog.ProgressView)
                                     {
-                                        msgView.Owner = o as View.Dialog.ProgressView;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                     else if (o is View.Dialog.ProcedureView)
                                     {
-                                        msgView.Owner = o as View.Dialog.ProcedureView;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                     else if (o is View.Dialog.AppProgressView)
                                     {
-                                        msgView.Owner = o as View.Dialog.AppProgressView;
+                                        msgView.Owner = o;
                                         break;
                                     }
                                 }
@@ -567,13 +567,13 @@ namespace TransferUI.Utilities
         /// Returns the left-menu entry of the given node for one device key, or null. If several
         /// entries share the node, the last one wins.
         /// </summary>
-        public static LeftMenuDetailViewModel GetLeftMenuDetail(string _identifyKey, LeftTreeNodesEnum nodesEnum)
+        public static LeftMenuDetailViewModel GetLeftMenuDetail(string identifyKey, LeftTreeNodesEnum nodesEnum)
         {
             DeviceViewModel devVm = DeviceViewModel.getInstence();
             LeftMenuDetailViewModel leftMenuVm = null;
-            if (!string.IsNullOrEmpty(_identifyKey) && devVm.DictionaryLeftMenu.ContainsKey(_identifyKey))
+            if (!string.IsNullOrEmpty(identifyKey) && devVm.DictionaryLeftMenu.ContainsKey(identifyKey))
             {
-                var tempMenulist = devVm.DictionaryLeftMenu[_identifyKey];
+                var tempMenulist = devVm.DictionaryLeftMenu[identifyKey];
                 if (tempMenulist != null && tempMenulist.Count > 0)
                 {
                     foreach (LeftMenuDetailViewModel tempmenu in tempMenulist)
