@@ -23,9 +23,9 @@ namespace TransferUI.View.Dialog
         {
             InitializeComponent();
 
-            string lblTitle = CommonTool.SetWindowTitle();
-            this.lblTitle.Content = lblTitle;
-            this.Title = lblTitle;
+            string title = CommonTool.SetWindowTitle();
+            this.lblTitle.Content = title;
+            this.Title = title;
         }
 
         public DownloadiTunesView(DowniTunesType KeyName)
@@ -35,9 +35,9 @@ namespace TransferUI.View.Dialog
             ResourceKey = KeyName;
             InitializeComponent();
 
-            string lblTitle = CommonTool.SetWindowTitle();
-            this.lblTitle.Content = lblTitle;
-            this.Title = lblTitle;
+            string title = CommonTool.SetWindowTitle();
+            this.lblTitle.Content = title;
+            this.Title = title;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

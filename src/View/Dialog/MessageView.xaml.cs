@@ -21,10 +21,10 @@ namespace TransferUI.View.Dialog
         public MessageView()
         {
             InitializeComponent();
-            String phoneName = CommonTool.SetWindowTitle();
-            lblTitle.Content = phoneName;
+            String title = CommonTool.SetWindowTitle();
+            lblTitle.Content = title;
 
-            this.Title = phoneName;
+            this.Title = title;
         }
 
         /// <summary>
@@ -32,16 +32,16 @@ namespace TransferUI.View.Dialog
         /// over the main window's content area. The startup location is set before
         /// InitializeComponent.
         /// </summary>
-        public MessageView(Boolean NoLoadMainWindow)
+        public MessageView(Boolean isLoadMainWindow)
         {
-            _isLoadMainWindow = NoLoadMainWindow;
+            _isLoadMainWindow = isLoadMainWindow;
             if (_isLoadMainWindow)
                 this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             InitializeComponent();
-            String phoneName = CommonTool.SetWindowTitle();
-            lblTitle.Content = phoneName;
+            String title = CommonTool.SetWindowTitle();
+            lblTitle.Content = title;
 
-            this.Title = phoneName;
+            this.Title = title;
         }
 
         /// <summary>
@@ -150,12 +150,12 @@ namespace TransferUI.View.Dialog
 
             // WorkArea is the primary screen without the taskbar, in device-independent units.
             double workArea = SystemParameters.WorkArea.Height;
-            MainWindow vx = MainViewManager.getInstence().MainWindowObject;
+            MainWindow mainWindow = MainViewManager.getInstence().MainWindowObject;
             // The dialog is repositioned only while a main window exists; otherwise it stays where
             // it is.
-            if (vx != null)
+            if (mainWindow != null)
             {
-                WindowPositionSet(workArea, vx);
+                WindowPositionSet(workArea, mainWindow);
             }
         }
 

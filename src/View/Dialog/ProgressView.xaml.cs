@@ -67,9 +67,9 @@ namespace TransferUI.View.Dialog
         {
             // WorkArea is in device-independent units, like Top.
             double screenheight = SystemParameters.WorkArea.Height;
-            MainWindow model = MainViewManager.getInstence().MainWindowObject;
+            MainWindow mainWindow = MainViewManager.getInstence().MainWindowObject;
             // Repositioning happens only after the main window object exists.
-            if (model != null)
+            if (mainWindow != null)
             {
                 this.Top = SystemParameters.WorkArea.Top + (screenheight / 2) - e.NewSize.Height / 2;
             }

@@ -26,9 +26,9 @@ namespace TransferUI.View.Dialog
         public ResultDetailView()
         {
             InitializeComponent();
-            string result = CommonTool.SetWindowTitle();
-            this.lblTitle.Content = result;
-            this.Title = result;
+            string title = CommonTool.SetWindowTitle();
+            this.lblTitle.Content = title;
+            this.Title = title;
         }
 
         /// <summary>
@@ -38,9 +38,9 @@ namespace TransferUI.View.Dialog
         public ResultDetailView(ResultTypeEnum ShowType,bool isLoadApp)
         {
             InitializeComponent();
-            string result = CommonTool.SetWindowTitle();
-            this.lblTitle.Content = result;
-            this.Title = result;
+            string title = CommonTool.SetWindowTitle();
+            this.lblTitle.Content = title;
+            this.Title = title;
             if (isLoadApp)
             {
                 NameColumn.Width = 120.0;
@@ -62,7 +62,7 @@ namespace TransferUI.View.Dialog
             DataTemplate dt = StatusColumn.CellTemplate;
             // LoadContent builds a new TextBlock that is never attached to the grid, so setting
             // its width and trimming here does not change the cells that are shown.
-            DependencyObject obj = dt.LoadContent() as DependencyObject;
+            DependencyObject obj = dt.LoadContent();
             if (obj != null && obj is TextBlock)
             {
                 TextBlock txt = obj as TextBlock;

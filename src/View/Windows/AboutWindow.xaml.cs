@@ -13,9 +13,9 @@ namespace TransferUI.View.Windows
         public AboutWindow()
         {
             InitializeComponent();
-            string result = CommonTool.SetWindowTitle();
-            this.lblTitle.Content = result;
-            this.Title = result;
+            string title = CommonTool.SetWindowTitle();
+            this.lblTitle.Content = title;
+            this.Title = title;
         }
 
         #region 关闭窗口

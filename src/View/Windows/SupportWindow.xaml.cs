@@ -20,9 +20,9 @@ namespace TransferUI.View.Windows
         public SupportWindow()
         {
             InitializeComponent();
-            string result = CommonTool.SetWindowTitle();
-            this.lblTitle.Content = result;
-            this.Title = result;
+            string title = CommonTool.SetWindowTitle();
+            this.lblTitle.Content = title;
+            this.Title = title;
         }
 
         /// <summary>
