@@ -64,18 +64,18 @@ namespace TransferUI.View
                         // the top.
                         if (i % 2 != 0)
                         {
-                            StackPanel mlistbox = new StackPanel();
-                            mlistbox.Height = 20;
+                            StackPanel panel = new StackPanel();
+                            panel.Height = 20;
                             Color mColor = Color.FromArgb(255, 242, 245, 249);
-                            mlistbox.Background = new SolidColorBrush(mColor);
-                            MediaPanel.Children.Add(mlistbox);
+                            panel.Background = new SolidColorBrush(mColor);
+                            MediaPanel.Children.Add(panel);
                         }
                         else
                         {
-                            StackPanel mlistbox = new StackPanel();
-                            mlistbox.Height = 20;
-                            mlistbox.Background = new SolidColorBrush(Colors.White);
-                            MediaPanel.Children.Add(mlistbox);
+                            StackPanel panel = new StackPanel();
+                            panel.Height = 20;
+                            panel.Background = new SolidColorBrush(Colors.White);
+                            MediaPanel.Children.Add(panel);
                         }
                     }
                 }

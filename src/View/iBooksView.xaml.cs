@@ -100,20 +100,20 @@ namespace TransferUI.View
                         // with white at the top.
                         if (i % 2 != 0)
                         {
-                            StackPanel JuCtShape = new StackPanel();
+                            StackPanel panel = new StackPanel();
 
-                            JuCtShape.Height = 20;
+                            panel.Height = 20;
                             Color MediaColor = Color.FromArgb(255, 242, 245, 249);
-                            JuCtShape.Background = new SolidColorBrush(MediaColor);
-                            this.MediaPanel.Children.Add(JuCtShape);
+                            panel.Background = new SolidColorBrush(MediaColor);
+                            this.MediaPanel.Children.Add(panel);
                         }
                         else
                         {
-                            StackPanel JuCtShape = new StackPanel();
+                            StackPanel panel = new StackPanel();
 
-                            JuCtShape.Height = 20;
-                            JuCtShape.Background = new SolidColorBrush(Colors.White);
-                            this.MediaPanel.Children.Add(JuCtShape);
+                            panel.Height = 20;
+                            panel.Background = new SolidColorBrush(Colors.White);
+                            this.MediaPanel.Children.Add(panel);
                         }
                     }
                 }
