@@ -271,9 +271,9 @@ namespace TransferUI.AttachBehavior.ListViewMenu
             else if (listview.DataContext is VoiceMemosViewModel)
             {
                 // Voice memos get no media-library command, so that entry is added disabled.
-                VoiceMemosViewModel appvm = listview.DataContext as VoiceMemosViewModel;
-                deletemenu.Command = appvm.DeleteCommand;
-                ExportMenu.Command = appvm.ExportCommand;
+                VoiceMemosViewModel voicememosvm = listview.DataContext as VoiceMemosViewModel;
+                deletemenu.Command = voicememosvm.DeleteCommand;
+                ExportMenu.Command = voicememosvm.ExportCommand;
 
             }
             #endregion
@@ -295,7 +295,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
 
             #region 为新菜单增加命令
 
-            MenuItem tomainlibmenu = null;
+            MenuItem todevicemenu = null;
             MenuItem playlistmenu = null;
             Separator separator = null;
             // Looks for entries tagged "todevice", "playlist" and "separator" so they can be
@@ -309,8 +309,8 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                     {
                         if (m.Tag.ToString() == "todevice")
                         {
-                            tomainlibmenu = m;
-                            tomainlibmenu.Height = 27;
+                            todevicemenu = m;
+                            todevicemenu.Height = 27;
 
                         }
                         else if (m.Tag.ToString() == "playlist")
@@ -335,29 +335,29 @@ namespace TransferUI.AttachBehavior.ListViewMenu
             if (softinfo.ProgramBaseInfo.AppType != ProgramType.ipodTransferBackup)
             {
 
-                if (tomainlibmenu == null)
+                if (todevicemenu == null)
                 {
-                    tomainlibmenu = new MenuItem();
-                    tomainlibmenu.Height = 27;
+                    todevicemenu = new MenuItem();
+                    todevicemenu.Height = 27;
 
-                    Image mainlibimage = new Image();
-                    mainlibimage.Width = 12;
-                    mainlibimage.Height = 12;
-                    mainlibimage.Source = ImageManage.getInstence().PlaceholdeIcon;
+                    Image todeviceimage = new Image();
+                    todeviceimage.Width = 12;
+                    todeviceimage.Height = 12;
+                    todeviceimage.Source = ImageManage.getInstence().PlaceholdeIcon;
 
-                    tomainlibmenu.Icon = mainlibimage;
+                    todevicemenu.Icon = todeviceimage;
 
-                    tomainlibmenu.Tag = "todevice";
+                    todevicemenu.Tag = "todevice";
 
-                    tomainlibmenu.Header = LanguageResManager.GetResourceValue("Menu_ToDevice");
+                    todevicemenu.Header = LanguageResManager.GetResourceValue("Menu_ToDevice");
                 }
                 else
                 {
                     // Reuse path: the old entry and its separator are taken out and emptied before
                     // being added again at the end.
-                    contextmenu.Items.Remove(tomainlibmenu);
+                    contextmenu.Items.Remove(todevicemenu);
                     contextmenu.Items.Remove(separator);
-                    tomainlibmenu.Items.Clear();
+                    todevicemenu.Items.Clear();
                 }
 
 
@@ -380,7 +380,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                             {
                                 LeftMenuDetailViewModel leftmenuselect = LeftMenuSelectlist.First();
                                 IEnumerable<KeyValuePair<string, ObservableCollection<LeftMenuDetailViewModel>>> DeviceCheckcount =
-                                    DictionaryLeftMenu.Where(d => d.Key != "iTunesMenu");
+                                    DictionaryLeftMenu.Where(d => d.Key != iTunesLibViewModel.iTunesMenuKey);
 
                                 // Device copy only makes sense with more than one device; the
                                 // iTunes entry in the dictionary is not counted as a device.
@@ -392,12 +392,12 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                                         // For each other device the same command is assigned, so
                                         // the last match wins; the action itself does not depend
                                         // on which device matched.
-                                        if (items.Key != leftmenuselect.IdentifyKey && items.Key != "iTunesMenu")
+                                        if (items.Key != leftmenuselect.IdentifyKey && items.Key != iTunesLibViewModel.iTunesMenuKey)
                                         {
                                             if (listview.DataContext is MediaListViewModel)
                                             {
                                                 MediaListViewModel medialistvm = listview.DataContext as MediaListViewModel;
-                                                tomainlibmenu.Command = new RelayCommand((param) =>
+                                                todevicemenu.Command = new RelayCommand((param) =>
                                                 {
                                                     medialistvm.ToDeviceDate();
                                                 });
@@ -405,7 +405,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                                             else if (listview.DataContext is ApplicationViewModel)
                                             {
                                                 ApplicationViewModel applistvm = listview.DataContext as ApplicationViewModel;
-                                                tomainlibmenu.Command = new RelayCommand((param) =>
+                                                todevicemenu.Command = new RelayCommand((param) =>
                                                 {
                                                     applistvm.ToDeviceDate();
                                                 });
@@ -414,7 +414,7 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                                             {
 
                                                 PlayListViewModel playlistvm = listview.DataContext as PlayListViewModel;
-                                                tomainlibmenu.Command = new RelayCommand((param) =>
+                                                todevicemenu.Command = new RelayCommand((param) =>
                                                 {
                                                     playlistvm.ToDeviceDate();
                                                 });
@@ -431,8 +431,8 @@ namespace TransferUI.AttachBehavior.ListViewMenu
 
                     // Added even when no command was set, so with one device the entry shows
                     // disabled.
-                    tomainlibmenu.IsEnabled = tomainlibmenu.Command != null;
-                    contextmenu.Items.Add(tomainlibmenu);
+                    todevicemenu.IsEnabled = todevicemenu.Command != null;
+                    contextmenu.Items.Add(todevicemenu);
                 }
                 catch (Exception)
                 {
