@@ -96,7 +96,7 @@ namespace TransferUI.View.Windows
 
         #endregion
 
-        int number = 0;
+        int sideCompletedToggle = 0;
 
         /// <summary>
         /// 轮播图片
@@ -371,21 +371,18 @@ namespace TransferUI.View.Windows
                        Rigth_ImageItem != null &&
                        Center_ImageItem != null)
                     {
-                        // These names are swapped: "Height" holds Width and "Width" holds Height.
-                        // The animation helpers take (Height, Width) and receive them as (xWidth,
-                        // xHeight), so each value still reaches the property it came from.
-                        double LeftHeight = Left_ImageItem.Width;
-                        double LeftWidth = Left_ImageItem.Height;
+                        double LeftWidth = Left_ImageItem.Width;
+                        double LeftHeight = Left_ImageItem.Height;
                         Thickness LeftThickness = Left_ImageItem.Margin;
 
-                        double CenterHeight = Center_ImageItem.Width;
-                        double CenterWidth = Center_ImageItem.Height;
+                        double CenterWidth = Center_ImageItem.Width;
+                        double CenterHeight = Center_ImageItem.Height;
                         Thickness CenterThickness = Center_ImageItem.Margin;
 
                         Image BottomImageItem = elementCollection[elementCollection.Count-1] as Image;
 
-                        double RightHeight = Rigth_ImageItem.Width;
-                        double RightWidth = Rigth_ImageItem.Height;
+                        double RightWidth = Rigth_ImageItem.Width;
+                        double RightHeight = Rigth_ImageItem.Height;
                         Thickness RightThickness = Rigth_ImageItem.Margin;
 
                         //防止动画执行的时候继续动画
@@ -396,11 +393,11 @@ namespace TransferUI.View.Windows
                         // and is removed, centre moves to left, right moves to centre, and the new
                         // bottom image grows into the right slot.
                         LeftAnimation(Left_ImageItem , 0 , 0 , thickness);
-                        ConterAnimation(Center_ImageItem , LeftWidth , LeftHeight , LeftThickness);
-                        RightAnimation(Rigth_ImageItem , CenterWidth , CenterHeight , CenterThickness);
+                        ConterAnimation(Center_ImageItem , LeftHeight , LeftWidth , LeftThickness);
+                        RightAnimation(Rigth_ImageItem , CenterHeight , CenterWidth , CenterThickness);
                         // Each image takes the size and margin captured before any animation
                         // began, so the captures must come first.
-                        BottomAnimation(BottomImageItem , RightWidth , RightHeight , RightThickness);
+                        BottomAnimation(BottomImageItem , RightHeight , RightWidth , RightThickness);
 
                         if(!IsClick)
                             IsClick = true;
@@ -457,19 +454,19 @@ namespace TransferUI.View.Windows
                        Rigth_ImageItem != null &&
                        Center_ImageItem != null)
                     {
-                        double LeftHeight = Left_ImageItem.Width;
-                        double LeftWidth = Left_ImageItem.Height;
+                        double LeftWidth = Left_ImageItem.Width;
+                        double LeftHeight = Left_ImageItem.Height;
                         Thickness LeftThickness = Left_ImageItem.Margin;
 
-                        double CenterHeight = Center_ImageItem.Width;
-                        double CenterWidth = Center_ImageItem.Height;
+                        double CenterWidth = Center_ImageItem.Width;
+                        double CenterHeight = Center_ImageItem.Height;
                         Thickness CenterThickness = Center_ImageItem.Margin;
 
                         Image BottomImageItem = elementCollection[elementCollection.Count - 1] as Image;
 
 
-                        double RightHeight = Rigth_ImageItem.Width;
-                        double RightWidth = Rigth_ImageItem.Height;
+                        double RightWidth = Rigth_ImageItem.Width;
+                        double RightHeight = Rigth_ImageItem.Height;
                         Thickness RightThickness = Rigth_ImageItem.Margin;
 
                         //防止动画执行的时候继续动画
@@ -480,10 +477,10 @@ namespace TransferUI.View.Windows
                         // moves to right, left moves to centre, and the bottom image grows into
                         // the left slot.
                         RightAnimation(Rigth_ImageItem , 0 , 0 , thickness);
-                        ConterAnimation(Center_ImageItem , RightWidth , RightHeight , RightThickness);
-                        LeftAnimation(Left_ImageItem , CenterWidth , CenterHeight , CenterThickness);
+                        ConterAnimation(Center_ImageItem , RightHeight , RightWidth , RightThickness);
+                        LeftAnimation(Left_ImageItem , CenterHeight , CenterWidth , CenterThickness);
 
-                        BottomAnimation(BottomImageItem , LeftWidth , LeftHeight , LeftThickness);
+                        BottomAnimation(BottomImageItem , LeftHeight , LeftWidth , LeftThickness);
 
                         if(!IsClick)
                             IsClick = true;
@@ -770,9 +767,9 @@ namespace TransferUI.View.Windows
         private void storyboard_Completed(object sender , EventArgs e)
         {
             // This handler is attached to both the left and the right storyboard of a step, so it
-            // fires twice. The toggle on number makes the body run once per step, and that one run
+            // fires twice. sideCompletedToggle makes the body run once per step, and that one run
             // counts as one of the three completions.
-            if(number == 0)
+            if(sideCompletedToggle == 0)
             {
                 FinishIdentify++;
                 // Only the image that shrank to 0x0 is removed. This keeps MainGird at one image
@@ -805,10 +802,10 @@ namespace TransferUI.View.Windows
                     // items.
                     FocusBtnControl.Items.Refresh();
                 }
-                number = 1;
+                sideCompletedToggle = 1;
                 CheckAnimationFinish();
             }
-            else { number = 0; }
+            else { sideCompletedToggle = 0; }
         }
 
         /// <summary>
