@@ -39,19 +39,19 @@ namespace TransferUI.View
         /// </summary>
         private void CheckTextContent(TextBox textbox)
         {
-            if (!string.IsNullOrEmpty(textbox.Text.ToString()))
+            if (!string.IsNullOrEmpty(textbox.Text))
             {
-                bool isvalified = false;
+                bool isValid = false;
                 try
                 {
-                    Convert.ToDouble(textbox.Text.ToString());
-                    isvalified = true;
+                    Convert.ToDouble(textbox.Text);
+                    isValid = true;
                 }
                 catch (Exception)
                 {
-                    isvalified = false;
+                    isValid = false;
                 }
-                if (!isvalified)
+                if (!isValid)
                 {
                     // This assumes Tag was given a starting value; if a box is first edited to
                     // something unparsable while its Tag is null, this line throws.

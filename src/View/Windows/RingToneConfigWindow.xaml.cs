@@ -82,12 +82,12 @@ namespace TransferUI.View.Windows
         /// </summary>
         private void CheckTextContent(TextBox textbox)
         {
-            if (!string.IsNullOrEmpty(textbox.Text.ToString()))
+            if (!string.IsNullOrEmpty(textbox.Text))
             {
                 bool ret = false;
                 try
                 {
-                    Convert.ToDouble(textbox.Text.ToString());
+                    Convert.ToDouble(textbox.Text);
                     ret = true;
                 }
                 catch (Exception ex)
