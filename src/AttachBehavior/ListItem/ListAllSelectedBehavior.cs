@@ -91,9 +91,8 @@ namespace TransferUI.AttachBehavior.ListItem
                 if (dataitem is MediaListViewModel)
                 {
                     var viewItem = dataitem as MediaListViewModel;
-                    var filterListview = listview.SelectedItems;
                     ObservableCollection<FilterListDataViewModel> filterItemModel = new ObservableCollection<FilterListDataViewModel>();
-                    foreach (var filterItem in filterListview)
+                    foreach (var filterItem in listview.SelectedItems)
                     {
                         var fItem = filterItem as FilterListDataViewModel;
                         filterItemModel.Add(fItem);

@@ -16,10 +16,9 @@ namespace TransferUI.AttachBehavior.ListItem
 
         private static void PropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            bool flag = (bool) e.NewValue;
             // The handler is hooked up only when the value becomes true. Setting it on anything
             // other than a ListView throws on the cast.
-            if (flag)
+            if ((bool) e.NewValue)
             {
                 ListView listView = (ListView)d;
                 listView.SelectionChanged += listView_SelectionChanged;
