@@ -87,12 +87,12 @@ namespace TransferUI.View.Windows
         /// <summary>
         /// 要创建的对象 image
         /// </summary>
-        Image CreateImageObj = null;
+        Image NextCenterImage = null;
 
         /// <summary>
         /// 要更新透明度的
         /// </summary>
-        Image UpdateOpacity = null;
+        Image FormerCenterImage = null;
 
         #endregion
 
@@ -563,11 +563,11 @@ namespace TransferUI.View.Windows
             // shows.
             if(IsClickLeftOrRight == ClickType.left)
             {
-                CreateImageObj = RigthImageItem;
+                NextCenterImage = RigthImageItem;
             }
             else if(IsClickLeftOrRight == ClickType.right)
             {
-                CreateImageObj = LeftImageItem;
+                NextCenterImage = LeftImageItem;
             }
             CreateBottom();
         }
@@ -577,7 +577,7 @@ namespace TransferUI.View.Windows
         /// </summary>
         private void CreateBottom()
         {
-            ImageSourceModel imgModel = CreateImageObj.Tag as ImageSourceModel;
+            ImageSourceModel imgModel = NextCenterImage.Tag as ImageSourceModel;
             int imgId = imgModel.ImageId;
 
             int bottomCount = 0;
@@ -645,7 +645,7 @@ namespace TransferUI.View.Windows
         /// </summary>
         private void ConterAnimation(Image conterImage , double Height , double Width , Thickness thickness)
         {
-            UpdateOpacity = conterImage;
+            FormerCenterImage = conterImage;
 
             ImageSourceModel imgModel = conterImage.Tag as ImageSourceModel;
 
@@ -705,7 +705,7 @@ namespace TransferUI.View.Windows
 
             // The former centre drops to ZIndex 0. The new centre is raised to 1 in
             // storyboard_Completed, so it draws on top.
-            Panel.SetZIndex(UpdateOpacity , 0);
+            Panel.SetZIndex(FormerCenterImage , 0);
 
             CheckAnimationFinish();
         }
