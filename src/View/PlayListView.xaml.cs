@@ -46,11 +46,11 @@ namespace TransferUI.View
         {
             try
             {
-                PlayListViewModel selectitem = this.DataContext as PlayListViewModel;
+                PlayListViewModel viewModel = this.DataContext as PlayListViewModel;
                 int Count = 0;
-                if (selectitem != null && selectitem.PlaylistMediaTracks != null)
+                if (viewModel != null && viewModel.PlaylistMediaTracks != null)
                 {
-                    Count = selectitem.PlaylistMediaTracks.Count;
+                    Count = viewModel.PlaylistMediaTracks.Count;
                 }
                 // One stripe row is 20 units high, so a 410-high control gives
                 // Convert.ToInt32(20.5) = 20 rows, since the conversion rounds half to even.

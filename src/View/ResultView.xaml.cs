@@ -128,7 +128,7 @@ namespace TransferUI.View
             {
 
 
-                Point p = SetLoctionXY();
+                Point p = GetLikeBrowsersOffset();
                 double left = this.Left + p.X + this.Owner.Left;
                 double top = this.Top + p.Y + this.Owner.Top;
                 wbo = new WebBrowserOverlay(this.likeBrowsers, left, top);
@@ -154,7 +154,7 @@ namespace TransferUI.View
             }
         }
 
-        private Point SetLoctionXY()
+        private Point GetLikeBrowsersOffset()
         {
             Point p = this.likeBrowsers.TranslatePoint(new Point(0, 0), this);
            

@@ -379,12 +379,12 @@ namespace TransferUI.AttachBehavior.ListViewMenu
                             if (LeftMenuSelectlist != null && LeftMenuSelectlist.Count() > 0)
                             {
                                 LeftMenuDetailViewModel leftmenuselect = LeftMenuSelectlist.First();
-                                IEnumerable<KeyValuePair<string, ObservableCollection<LeftMenuDetailViewModel>>> DeviceCheckcount =
+                                IEnumerable<KeyValuePair<string, ObservableCollection<LeftMenuDetailViewModel>>> deviceMenus =
                                     DictionaryLeftMenu.Where(d => d.Key != iTunesLibViewModel.iTunesMenuKey);
 
                                 // Device copy only makes sense with more than one device; the
                                 // iTunes entry in the dictionary is not counted as a device.
-                                if (DeviceCheckcount != null && DeviceCheckcount.Count() > 1)
+                                if (deviceMenus != null && deviceMenus.Count() > 1)
                                 {
                                     foreach (KeyValuePair<string, ObservableCollection<LeftMenuDetailViewModel>> items in DictionaryLeftMenu)
                                     {
