@@ -529,13 +529,13 @@ namespace TransferUI.ViewModel
         public void RefreshDeviceInfo()
         {
             MessageView messageView = new MessageView();
-            messageView.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+            messageView.Owner = MainViewManager.getInstence().MainWindowObject;
             string refreshString = LanguageResManager.GetResourceValue("MSG_Loading");
             MessageViewModel messageViewModel = new MessageViewModel(refreshString);
             messageViewModel.IsRefreshDate = true;
             messageViewModel.RefreshEvent += new MessageViewModel.RefreshEventHandler(messageviewmodel_RefreshEvent);
             messageView.DataContext = messageViewModel;
-            messageView.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+            messageView.Owner = MainViewManager.getInstence().MainWindowObject;
             // The dialog is modal, so this call blocks until the refresh handler closes it.
             messageView.ShowDialog();
         }
@@ -614,7 +614,7 @@ namespace TransferUI.ViewModel
                         string mymessage = string.Format(LanguageResManager.GetResourceValue(e.MessageId), e.MsgParas);
                         MessageViewModel messageVm = new MessageViewModel(mymessage, ButtonType.Ok);
                         message.DataContext = messageVm;
-                        message.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+                        message.Owner = MainViewManager.getInstence().MainWindowObject;
                         message.ShowDialog();
                     }));
                 }

@@ -399,7 +399,7 @@ namespace TransferUI.ViewModel
                 {
                     if (owindow is TransferUI.View.ResultView)
                     {
-                        resultDetailview.Owner = owindow as TransferUI.View.ResultView;
+                        resultDetailview.Owner = owindow;
                         break;
                     }
                 }

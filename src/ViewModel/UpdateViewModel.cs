@@ -331,7 +331,7 @@ namespace TransferUI.ViewModel
                                     }
                                     else
                                     {
-                                        updateFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                                        updateFrm.Owner = MainViewManager.getInstence().MainWindowObject;
                                     }
                                     updateFrm.DataContext = this;
                                     // ShowDialog blocks inside the dispatcher call, so this worker
@@ -359,7 +359,7 @@ namespace TransferUI.ViewModel
         {
             //加载窗口
             MessageView msgFrm = new MessageView();
-            msgFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+            msgFrm.Owner = MainViewManager.getInstence().MainWindowObject;
             string title = LanguageResManager.GetResourceValue("MSG_Loading");
 
             MessageViewModel model = new MessageViewModel(LanguageResManager.GetResourceValue("Message_Update_Checking"));
@@ -368,7 +368,7 @@ namespace TransferUI.ViewModel
             // this dialog when it finishes.
             model.RefreshEvent += new MessageViewModel.RefreshEventHandler(messageviewmodel_ManualLoadEvent);
             msgFrm.DataContext = model;
-            msgFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+            msgFrm.Owner = MainViewManager.getInstence().MainWindowObject;
             msgFrm.ShowDialog();
         }
 
@@ -397,7 +397,7 @@ namespace TransferUI.ViewModel
                         // most recently opened window.
                         updateFrm = new UpdateView();
                         updateFrm.DataContext = this;
-                        updateFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                        updateFrm.Owner = MainViewManager.getInstence().MainWindowObject;
                         updateFrm.ShowDialog();
                     }));
                 });

@@ -244,7 +244,7 @@ namespace TransferUI.ViewModel.WindowViewModel
                                     alertdia.DataContext = model;
                                     if (_restorewindow != null)
                                     {
-                                        alertdia.Owner = _restorewindow as Window;
+                                        alertdia.Owner = _restorewindow;
                                     }
                                     else
                                     {
@@ -272,7 +272,7 @@ namespace TransferUI.ViewModel.WindowViewModel
                                     alertdia.DataContext = model;
                                     if (_restorewindow != null)
                                     {
-                                        alertdia.Owner = _restorewindow as Window;
+                                        alertdia.Owner = _restorewindow;
                                     }
                                     else
                                     {
@@ -354,7 +354,7 @@ namespace TransferUI.ViewModel.WindowViewModel
             alertdia.DataContext = model;
             if (_restorewindow != null)
             {
-                alertdia.Owner = _restorewindow as Window;
+                alertdia.Owner = _restorewindow;
             }
             else
             {
