@@ -767,7 +767,6 @@ namespace TransferUI.ViewModel
         /// </summary>
         private void LoadBattery()
         {
-            int rChargingCapacity = ipod.DeviceInfo.CurrentCapacity;
             // The tab icon path is swapped only when it does not already show the matching state,
             // so repeated loads do not raise needless change notifications. A null
             // ChargingImagePath would throw.

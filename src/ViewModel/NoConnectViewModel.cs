@@ -244,9 +244,7 @@ namespace TransferUI.ViewModel
         private string SetConnectTips()
         {
             ImagePath = LanguageResManager.GetResourceValue("NoConnect_DeviceImage");
-            string info = LanguageResManager.GetResourceValue("NoConnect_ConnTips");
-            
-            return info;
+            return LanguageResManager.GetResourceValue("NoConnect_ConnTips");
         }
 
         /// <summary>

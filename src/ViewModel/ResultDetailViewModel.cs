@@ -449,7 +449,6 @@ namespace TransferUI.ViewModel
 
         private void OpenBrowserCNetPage()
         {
-            SoftwareInfo SoftwareInfo = SoftwareInfo.getInstence();
             var C_NetURL = TransferUI.Utilities.LanguageResManager.GetResourceValue("CNet_Url");
             OpenBrowser(C_NetURL);
         }

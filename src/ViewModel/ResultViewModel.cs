@@ -95,11 +95,6 @@ namespace TransferUI.ViewModel
             // Failures count both as failed and as skipped. For example, 3 existing, 1 ignored and
             // 2 failed give SkippedCount 6 and FailCount 2.
             int skippedcount = existscount + ignorecount + failedcount;
-            int plsistSuccesscount = result.PlaylistSuccessCount;
-
-            int plsistFailedcount = result.PlaylistFaildCount;
-            int plsistExistscount = result.PlaylistExsitCount;
-            int plsistIgnorecount = result.PlaylistIgnoreCount;
 
             bool includePlayList = false;
 

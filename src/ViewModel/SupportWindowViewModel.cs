@@ -50,7 +50,6 @@ namespace TransferUI.ViewModel
             {
                 try
                 {
-                    UrlEntity urlentity = new UrlEntity();
                     string website = TransferUI.Utilities.LanguageResManager.GetResourceValue("Support_WebPage_Url");
                     // This skips Process.Start when the resource gives no address, because an
                     // empty name would make it throw.
@@ -69,8 +68,6 @@ namespace TransferUI.ViewModel
 
         private void OpenGuidePage()
         {
-            ToolsHelper.RegisterInfo.SoftwareInfo soft = ToolsHelper.RegisterInfo.SoftwareInfo.getInstence();
-
             string help_url = "";
             // The guide link always comes from the Trans FAQ resource, whatever product or culture
             // is in use.

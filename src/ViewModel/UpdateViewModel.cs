@@ -299,7 +299,6 @@ namespace TransferUI.ViewModel
                             }
                             Application.Current.Dispatcher.Invoke(new Action(delegate()
                             {
-                                var maindt = DeviceViewModel.getInstence().MainWindowViewModel;
                                 // Only one automatic update window is created; once updateFrm is
                                 // set, later automatic checks never open another.
                                 if (updateFrm == null)
@@ -360,8 +359,6 @@ namespace TransferUI.ViewModel
             //加载窗口
             MessageView msgFrm = new MessageView();
             msgFrm.Owner = MainViewManager.getInstence().MainWindowObject;
-            string title = LanguageResManager.GetResourceValue("MSG_Loading");
-
             MessageViewModel model = new MessageViewModel(LanguageResManager.GetResourceValue("Message_Update_Checking"));
             model.IsRefreshDate = true;
             // The loading dialog raises RefreshEvent to start the query, and that handler closes
@@ -617,7 +614,6 @@ namespace TransferUI.ViewModel
             try
             {
                 AutoUpdate _autoUpdate = AutoUpdate.getInstence();
-                SoftwareInfo _softwareInfo = SoftwareInfo.getInstence();
                 string updateFileUrl = LanguageResManager.GetResourceValue("UpdateFile_Url");
                 // Sets result as well as updateItem; QuerySoftWareUpate branches on result, not on
                 // whether updateItem is null.
