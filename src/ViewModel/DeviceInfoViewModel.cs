@@ -974,7 +974,7 @@ namespace TransferUI.ViewModel
                     _settingtransVM = DictionaryDeviceControl["setting"] as SettingViewModel;
                     _settingtransVM.TransCodingCheck = true;
                     _settingtransVM.SetDevicesOptionVisibility();
-                    _mainViewModel.LoadControl = _settingtransVM._settingvm;
+                    _mainViewModel.LoadControl = _settingtransVM._settingView;
                 }
                 else
                 {

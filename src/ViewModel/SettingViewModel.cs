@@ -20,7 +20,7 @@ namespace TransferUI.ViewModel
         #region Fields
         #region Private Fields
         string _serialnumber = "";
-        public TransferUI.View.SettingView _settingvm;
+        public TransferUI.View.SettingView _settingView;
         Visibility _wifiGroupVisibility;
         Visibility _ringtoneGroupVisibility;
         Visibility _transCodingVisibility;
@@ -467,10 +467,10 @@ namespace TransferUI.ViewModel
         #endregion
         #endregion
         #region Constructor
-        public SettingViewModel(string serialnumber, TransferUI.View.SettingView settingvm)
+        public SettingViewModel(string serialnumber, TransferUI.View.SettingView settingView)
         {
             _serialnumber = serialnumber;
-            _settingvm = settingvm;
+            _settingView = settingView;
 
             SetDevicesOptionVisibility();
 
@@ -565,7 +565,7 @@ namespace TransferUI.ViewModel
                         GeneralLineVisibility = Visibility.Visible;
                         // Checking the radio in the view selects which tab is shown. Android
                         // checks transcodingRadio instead.
-                        _settingvm.generalRadio.IsChecked = true;
+                        _settingView.generalRadio.IsChecked = true;
 
                         //获取无线配置
                         if (ipod.DeviceInfo.IsAirSync)
@@ -602,7 +602,7 @@ namespace TransferUI.ViewModel
                         // Hidden, not Collapsed, keeps the separator's layout space while the
                         // general tab is absent.
                         GeneralLineVisibility = Visibility.Hidden;
-                        _settingvm.transcodingRadio.IsChecked = true;
+                        _settingView.transcodingRadio.IsChecked = true;
                         GetTransCodingConfig();
                     }
                 }
@@ -687,43 +687,43 @@ namespace TransferUI.ViewModel
                     ConfigPlist configPlist = new ConfigPlist(ipod);
                     if (configPlist.MediaFormat == MediaFormatEnum.MPEG4)
                     {
-                        _settingvm.MpegRadio.IsChecked = true;
+                        _settingView.MpegRadio.IsChecked = true;
                     }
                     else if (configPlist.MediaFormat == MediaFormatEnum.H264Mp4)
                     {
-                        _settingvm.H264Radio.IsChecked = true;
+                        _settingView.H264Radio.IsChecked = true;
                     }
                     else
                     {
-                        _settingvm.NoneConvertRadio.IsChecked = true;
+                        _settingView.NoneConvertRadio.IsChecked = true;
                     }
                     if (configPlist.AutoSize)
                     {
-                        _settingvm.AutoSizeRadio.IsChecked = true;
+                        _settingView.AutoSizeRadio.IsChecked = true;
                     }
                     else
                     {
-                        _settingvm.OriginalSizeRadio.IsChecked = true;
+                        _settingView.OriginalSizeRadio.IsChecked = true;
                     }
                     if (configPlist.AudioFormat == MediaFormatEnum.AAC)
                     {
-                        _settingvm.AccRadio.IsChecked = true;
+                        _settingView.AccRadio.IsChecked = true;
                     }
                     else if (configPlist.AudioFormat == MediaFormatEnum.Mp3)
                     {
-                        _settingvm.Mp3Radio.IsChecked = true;
+                        _settingView.Mp3Radio.IsChecked = true;
                     }
                     else
                     {
-                        _settingvm.noneAudioRadio.IsChecked = true;
+                        _settingView.noneAudioRadio.IsChecked = true;
                     }
                     if (configPlist.Quality == QualityTypeEnum.High)
                     {
-                        _settingvm.HighQualityRadio.IsChecked = true;
+                        _settingView.HighQualityRadio.IsChecked = true;
                     }
                     else
                     {
-                        _settingvm.LowQualityRadio.IsChecked = true;
+                        _settingView.LowQualityRadio.IsChecked = true;
                     }
 
                 }
@@ -931,19 +931,19 @@ namespace TransferUI.ViewModel
                     MediaFormatEnum audioFormat = MediaFormatEnum.AAC;
                     QualityTypeEnum qualityType = QualityTypeEnum.High;
 
-                    if (_settingvm.MpegRadio.IsChecked == true)
+                    if (_settingView.MpegRadio.IsChecked == true)
                     {
                         videoFormat = MediaFormatEnum.MPEG4;
                     }
-                    else if (_settingvm.H264Radio.IsChecked == true)
+                    else if (_settingView.H264Radio.IsChecked == true)
                     {
                         videoFormat = MediaFormatEnum.H264Mp4;
                     }
-                    else if (_settingvm.NoneConvertRadio.IsChecked == true)
+                    else if (_settingView.NoneConvertRadio.IsChecked == true)
                     {
                         videoFormat = MediaFormatEnum.VideoOrg;
                     }
-                    if (_settingvm.AutoSizeRadio.IsChecked == true)
+                    if (_settingView.AutoSizeRadio.IsChecked == true)
                     {
                         autoSize = true;
                     }
@@ -951,23 +951,23 @@ namespace TransferUI.ViewModel
                     {
                         autoSize = false;
                     }
-                    if (_settingvm.AccRadio.IsChecked == true)
+                    if (_settingView.AccRadio.IsChecked == true)
                     {
                         audioFormat = MediaFormatEnum.AAC;
                     }
-                    else if (_settingvm.Mp3Radio.IsChecked == true)
+                    else if (_settingView.Mp3Radio.IsChecked == true)
                     {
                         audioFormat = MediaFormatEnum.Mp3;
                     }
-                    else if (_settingvm.noneAudioRadio.IsChecked == true)
+                    else if (_settingView.noneAudioRadio.IsChecked == true)
                     {
                         audioFormat = MediaFormatEnum.AudioOrg;
                     }
-                    if (_settingvm.HighQualityRadio.IsChecked == true)
+                    if (_settingView.HighQualityRadio.IsChecked == true)
                     {
                         qualityType = QualityTypeEnum.High;
                     }
-                    else if (_settingvm.LowQualityRadio.IsChecked == true)
+                    else if (_settingView.LowQualityRadio.IsChecked == true)
                     {
                         qualityType = QualityTypeEnum.Low;
                     }
