@@ -857,7 +857,7 @@ namespace TransferUI.ViewModel
             {
                 long systemSize = ipod.DeviceInfo.TotalSystemCapacity;
                 long appsSize = 0;
-                long Free = ipod.DeviceInfo.TotalDataAvailable;
+                long freeSize = ipod.DeviceInfo.TotalDataAvailable;
                 //赋值大小
                 SystemSize = systemSize;
                 AudioSize = MusicTotalSize;
@@ -871,7 +871,7 @@ namespace TransferUI.ViewModel
                     // total minus system, apps, music, video, books, free and ringtones. For
                     // example, 32000 total, 3000 system, 5000 apps, 8000 music, 2000 video, 500
                     // books, 10000 free and 100 ringtones give 3400 others.
-                    OthersSize = DiskTotalCapacity - systemSize - appsSize - MusicTotalSize- MovieTotalSize- BooksTotalSize- Free - RingTonesSize;
+                    OthersSize = DiskTotalCapacity - systemSize - appsSize - MusicTotalSize- MovieTotalSize- BooksTotalSize- freeSize - RingTonesSize;
                     AppsSize = appsSize;
                     BooksPanelMargin = new System.Windows.Thickness(0, 5, 7, 0);
                     if (AppsSize > 0)
@@ -888,7 +888,7 @@ namespace TransferUI.ViewModel
                     // On other devices, Others is total minus system, music, video and free only.
                     // Books and ringtones are not subtracted here, because StatisticsMusicSize
                     // fills them only for iOS devices.
-                    OthersSize = DiskTotalCapacity - systemSize - MusicTotalSize - MovieTotalSize- Free;
+                    OthersSize = DiskTotalCapacity - systemSize - MusicTotalSize - MovieTotalSize- freeSize;
                     // SystemSize is zeroed after Others has already taken the system size into
                     // account, so the system block is hidden while its bytes stay out of Others.
                     // systemPercent below still uses the local systemSize, not this property.
@@ -917,7 +917,7 @@ namespace TransferUI.ViewModel
                 double videoPercent = Math.Round((double)MovieTotalSize / (double)DiskTotalCapacity, 4);
                 double ringtonePercent = Math.Round((double)RingTonesSize / (double)DiskTotalCapacity, 4);
                 double booksPercent = Math.Round((double)BooksTotalSize / (double)DiskTotalCapacity, 4);
-                double freePercent = Math.Round((double)Free / (double)DiskTotalCapacity, 4);
+                double freePercent = Math.Round((double)freeSize / (double)DiskTotalCapacity, 4);
                 // OthersSize can come out negative if the device's category sizes add up to more
                 // than the total. A negative width is then passed through, because ConvertsWidth
                 // only raises values that lie strictly between 0 and 5.
@@ -961,28 +961,28 @@ namespace TransferUI.ViewModel
         /// </summary>
         private void SettingTransInfo()
         {
-            SettingViewModel _settingtransVM = null;
-            MainWindowViewModel _mainViewModel = MainViewManager.getInstence().MainWindowVm;
+            SettingViewModel settingViewModel = null;
+            MainWindowViewModel mainViewModel = MainViewManager.getInstence().MainWindowVm;
             // The settings view model is cached per device under the "setting" key and reused on
             // later clicks. Only the first click builds it. If the device has no entry, the click
             // does nothing.
-            if (_mainViewModel.DevicesViewModel.DictionaryDeviceControl.ContainsKey(_serialnumber))
+            if (mainViewModel.DevicesViewModel.DictionaryDeviceControl.ContainsKey(_serialnumber))
             {
-                Dictionary<string, ViewModelBase> DictionaryDeviceControl = _mainViewModel.DevicesViewModel.DictionaryDeviceControl[_serialnumber];
-                if (DictionaryDeviceControl.ContainsKey("setting"))
+                Dictionary<string, ViewModelBase> deviceControls = mainViewModel.DevicesViewModel.DictionaryDeviceControl[_serialnumber];
+                if (deviceControls.ContainsKey("setting"))
                 {
-                    _settingtransVM = DictionaryDeviceControl["setting"] as SettingViewModel;
-                    _settingtransVM.TransCodingCheck = true;
-                    _settingtransVM.SetDevicesOptionVisibility();
-                    _mainViewModel.LoadControl = _settingtransVM._settingView;
+                    settingViewModel = deviceControls["setting"] as SettingViewModel;
+                    settingViewModel.TransCodingCheck = true;
+                    settingViewModel.SetDevicesOptionVisibility();
+                    mainViewModel.LoadControl = settingViewModel._settingView;
                 }
                 else
                 {
-                    TransferUI.View.SettingView _settingtransView = new TransferUI.View.SettingView();
-                    _settingtransVM = new SettingViewModel(_serialnumber, _settingtransView);
-                    DictionaryDeviceControl.Add("setting", _settingtransVM);
-                    _settingtransView.DataContext = _settingtransVM;
-                    _mainViewModel.LoadControl = _settingtransView;
+                    TransferUI.View.SettingView settingView = new TransferUI.View.SettingView();
+                    settingViewModel = new SettingViewModel(_serialnumber, settingView);
+                    deviceControls.Add("setting", settingViewModel);
+                    settingView.DataContext = settingViewModel;
+                    mainViewModel.LoadControl = settingView;
                 }
             }
         }
