@@ -35,7 +35,7 @@ namespace TransferUI.View
             iTunesLibViewModel viewmodel = this.DataContext as iTunesLibViewModel;
             // Hands the view to the view model so it can reach this control, e.g. to redraw the
             // stripes.
-            viewmodel.iTuneslibvm = this;
+            viewmodel.iTunesLibViewObject = this;
 
             int mediaCount = viewmodel.ITunesLibMediaTracks.Count;
             CreateListBackGround(ActualHeight, mediaCount);

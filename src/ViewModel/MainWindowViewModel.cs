@@ -133,7 +133,7 @@ namespace TransferUI.ViewModel
             }
         }
 
-        public UIElement ControlControl { get; set; }
+        public UIElement ControlView { get; set; }
 
         public UIElement OpacityNoConnectBorder { get; set; }
 

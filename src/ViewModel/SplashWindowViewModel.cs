@@ -605,7 +605,7 @@ namespace TransferUI.ViewModel
                 LogMessager.WriteInfo("OpenMainWindow _mainwindow exist1");
                 _mainWindowViewModel.splashwindow = SplashWindow;
                 _mainWindowViewModel.OpacityNoConnectBorder = _mainwindow.NoConnectBorder;
-                _mainWindowViewModel.ControlControl = _mainwindow.ControlView;
+                _mainWindowViewModel.ControlView = _mainwindow.ControlView;
                 _mainWindowViewModel.NavRowPanel = _mainwindow.NavRowPanel;
                 _mainwindow.DataContext = _mainWindowViewModel;
                 LogMessager.WriteInfo("OpenMainWindow _mainwindow exist2");

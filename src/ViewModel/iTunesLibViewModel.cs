@@ -34,7 +34,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 页面对象，由iTunesLibView加载时设置
         /// </summary>
-        public TransferUI.View.iTunesLibView iTuneslibvm;
+        public TransferUI.View.iTunesLibView iTunesLibViewObject;
         #endregion 字段(Fields)
 
         public iTunesLibViewModel()
@@ -201,9 +201,9 @@ namespace TransferUI.ViewModel
             {
                 ITunesLibMediaTracks.Add(new iTunesLibTrackViewModel(track));
             }
-            if (iTuneslibvm != null)
+            if (iTunesLibViewObject != null)
             {
-                iTuneslibvm.CreateListBackGround(iTuneslibvm.ActualHeight, ITunesLibMediaTracks.Count);
+                iTunesLibViewObject.CreateListBackGround(iTunesLibViewObject.ActualHeight, ITunesLibMediaTracks.Count);
             }
         }
 
