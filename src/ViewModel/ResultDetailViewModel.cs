@@ -292,9 +292,9 @@ namespace TransferUI.ViewModel
         #endregion
 
         /// <summary>
-        /// The parameter hides the field of the same name, so only the list passed in is shown.
+        /// Only the list passed in is shown, not the _progressList field.
         /// </summary>
-        public void UpdateResultDetailCollection(List<RsultInfoEntity> _progressList)
+        public void UpdateResultDetailCollection(List<RsultInfoEntity> progressList)
         {
             // Clearing happens on the calling thread before the worker starts, so the old rows go
             // at once and the new ones arrive asynchronously.
@@ -304,31 +304,31 @@ namespace TransferUI.ViewModel
             // collection is sent to the dispatcher.
             var runAction = new Thread(() =>
             {
-                if (_progressList != null && _progressList.Count > 0)
+                if (progressList != null && progressList.Count > 0)
                 {
-                    foreach (RsultInfoEntity rsultInfoEntity in _progressList)
+                    foreach (RsultInfoEntity rsultInfoEntity in progressList)
                     {
-                        RsultInfoEntityViewModel RsultInfoEntity = new RsultInfoEntityViewModel();
-                        RsultInfoEntity.ProgressEventName = rsultInfoEntity.ProgressEventName;
-                        RsultInfoEntity.ResultType = rsultInfoEntity.ResultType.ToString();
-                        RsultInfoEntity.ResultRemark = rsultInfoEntity.ReasonText;
+                        RsultInfoEntityViewModel row = new RsultInfoEntityViewModel();
+                        row.ProgressEventName = rsultInfoEntity.ProgressEventName;
+                        row.ResultType = rsultInfoEntity.ResultType.ToString();
+                        row.ResultRemark = rsultInfoEntity.ReasonText;
 
                         // With format arguments the reason text is used as a format string;
                         // without them it is used as a plain resource key.
                         if (rsultInfoEntity.FormatArgument != null && rsultInfoEntity.FormatArgument.Length > 0)
                         {
-                            RsultInfoEntity.ResultRemark = string.Format(TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText), rsultInfoEntity.FormatArgument);
+                            row.ResultRemark = string.Format(TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText), rsultInfoEntity.FormatArgument);
                         }
                         else
                         {
-                            RsultInfoEntity.ResultRemark = TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText);
+                            row.ResultRemark = TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText);
                         }
 
                         // Each row is queued with BeginInvoke, so rows can still be arriving after
                         // ShowDialog has opened the window.
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            ResultDetailCollection.Add(RsultInfoEntity);
+                            ResultDetailCollection.Add(row);
                         }));
                     }
                 }
