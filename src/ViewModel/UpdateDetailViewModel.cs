@@ -113,7 +113,7 @@ namespace TransferUI.ViewModel
         /// </summary>
         private string GetDisplayLog(List<ReleaseLog> ReleaseLoglist)
         {
-            string retResl = "";
+            string displayLog = "";
             int index = 1;
             if (ReleaseLoglist != null && ReleaseLoglist.Count() > 0)
             {
@@ -121,13 +121,13 @@ namespace TransferUI.ViewModel
                 {
                     if (rlog.Display)
                     {
-                        retResl = retResl + index + ". " + rlog.Detail + "\n";
+                        displayLog = displayLog + index + ". " + rlog.Detail + "\n";
                         index++;
                     }
                 }
             }
 
-            return retResl;
+            return displayLog;
         }
         public string MessageTips
         {

@@ -286,10 +286,10 @@ namespace TransferUI.ViewModel
                         ClearResidualDate();
                         // Auto mode: false means the check failed, no newer entry came back, or
                         // the user chose to skip this exact version, so no window is shown.
-                        bool IsView = QuerySoftWareUpate(true);
+                        bool showWindow = QuerySoftWareUpate(true);
 
                         //如果设置了跳过升级当前版本，则不弹出升级窗口
-                        if (IsView)
+                        if (showWindow)
                         {
                             // Waits on this worker thread until the main window exists, so the
                             // dispatcher stays free to open it.
@@ -560,7 +560,7 @@ namespace TransferUI.ViewModel
         {
             // Returns true to show the window. It is false only in auto mode when the saved
             // skipped version equals the server version.
-            bool IsSkipUpdate = true;
+            bool showWindow = true;
             if (!string.IsNullOrEmpty(NewVersion))
             {
                 if (IsAutoUpdate)
@@ -579,7 +579,7 @@ namespace TransferUI.ViewModel
                             }
                             else
                             {
-                                IsSkipUpdate = false;
+                                showWindow = false;
                             }
                         }
                         else
@@ -601,7 +601,7 @@ namespace TransferUI.ViewModel
                 }
             }
 
-            return IsSkipUpdate;
+            return showWindow;
         }
 
         /// <summary>
