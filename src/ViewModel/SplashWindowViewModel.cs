@@ -336,26 +336,26 @@ namespace TransferUI.ViewModel
                         try
                         {
                             Monitor.Enter(_mainWindowViewModel.TabLocker, ref isLockTaken);
-                            IEnumerable<TabHeaderViewModel> tabHeaderViewModelHashSet =
+                            IEnumerable<TabHeaderViewModel> matchingTabs =
                             from t in _mainWindowViewModel.TabButtonControlList
                             where t.DeviceIdentity == Identity
                             select t;
-                            TabHeaderViewModel TabHeaderEnumerable = null;
+                            TabHeaderViewModel tab = null;
                             // Only the first tab whose identity matches is removed; with no match
                             // nothing happens, but the success message is still logged.
-                            if (tabHeaderViewModelHashSet != null && tabHeaderViewModelHashSet.Count() > 0)
+                            if (matchingTabs != null && matchingTabs.Count() > 0)
                             {
-                                TabHeaderEnumerable = tabHeaderViewModelHashSet.First();
+                                tab = matchingTabs.First();
                             }
 
-                            if (TabHeaderEnumerable != null && _mainWindowViewModel != null)
+                            if (tab != null && _mainWindowViewModel != null)
                             {
                                 Dispatcher ThisDispatcher = System.Windows.Application.Current.Dispatcher;
                                 ThisDispatcher.BeginInvoke(new Action(() =>
                                 {
-                                    int index = _mainWindowViewModel.TabButtonControlList.IndexOf(TabHeaderEnumerable);
+                                    int index = _mainWindowViewModel.TabButtonControlList.IndexOf(tab);
                                     int Count = _mainWindowViewModel.TabButtonControlList.Count();
-                                    _mainWindowViewModel.CheckRemoveTabIndexOf(index, Count, TabHeaderEnumerable);
+                                    _mainWindowViewModel.CheckRemoveTabIndexOf(index, Count, tab);
                                 }));
                             }
                         }
