@@ -629,20 +629,20 @@ namespace TransferUI.ViewModel
                         {
                             // Where never returns null, so the following check always passes.
                             // First throws when the menu has no Category_Summary entry.
-                            var leftViewModel = ocLeftMenu.Where(l => l.MenuResKey == LeftTreeNodesEnum.Category_Summary);
-                            if (leftViewModel != null)
+                            var summaryMenus = ocLeftMenu.Where(l => l.MenuResKey == LeftTreeNodesEnum.Category_Summary);
+                            if (summaryMenus != null)
                             {
-                                leftModel = leftViewModel.First();
+                                leftModel = summaryMenus.First();
                             }
 
                         }
                     }
                     if (leftModel != null)
                     {
-                        var detailViewModel = leftModel.Commands.Where(c => c.StyleName == "reload");
-                        if (detailViewModel != null && detailViewModel.Count() > 0)
+                        var reloadCommands = leftModel.Commands.Where(c => c.StyleName == "reload");
+                        if (reloadCommands != null && reloadCommands.Count() > 0)
                         {
-                            detailViewModel.First().ButtonVisibility = ReloadVisibility;
+                            reloadCommands.First().ButtonVisibility = ReloadVisibility;
                         }
                     }
                 }
