@@ -186,7 +186,7 @@ namespace TransferUI.ViewModel.WindowViewModel
                             }
                             // This is hooked up so a radio change in the list moves
                             // _selectRestoreIdentity to the chosen device.
-                            detailmodel.PropertyChanged += new PropertyChangedEventHandler(todevicesdVm_PropertyChanged);
+                            detailmodel.PropertyChanged += new PropertyChangedEventHandler(detailmodel_PropertyChanged);
                             DevicesCollection.Add(detailmodel);
                             i++;
                         }
@@ -291,7 +291,7 @@ namespace TransferUI.ViewModel.WindowViewModel
             }
         }
 
-        void todevicesdVm_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        void detailmodel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             SelectDeviceDetailViewModel detailmodel = sender as SelectDeviceDetailViewModel;
             if (e.PropertyName == "IsRadioDevice")

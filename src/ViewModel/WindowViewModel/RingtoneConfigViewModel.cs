@@ -92,10 +92,10 @@ namespace TransferUI.ViewModel.WindowViewModel
         {
             if (!string.IsNullOrEmpty(_serialnumber))
             {
-                IPod _ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
-                if (_ipod != null)
+                IPod ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
+                if (ipod != null)
                 {
-                    RingtoneConfigPlist rtConfig = new RingtoneConfigPlist(_ipod);
+                    RingtoneConfigPlist rtConfig = new RingtoneConfigPlist(ipod);
 
                     this.StartTime = rtConfig.StartSecond;
 
@@ -130,14 +130,14 @@ namespace TransferUI.ViewModel.WindowViewModel
         /// </summary>
         private void SetRingToneConfig()
         {
-            IPod _ipod = null;
+            IPod ipod = null;
 
             if (!string.IsNullOrEmpty(_serialnumber))
             {
-                _ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
-                if (_ipod != null)
+                ipod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
+                if (ipod != null)
                 {
-                    RingtoneConfigPlist rtConfig = new RingtoneConfigPlist(_ipod);
+                    RingtoneConfigPlist rtConfig = new RingtoneConfigPlist(ipod);
                     RingtoneSizeEnum configSize = RingtoneSizeEnum.RingToneSize;
                     // IsChecked.Value throws if a radio button holds the indeterminate null state.
                     if (_ringToneConfig.TextToneRadio.IsChecked.Value)
