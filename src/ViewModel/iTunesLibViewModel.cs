@@ -219,11 +219,11 @@ namespace TransferUI.ViewModel
                 return menu;
             }
             menu.AddRange(lib.Playlists.FindAll(p => p.Distinguishedkind == 2 || p.Distinguishedkind == 3 || p.Distinguishedkind == 4));
-            var OrdersKey = new iTunesType[] { iTunesType.PodcastiTunes, iTunesType.iTunesU, iTunesType.AudioBooks, iTunesType.Ring, iTunesType.Applications, };
-            foreach (iTunesType key in OrdersKey)
+            var kindOrder = new iTunesType[] { iTunesType.PodcastiTunes, iTunesType.iTunesU, iTunesType.AudioBooks, iTunesType.Ring, iTunesType.Applications, };
+            foreach (iTunesType key in kindOrder)
             {
-                Playlist NextMenu = lib.Playlists.Find(p => p.Distinguishedkind == (int)key);
-                if (NextMenu == null || NextMenu.Items == null || NextMenu.Items.Count == 0)
+                Playlist kindPlaylist = lib.Playlists.Find(p => p.Distinguishedkind == (int)key);
+                if (kindPlaylist == null || kindPlaylist.Items == null || kindPlaylist.Items.Count == 0)
                 {
                     continue;
                 }
@@ -232,16 +232,16 @@ namespace TransferUI.ViewModel
                     var audiobookNode = new Playlist();
                     audiobookNode.Name = LanguageResManager.GetResourceValue("iTunesLibrary_Menu_Audiobook");
                     audiobookNode.Distinguishedkind = 8;
-                    audiobookNode.Items = NextMenu.Items;
-                    audiobookNode.Master = NextMenu.Master;
-                    audiobookNode.Music = NextMenu.Music;
-                    audiobookNode.Playlistid = NextMenu.Playlistid;
-                    audiobookNode.Playlistpersistentid = NextMenu.Playlistpersistentid;
+                    audiobookNode.Items = kindPlaylist.Items;
+                    audiobookNode.Master = kindPlaylist.Master;
+                    audiobookNode.Music = kindPlaylist.Music;
+                    audiobookNode.Playlistid = kindPlaylist.Playlistid;
+                    audiobookNode.Playlistpersistentid = kindPlaylist.Playlistpersistentid;
                     menu.Add(audiobookNode);
                 }
                 else
                 {
-                    menu.Add(NextMenu);
+                    menu.Add(kindPlaylist);
                 }
             }
             return menu;
