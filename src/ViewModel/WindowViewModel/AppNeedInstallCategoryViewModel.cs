@@ -29,7 +29,7 @@ namespace TransferUI.ViewModel.WindowViewModel
             InitMenuItem();
         }
         
-        #region #region Properties
+        #region Properties
 
         public string Title { get { return this._title; } set { this._title = value; base.OnPropertyChanged("Title"); } }
         public string ExportToImage { get { return this._exportToImage; } set { this._exportToImage = value; base.OnPropertyChanged("ExportToImage"); } }
