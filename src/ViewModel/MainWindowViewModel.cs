@@ -537,7 +537,7 @@ namespace TransferUI.ViewModel
                 LeaveShownPage();
                 if (tab.IsiTunesLib)
                 {
-                    LeftMenuDetailViewList = _devicesViewModel.DictionaryLeftMenu.ContainsKey("iTunesMenu") ? _devicesViewModel.DictionaryLeftMenu["iTunesMenu"] : null;
+                    LeftMenuDetailViewList = _devicesViewModel.DictionaryLeftMenu.ContainsKey(iTunesLibViewModel.iTunesMenuKey) ? _devicesViewModel.DictionaryLeftMenu[iTunesLibViewModel.iTunesMenuKey] : null;
                     LoadControl = iTuneslibViewControl;
                     TotalTextInfo = "";
                     SetNoConnectVisibility(Visibility.Collapsed);
