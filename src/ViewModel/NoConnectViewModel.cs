@@ -186,17 +186,17 @@ namespace TransferUI.ViewModel
 
         #region Constructor
         /// <summary>
-        /// DeviceImage must run first, because it loads downloadurl, the tips and the images.
+        /// LoadTipsAndImages must run first, because it loads downloadurl, the tips and the images.
         /// SetConnectPromptInfo then sets the welcome text and the first connection message.
         /// </summary>
         public NoConnectViewModel()
         {
-            DeviceImage();
+            LoadTipsAndImages();
             SetConnectPromptInfo();
         }
         #endregion
 
-        private void DeviceImage()
+        private void LoadTipsAndImages()
         {
             SoftwareInfo info = SoftwareInfo.getInstence();         
             // The tips border is hidden only for the iPodLo app and shown for every other app.
