@@ -724,12 +724,12 @@ namespace TransferUI.ViewModel
                 // When the colour string is not empty, its first letter is capitalised, except for
                 // a leading "i", which is kept as it is. An empty colour, even after the default,
                 // would make Substring throw.
-                string ColorString = deviceColorString.Substring(0, 1);
-                if (ColorString.ToLower() != "i")
+                string firstLetter = deviceColorString.Substring(0, 1);
+                if (firstLetter.ToLower() != "i")
                 {
-                    ColorString = ColorString.ToUpper();
+                    firstLetter = firstLetter.ToUpper();
                     deviceColorString = deviceColorString.Remove(0, 1);
-                    deviceColorString = ColorString + deviceColorString;
+                    deviceColorString = firstLetter + deviceColorString;
                 }
 
                 DeviceColor = deviceColorString;

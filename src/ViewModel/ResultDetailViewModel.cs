@@ -417,10 +417,10 @@ namespace TransferUI.ViewModel
 
             if (progressList != null && progressList.Count > 0)
             {
-                var temp = progressList.First();
+                var firstResult = progressList.First();
                 // Only the first item's reason text is checked, case-insensitively, for "app";
                 // that decides the app layout for the whole list. A null reason text there throws.
-                if (temp.ReasonText.ToLower().Contains("app"))
+                if (firstResult.ReasonText.ToLower().Contains("app"))
                 {
                     isApp = true;
                 }

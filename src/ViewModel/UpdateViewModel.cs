@@ -613,11 +613,11 @@ namespace TransferUI.ViewModel
             UpdateInfo updateItem = null;
             try
             {
-                AutoUpdate _autoUpdate = AutoUpdate.getInstence();
+                AutoUpdate autoUpdate = AutoUpdate.getInstence();
                 string updateFileUrl = LanguageResManager.GetResourceValue("UpdateFile_Url");
                 // Sets result as well as updateItem; QuerySoftWareUpate branches on result, not on
                 // whether updateItem is null.
-                _autoUpdate.GetUpdateInfo(ref updateItem, out result, updateFileUrl);
+                autoUpdate.GetUpdateInfo(ref updateItem, out result, updateFileUrl);
             }
             catch (Exception ex)
             {

@@ -221,7 +221,7 @@ namespace TransferUI.ViewModel.WindowViewModel
         {
             try
             {
-                DBFileBackUp DetailDbData = DBFileBackUp.getInstence();
+                DBFileBackUp dbBackup = DBFileBackUp.getInstence();
                 if (!string.IsNullOrEmpty(_selectRestoreIdentity))
                 {
                     IPod device = CIPodManager.getInstence().GetCIPodByKey(_selectRestoreIdentity);
@@ -235,7 +235,7 @@ namespace TransferUI.ViewModel.WindowViewModel
                             FileInfoEntity fileinfo = filelist.First().FileInfoItem;
                             if (AffirmRestoreMediaLibrarie())
                             {
-                                if (DetailDbData.RestoreBackupFile(device, fileinfo))
+                                if (dbBackup.RestoreBackupFile(device, fileinfo))
                                 {
                                     string sucessful = LanguageResManager.GetResourceValue("Restore_Button_Successfully");
                                     MessageViewModel model = new MessageViewModel(sucessful, ButtonType.Ok);
@@ -309,7 +309,7 @@ namespace TransferUI.ViewModel.WindowViewModel
         /// </summary>
         private void GetBackUpList()
         {
-            DBFileBackUp DetailDbData = DBFileBackUp.getInstence();
+            DBFileBackUp dbBackup = DBFileBackUp.getInstence();
             if (!string.IsNullOrEmpty(_selectRestoreIdentity))
             {
                 IPod device = CIPodManager.getInstence().GetCIPodByKey(_selectRestoreIdentity);
@@ -319,7 +319,7 @@ namespace TransferUI.ViewModel.WindowViewModel
                     {
                         RestoreCollection.Clear();
                     }
-                    List<FileInfoEntity> backups = DetailDbData.GetAllBackupFolderName(device);
+                    List<FileInfoEntity> backups = dbBackup.GetAllBackupFolderName(device);
                     if (backups != null && backups.Count > 0)
                     {
                         List<FileInfoEntity> result = (from f in backups orderby f.FileName descending select f).ToList();
