@@ -266,7 +266,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 清楚残留数据
         /// </summary>
-        private void ClearResidualDate()
+        private void ClearResidualData()
         {
             ClearUpdateInfo();
             GetCurrSoftWareInfo();
@@ -283,7 +283,7 @@ namespace TransferUI.ViewModel
                 {
                     try
                     {
-                        ClearResidualDate();
+                        ClearResidualData();
                         // Auto mode: false means the check failed, no newer entry came back, or
                         // the user chose to skip this exact version, so no window is shown.
                         bool showWindow = QuerySoftWareUpate(true);
@@ -377,7 +377,7 @@ namespace TransferUI.ViewModel
         {
             // Runs on the calling thread before the worker starts, so the tips text and version
             // fields are reset before the query.
-            ClearResidualDate();
+            ClearResidualData();
             Thread thread = new Thread(delegate()
                 {                   
                     // Manual mode ignores the result: the window always opens, showing either the
