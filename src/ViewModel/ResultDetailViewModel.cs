@@ -292,9 +292,9 @@ namespace TransferUI.ViewModel
         #endregion
 
         /// <summary>
-        /// The parameter hides the field of the same name, so only the list passed in is shown.
+        /// Only the list passed in is shown, not the _progressList field.
         /// </summary>
-        public void UpdateResultDetailCollection(List<RsultInfoEntity> _progressList)
+        public void UpdateResultDetailCollection(List<RsultInfoEntity> progressList)
         {
             // Clearing happens on the calling thread before the worker starts, so the old rows go
             // at once and the new ones arrive asynchronously.
@@ -304,31 +304,31 @@ namespace TransferUI.ViewModel
             // collection is sent to the dispatcher.
             var runAction = new Thread(() =>
             {
-                if (_progressList != null && _progressList.Count > 0)
+                if (progressList != null && progressList.Count > 0)
                 {
-                    foreach (RsultInfoEntity rsultInfoEntity in _progressList)
+                    foreach (RsultInfoEntity rsultInfoEntity in progressList)
                     {
-                        RsultInfoEntityViewModel RsultInfoEntity = new RsultInfoEntityViewModel();
-                        RsultInfoEntity.ProgressEventName = rsultInfoEntity.ProgressEventName;
-                        RsultInfoEntity.ResultType = rsultInfoEntity.ResultType.ToString();
-                        RsultInfoEntity.ResultRemark = rsultInfoEntity.ReasonText;
+                        RsultInfoEntityViewModel row = new RsultInfoEntityViewModel();
+                        row.ProgressEventName = rsultInfoEntity.ProgressEventName;
+                        row.ResultType = rsultInfoEntity.ResultType.ToString();
+                        row.ResultRemark = rsultInfoEntity.ReasonText;
 
                         // With format arguments the reason text is used as a format string;
                         // without them it is used as a plain resource key.
                         if (rsultInfoEntity.FormatArgument != null && rsultInfoEntity.FormatArgument.Length > 0)
                         {
-                            RsultInfoEntity.ResultRemark = string.Format(TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText), rsultInfoEntity.FormatArgument);
+                            row.ResultRemark = string.Format(TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText), rsultInfoEntity.FormatArgument);
                         }
                         else
                         {
-                            RsultInfoEntity.ResultRemark = TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText);
+                            row.ResultRemark = TransferUI.Utilities.LanguageResManager.GetResourceValue(rsultInfoEntity.ReasonText);
                         }
 
                         // Each row is queued with BeginInvoke, so rows can still be arriving after
                         // ShowDialog has opened the window.
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            ResultDetailCollection.Add(RsultInfoEntity);
+                            ResultDetailCollection.Add(row);
                         }));
                     }
                 }
@@ -399,7 +399,7 @@ namespace TransferUI.ViewModel
                 {
                     if (owindow is TransferUI.View.ResultView)
                     {
-                        resultDetailview.Owner = owindow as TransferUI.View.ResultView;
+                        resultDetailview.Owner = owindow;
                         break;
                     }
                 }
@@ -417,10 +417,10 @@ namespace TransferUI.ViewModel
 
             if (progressList != null && progressList.Count > 0)
             {
-                var temp = progressList.First();
+                var firstResult = progressList.First();
                 // Only the first item's reason text is checked, case-insensitively, for "app";
                 // that decides the app layout for the whole list. A null reason text there throws.
-                if (temp.ReasonText.ToLower().Contains("app"))
+                if (firstResult.ReasonText.ToLower().Contains("app"))
                 {
                     isApp = true;
                 }
@@ -449,7 +449,6 @@ namespace TransferUI.ViewModel
 
         private void OpenBrowserCNetPage()
         {
-            SoftwareInfo SoftwareInfo = SoftwareInfo.getInstence();
             var C_NetURL = TransferUI.Utilities.LanguageResManager.GetResourceValue("CNet_Url");
             OpenBrowser(C_NetURL);
         }

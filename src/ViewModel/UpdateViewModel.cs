@@ -266,7 +266,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 清楚残留数据
         /// </summary>
-        private void ClearResidualDate()
+        private void ClearResidualData()
         {
             ClearUpdateInfo();
             GetCurrSoftWareInfo();
@@ -283,13 +283,13 @@ namespace TransferUI.ViewModel
                 {
                     try
                     {
-                        ClearResidualDate();
+                        ClearResidualData();
                         // Auto mode: false means the check failed, no newer entry came back, or
                         // the user chose to skip this exact version, so no window is shown.
-                        bool IsView = QuerySoftWareUpate(true);
+                        bool showWindow = QuerySoftWareUpate(true);
 
                         //如果设置了跳过升级当前版本，则不弹出升级窗口
-                        if (IsView)
+                        if (showWindow)
                         {
                             // Waits on this worker thread until the main window exists, so the
                             // dispatcher stays free to open it.
@@ -299,7 +299,6 @@ namespace TransferUI.ViewModel
                             }
                             Application.Current.Dispatcher.Invoke(new Action(delegate()
                             {
-                                var maindt = DeviceViewModel.getInstence().MainWindowViewModel;
                                 // Only one automatic update window is created; once updateFrm is
                                 // set, later automatic checks never open another.
                                 if (updateFrm == null)
@@ -331,7 +330,7 @@ namespace TransferUI.ViewModel
                                     }
                                     else
                                     {
-                                        updateFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                                        updateFrm.Owner = MainViewManager.getInstence().MainWindowObject;
                                     }
                                     updateFrm.DataContext = this;
                                     // ShowDialog blocks inside the dispatcher call, so this worker
@@ -359,16 +358,14 @@ namespace TransferUI.ViewModel
         {
             //加载窗口
             MessageView msgFrm = new MessageView();
-            msgFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
-            string title = LanguageResManager.GetResourceValue("MSG_Loading");
-
+            msgFrm.Owner = MainViewManager.getInstence().MainWindowObject;
             MessageViewModel model = new MessageViewModel(LanguageResManager.GetResourceValue("Message_Update_Checking"));
             model.IsRefreshDate = true;
             // The loading dialog raises RefreshEvent to start the query, and that handler closes
             // this dialog when it finishes.
             model.RefreshEvent += new MessageViewModel.RefreshEventHandler(messageviewmodel_ManualLoadEvent);
             msgFrm.DataContext = model;
-            msgFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+            msgFrm.Owner = MainViewManager.getInstence().MainWindowObject;
             msgFrm.ShowDialog();
         }
 
@@ -380,7 +377,7 @@ namespace TransferUI.ViewModel
         {
             // Runs on the calling thread before the worker starts, so the tips text and version
             // fields are reset before the query.
-            ClearResidualDate();
+            ClearResidualData();
             Thread thread = new Thread(delegate()
                 {                   
                     // Manual mode ignores the result: the window always opens, showing either the
@@ -397,7 +394,7 @@ namespace TransferUI.ViewModel
                         // most recently opened window.
                         updateFrm = new UpdateView();
                         updateFrm.DataContext = this;
-                        updateFrm.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                        updateFrm.Owner = MainViewManager.getInstence().MainWindowObject;
                         updateFrm.ShowDialog();
                     }));
                 });
@@ -563,7 +560,7 @@ namespace TransferUI.ViewModel
         {
             // Returns true to show the window. It is false only in auto mode when the saved
             // skipped version equals the server version.
-            bool IsSkipUpdate = true;
+            bool showWindow = true;
             if (!string.IsNullOrEmpty(NewVersion))
             {
                 if (IsAutoUpdate)
@@ -582,7 +579,7 @@ namespace TransferUI.ViewModel
                             }
                             else
                             {
-                                IsSkipUpdate = false;
+                                showWindow = false;
                             }
                         }
                         else
@@ -604,7 +601,7 @@ namespace TransferUI.ViewModel
                 }
             }
 
-            return IsSkipUpdate;
+            return showWindow;
         }
 
         /// <summary>
@@ -616,12 +613,11 @@ namespace TransferUI.ViewModel
             UpdateInfo updateItem = null;
             try
             {
-                AutoUpdate _autoUpdate = AutoUpdate.getInstence();
-                SoftwareInfo _softwareInfo = SoftwareInfo.getInstence();
+                AutoUpdate autoUpdate = AutoUpdate.getInstence();
                 string updateFileUrl = LanguageResManager.GetResourceValue("UpdateFile_Url");
                 // Sets result as well as updateItem; QuerySoftWareUpate branches on result, not on
                 // whether updateItem is null.
-                _autoUpdate.GetUpdateInfo(ref updateItem, out result, updateFileUrl);
+                autoUpdate.GetUpdateInfo(ref updateItem, out result, updateFileUrl);
             }
             catch (Exception ex)
             {
