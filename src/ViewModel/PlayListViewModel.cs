@@ -205,7 +205,7 @@ namespace TransferUI.ViewModel
             LoadingCount = 1;
             IsRefreshLoading = true;
             MessageView Msgview = new MessageView(true);
-            Msgview.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+            Msgview.Owner = MainViewManager.getInstence().MainWindowObject;
             // The count starts at 1 when songs were already shown and at 0 when the right list is
             // empty.
             if (PlaylistMediaTracks == null || PlaylistMediaTracks.Count() == 0)
@@ -659,7 +659,7 @@ namespace TransferUI.ViewModel
                         + string.Format(LanguageResManager.GetResourceValue("MSG_Playlist_Confirm_Rename_Playlist"), playlistvm.Name);
                         MessageView view = new MessageView();
                         MessageViewModel model = new MessageViewModel(msg, ButtonType.OkCancel);
-                        view.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                        view.Owner = MainViewManager.getInstence().MainWindowObject;
                         view.DataContext = model;
                         view.ShowDialog();
 
@@ -679,7 +679,7 @@ namespace TransferUI.ViewModel
                         AddOrEditWindowViewModel addoreditvm = new AddOrEditWindowViewModel(title, playlistvm.Name, window);
                         addoreditvm.CheckAddOrEditIsExistEvent += addorEditVm_CheckAddOrEditIsExistEvent;
                         window.DataContext = addoreditvm;
-                        window.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                        window.Owner = MainViewManager.getInstence().MainWindowObject;
                         window.ShowDialog();
                         if (addoreditvm.OperationResult)
                         {
@@ -692,7 +692,7 @@ namespace TransferUI.ViewModel
                                 ProcedureView procedureview = new ProcedureView();
                                 ProcedureViewModel procedurevm = new ProcedureViewModel(procedure, procedureview);
                                 procedureview.DataContext = procedurevm;
-                                procedureview.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                                procedureview.Owner = MainViewManager.getInstence().MainWindowObject;
                                 procedureview.ShowDialog();
                                 // After a rename, add or delete, the playlists are rebuilt from
                                 // the device data and the first entry is selected.
@@ -718,7 +718,7 @@ namespace TransferUI.ViewModel
                     ProcedureView procedureview = new ProcedureView();
                     ProcedureViewModel procedurevm = new ProcedureViewModel(procedure, procedureview);
                     procedureview.DataContext = procedurevm;
-                    procedureview.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                    procedureview.Owner = MainViewManager.getInstence().MainWindowObject;
                     procedureview.ShowDialog();
                     ReLoadPlayListData(false);
                 }
@@ -734,7 +734,7 @@ namespace TransferUI.ViewModel
             AddOrEditWindowViewModel addoreditvm = new AddOrEditWindowViewModel(window);
             addoreditvm.CheckAddOrEditIsExistEvent += addorEditVm_CheckAddOrEditIsExistEvent;
             window.DataContext = addoreditvm;
-            window.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+            window.Owner = MainViewManager.getInstence().MainWindowObject;
             window.ShowDialog();
             return addoreditvm;
         }
@@ -781,7 +781,7 @@ namespace TransferUI.ViewModel
                         strMsg.Append(string.Format(LanguageResManager.GetResourceValue("MSG_Playlist_Confirm_Remove_Playlist"), playlistvm.Name));
                         MessageView view = new MessageView();
                         MessageViewModel model = new MessageViewModel(strMsg.ToString(), ButtonType.OkCancel);
-                        view.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                        view.Owner = MainViewManager.getInstence().MainWindowObject;
                         view.DataContext = model;
                         view.ShowDialog();
                         // DiaResult is compared with true so that a dialog closed without a choice
@@ -792,7 +792,7 @@ namespace TransferUI.ViewModel
                             ProcedureView procedureview = new ProcedureView();
                             ProcedureViewModel procedurevm = new ProcedureViewModel(procedure, procedureview);
                             procedureview.DataContext = procedurevm;
-                            procedureview.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                            procedureview.Owner = MainViewManager.getInstence().MainWindowObject;
                             procedureview.ShowDialog();
                             ReLoadPlayListData(false);
                         }
@@ -813,7 +813,7 @@ namespace TransferUI.ViewModel
                         strMsg.Append(LanguageResManager.GetResourceValue("MSG_Playlist_cannot_deleted"));
                         MessageView view = new MessageView();
                         MessageViewModel model = new MessageViewModel(strMsg.ToString(), ButtonType.Ok);
-                        view.Owner = (Window)MainViewManager.getInstence().MainWindowObject;
+                        view.Owner = MainViewManager.getInstence().MainWindowObject;
                         view.DataContext = model;
                         view.ShowDialog();
                     }

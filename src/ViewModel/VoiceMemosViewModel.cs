@@ -148,7 +148,7 @@ namespace TransferUI.ViewModel
             if (CheckVoiceMemosDB())
             {
                 MessageView view = new MessageView(true);
-                view.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+                view.Owner = MainViewManager.getInstence().MainWindowObject;
                 if (VoiceMemosDetailCollection == null || VoiceMemosDetailCollection.Count > 0)
                 {
                     LoadingCount = 0;
@@ -165,7 +165,7 @@ namespace TransferUI.ViewModel
                 string mes = LanguageResManager.GetResourceValue("VoiceMemosView_MSG_Nosound_Database");
                 MessageViewModel messageviewmodel = new MessageViewModel(mes);
                 MessageView view = new MessageView();
-                view.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+                view.Owner = MainViewManager.getInstence().MainWindowObject;
                 view.DataContext = messageviewmodel;
                 view.ShowDialog();
             }
@@ -259,13 +259,13 @@ namespace TransferUI.ViewModel
                 if (CommonTool.ConfirmDelete(demoSelected.Count()))
                 {
                     MessageView view = new MessageView();
-                    view.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+                    view.Owner = MainViewManager.getInstence().MainWindowObject;
                     string mes = LanguageResManager.GetResourceValue("MSG_Deleting");
                     MessageViewModel messageviewmodel = new MessageViewModel(mes);
                     messageviewmodel.IsRefreshDate = true;
                     messageviewmodel.RefreshEvent += new MessageViewModel.RefreshEventHandler(messageviewmodel_deletingEvent);
                     view.DataContext = messageviewmodel;
-                    view.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+                    view.Owner = MainViewManager.getInstence().MainWindowObject;
                     view.ShowDialog();
                 }
             }
@@ -300,7 +300,7 @@ namespace TransferUI.ViewModel
                                 MessageViewModel message = new MessageViewModel(mes, ButtonType.Ok);
                                 MessageView messageview = new MessageView();
                                 messageview.DataContext = message;
-                                messageview.Owner = MainViewManager.getInstence().MainWindowObject as Window;
+                                messageview.Owner = MainViewManager.getInstence().MainWindowObject;
                                 messageview.ShowDialog();
                                 dicRecord.Clear();
                                 break;
