@@ -91,9 +91,9 @@ namespace TransferUI.ViewModel
                     int totalCounts = VoiceMemosDetailCollection.Count;
                     // Each Time is truncated to a whole number before summing. For example, 2.9
                     // and 3.9 add up to 5, not 6.
-                    long totalposterTime = VoiceMemosDetailCollection.Sum(m => (long)m.Time);
+                    long totalTime = VoiceMemosDetailCollection.Sum(m => (long)m.Time);
                     long totalsize = VoiceMemosDetailCollection.Sum(m => m.Size);
-                    mainWindowVm.TotalMediaInfo(totalCounts, totalposterTime, totalsize, 1);
+                    mainWindowVm.TotalMediaInfo(totalCounts, totalTime, totalsize, 1);
                 }
             }
             else
@@ -243,8 +243,7 @@ namespace TransferUI.ViewModel
         /// </summary>
         private bool CheckVoiceMemosDB()
         {
-            bool isExist = ipod.IsExistRecordDB();
-            return isExist;
+            return ipod.IsExistRecordDB();
         }
 
         /// <summary>
@@ -253,10 +252,10 @@ namespace TransferUI.ViewModel
         /// </summary>
         public void DeleteVoiceMemos()
         {
-            IEnumerable<VoiceMemosDetailViewModel> demoSelected = from v in VoiceMemosDetailCollection where v.IsSelected select v;
-            if (demoSelected != null && demoSelected.Count() > 0)
+            IEnumerable<VoiceMemosDetailViewModel> selectedMemos = from v in VoiceMemosDetailCollection where v.IsSelected select v;
+            if (selectedMemos != null && selectedMemos.Count() > 0)
             {
-                if (CommonTool.ConfirmDelete(demoSelected.Count()))
+                if (CommonTool.ConfirmDelete(selectedMemos.Count()))
                 {
                     MessageView view = new MessageView();
                     view.Owner = MainViewManager.getInstence().MainWindowObject;
@@ -285,16 +284,16 @@ namespace TransferUI.ViewModel
                 {
                     MessageViewModel messageviewmodel = sender as MessageViewModel;
 
-                    IEnumerable<VoiceMemosDetailViewModel> demoSelected = from v in VoiceMemosDetailCollection where v.IsSelected select v;
-                    if (demoSelected != null && demoSelected.Count() > 0)
+                    IEnumerable<VoiceMemosDetailViewModel> selectedMemos = from v in VoiceMemosDetailCollection where v.IsSelected select v;
+                    if (selectedMemos != null && selectedMemos.Count() > 0)
                     {
                         Dictionary<int, string> dicRecord = new Dictionary<int, string>();
-                        foreach (VoiceMemosDetailViewModel vmVM in demoSelected)
+                        foreach (VoiceMemosDetailViewModel vmVM in selectedMemos)
                         {
                             // A Time of -1 marks a recording that cannot be deleted. One such item
                             // cancels the whole batch: the dictionary is cleared, so DeleteRecord
                             // is not called and nothing is removed.
-                            if (vmVM.Time == (float)-1)
+                            if (vmVM.Time == -1)
                             {
                                 string mes = LanguageResManager.GetResourceValue("MSG_VoiceM_Cannot_Delete");
                                 MessageViewModel message = new MessageViewModel(mes, ButtonType.Ok);
