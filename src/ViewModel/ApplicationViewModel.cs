@@ -223,11 +223,11 @@ namespace TransferUI.ViewModel
                 var deviceItem = DevicesViewModel.DictionaryLeftMenu[_identify];
                 // First() below throws if no Category_Applications item exists, because Where
                 // never returns null.
-                var MediaItme = deviceItem.Where(m => m.MenuResKey == LeftTreeNodesEnum.Category_Applications);
-                if (MediaItme != null)
+                var menuItems = deviceItem.Where(m => m.MenuResKey == LeftTreeNodesEnum.Category_Applications);
+                if (menuItems != null)
                 {
                     var count = ApplicationCollection.Count();
-                    var tabItem = MediaItme.First();
+                    var tabItem = menuItems.First();
 
                     if (tabItem.MenuResKey == LeftTreeNodesEnum.Category_Applications)
                     {
@@ -253,7 +253,7 @@ namespace TransferUI.ViewModel
         public void GetApplicationDetail()
         {
             if (!IsLoadDate)
-                messageviewmodel_InitAppEvent();
+                LoadAppDetails();
         }
         /// <summary>
         /// Get App Size
@@ -280,7 +280,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         ///Init App Event
         /// </summary>
-        private void messageviewmodel_InitAppEvent()
+        private void LoadAppDetails()
         {
             try
             {
@@ -391,8 +391,7 @@ namespace TransferUI.ViewModel
         }
         private IPhoneConnector.AppRootPath GetApplicationRootInfo(string AppKey)
         {
-            IPhoneConnector.AppRootPath result = _ipod.ApplicationManager.GetAppRootInfo(AppKey);
-            return result;
+            return _ipod.ApplicationManager.GetAppRootInfo(AppKey);
 
         }
         /// <summary>
@@ -419,9 +418,9 @@ namespace TransferUI.ViewModel
             if (Main != null)
             {
                 MainWindowViewModel mainwindow = Main.DataContext as MainWindowViewModel;
-                var photoCount = ApplicationCollection.Count();
-                var Duration = GetAllAppSize(isReadLoadApp);
-                if (MainWindowViewModel.IsShownPage(this)) mainwindow.TotalMediaInfo(photoCount, 0, Duration);
+                var appCount = ApplicationCollection.Count();
+                var appSize = GetAllAppSize(isReadLoadApp);
+                if (MainWindowViewModel.IsShownPage(this)) mainwindow.TotalMediaInfo(appCount, 0, appSize);
             }
 
         }
@@ -436,12 +435,12 @@ namespace TransferUI.ViewModel
                 if (DevicesViewModel.DictionaryLeftMenu.ContainsKey(_identify))
                 {
                     var deviceItem = DevicesViewModel.DictionaryLeftMenu[_identify];
-                    var MediaItme = deviceItem.Where(m => m.IsSelected);
-                    if (MediaItme != null)
+                    var menuItems = deviceItem.Where(m => m.IsSelected);
+                    if (menuItems != null)
                     {
                         // Takes the menu item that is selected now; the button changes only while
                         // the Applications item is the selected one.
-                        var tabItem = MediaItme.First();
+                        var tabItem = menuItems.First();
                         if (tabItem != null && tabItem.MenuResKey == LeftTreeNodesEnum.Category_Applications)
                         {
                             // The reload button is found by its style name containing "reload".
@@ -547,9 +546,9 @@ namespace TransferUI.ViewModel
         /// Reads the per-device app transfer settings; if the device is not found the field
         /// defaults stay.
         /// </summary>
-        private void GetAppConfigInfo(string _serialnumber)
+        private void GetAppConfigInfo(string identify)
         {
-            var ipod = CIPodManager.getInstence().GetCIPodByKey(_serialnumber);
+            var ipod = CIPodManager.getInstence().GetCIPodByKey(identify);
             if (ipod != null)
             {
                 var appConfig = new AppConfigPlist(ipod);
