@@ -122,7 +122,6 @@ namespace TransferUI.ViewModel
                                     leftMenu.VisibilityContentCount = Visibility.Hidden;
                                     return;
                                 }
-                                int count = PhotoCollection.Count();
                                 leftMenu.ContentCount = PhotoCollection.Count().ToString();
                                 leftMenu.VisibilityContentCount = Visibility.Visible;
                             }
@@ -156,9 +155,9 @@ namespace TransferUI.ViewModel
                 //////////////下面处理大数据的代码，故请慎重修改
                 foreach (var item in list)
                 {
-                    var vv = new PhotosDetailViewModel(item,_ipod);
+                    var photoItem = new PhotosDetailViewModel(item,_ipod);
                     
-                    PhotoCollection.Add(vv);
+                    PhotoCollection.Add(photoItem);
                 }
 
 
@@ -195,8 +194,8 @@ namespace TransferUI.ViewModel
                         }
                         else if (fileCount == 1)
                         {
-                            string itmesstr = LanguageResManager.GetResourceValue("iTunesLibrary_MSG_Item");
-                            strBuilder.Append(fileCount + " " + itmesstr + ", ");
+                            string itemstr = LanguageResManager.GetResourceValue("iTunesLibrary_MSG_Item");
+                            strBuilder.Append(fileCount + " " + itemstr + ", ");
                         }
 
                         strBuilder.Append(" " + CommonTools.GetFileSizeString(fileSize, 2));
