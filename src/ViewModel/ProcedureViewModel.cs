@@ -43,18 +43,18 @@ namespace TransferUI.ViewModel
         }
 
         /// <summary>
-        /// flag 为 true 时（从主列表删除）结束后刷新主列表的歌曲
+        /// isMasterPlayList 为 true 时（从主列表删除）结束后刷新主列表的歌曲
         /// </summary>
-        public ProcedureViewModel(AbstractProcedure procedure, PlayListViewModel playListVm, bool flag, ProcedureView view)
-            : this(procedure, (ViewModelBase)playListVm, flag, view)
+        public ProcedureViewModel(AbstractProcedure procedure, PlayListViewModel playListVm, bool isMasterPlayList, ProcedureView view)
+            : this(procedure, (ViewModelBase)playListVm, isMasterPlayList, view)
         {
         }
 
-        private ProcedureViewModel(AbstractProcedure procedure, ViewModelBase mediaVm, bool flag, ProcedureView view)
+        private ProcedureViewModel(AbstractProcedure procedure, ViewModelBase mediaVm, bool isMasterPlayList, ProcedureView view)
         {
             Procedure = procedure;
             _mediaVM = mediaVm;
-            _isMasterPlayList = flag;
+            _isMasterPlayList = isMasterPlayList;
             ProcedureViewObject = view;
             Message = LanguageResManager.GetResourceValue("MSG_Loading");
             Procedure.TotalProgressMessageEvent += Procedure_ProcedureMessageEvent;
@@ -96,19 +96,19 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 刷新界面 (also after a media transfer, on the UI thread)
         /// </summary>
-        internal static void ReloadMediaViewModel(ViewModelBase _mediaVM, bool _isMasterPlayList)
+        internal static void ReloadMediaViewModel(ViewModelBase mediaViewModel, bool isMasterPlayList)
         {
             try
             {
-                MediaListViewModel mediaVm = _mediaVM as MediaListViewModel;
+                MediaListViewModel mediaVm = mediaViewModel as MediaListViewModel;
                 if (mediaVm != null)
                 {
                     mediaVm.ResetMediaDate(mediaVm._identifyKey, mediaVm._selectType);
                 }
-                PlayListViewModel playListVm = _mediaVM as PlayListViewModel;
+                PlayListViewModel playListVm = mediaViewModel as PlayListViewModel;
                 if (playListVm != null)
                 {
-                    if (_isMasterPlayList)
+                    if (isMasterPlayList)
                     {
                         playListVm.RefreshMasterplayListvm();
                     }

@@ -50,10 +50,10 @@ namespace TransferUI.ViewModel
         }
 
         /// <summary>
-        /// 导入到播放列表：flag 为 true 时结束后刷新主列表的歌曲
+        /// 导入到播放列表：isMasterPlayList 为 true 时结束后刷新主列表的歌曲
         /// </summary>
-        public ProgressViewModel(AbstractProgress progress, ViewModelBase mediaVm, OperatingType operate, string identify, ProgressView view, bool flag)
-            : this(progress, mediaVm, operate, identify, "", view, flag)
+        public ProgressViewModel(AbstractProgress progress, ViewModelBase mediaVm, OperatingType operate, string identify, ProgressView view, bool isMasterPlayList)
+            : this(progress, mediaVm, operate, identify, "", view, isMasterPlayList)
         {
         }
 
@@ -65,11 +65,11 @@ namespace TransferUI.ViewModel
         {
         }
 
-        private ProgressViewModel(AbstractProgress progress, ViewModelBase mediaVm, OperatingType operate, string srcIdentify, string desIdentify, ProgressView view, bool flag)
+        private ProgressViewModel(AbstractProgress progress, ViewModelBase mediaVm, OperatingType operate, string srcIdentify, string desIdentify, ProgressView view, bool isMasterPlayList)
         {
             Progress = progress;
             _mediaVM = mediaVm;
-            _isMasterPlayList = flag;
+            _isMasterPlayList = isMasterPlayList;
             ProgressViewObject = view;
             ElapsedTime = CalrivioPodLib.Parsers.Helpers.GetProgressTimeString(0);
             RegistMethod();
