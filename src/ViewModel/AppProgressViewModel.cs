@@ -513,12 +513,12 @@ namespace TransferUI.ViewModel
                             if (!IsExist)
                             {
                                 ApplicationEntry ent = iPod.ApplicationManager.getAppPlist(lastApp.AppKey, @"iTunesMetadata.plist", lastApp);
-                                ApplicationDetailViewModel appDeatil = new ApplicationDetailViewModel(ent);
+                                ApplicationDetailViewModel appDetail = new ApplicationDetailViewModel(ent);
                                 // The bound collection may only be changed on the UI thread, and
                                 // this event arrives from the worker.
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
                                 {
-                                    _applicationVM.ApplicationCollection.Add(appDeatil);
+                                    _applicationVM.ApplicationCollection.Add(appDetail);
                                 }));
                             }
                         }

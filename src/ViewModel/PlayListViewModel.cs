@@ -511,12 +511,12 @@ namespace TransferUI.ViewModel
                     // The songs are reloaded only when the selected playlist is the master. Other
                     // selections keep their current list.
                     _trackRepository.QueryMediaOrPlayList(_identifyKey, LeftTreeNodesEnum.Category_Playlist, false);
-                    List<TrackEntity> listteackentity = _trackRepository.GetPlayListMediaData(masterplaylistvm.Id);
-                    if (listteackentity != null && listteackentity.Count > 0)
+                    List<TrackEntity> listtrackentity = _trackRepository.GetPlayListMediaData(masterplaylistvm.Id);
+                    if (listtrackentity != null && listtrackentity.Count > 0)
                     {
                         PlaylistMediaTracks.Clear();
                         TrackViewModel trackvm = null;
-                        foreach(TrackEntity te in listteackentity)
+                        foreach(TrackEntity te in listtrackentity)
                         {
                             trackvm = new TrackViewModel(te);
                             PlaylistMediaTracks.Add(trackvm);
