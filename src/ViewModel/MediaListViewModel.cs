@@ -342,7 +342,7 @@ namespace TransferUI.ViewModel
                     MainWindowViewModel mainvm = MainViewManager.getInstence().MainWindowVm;
                     if (mainvm != null && mainvm.FilterEnabled)
                     {
-                        LoadFilterMeadiaTrachs();
+                        LoadFilterMediaTracks();
                     }
                 }));
 
@@ -587,7 +587,7 @@ namespace TransferUI.ViewModel
                                 // are rebuilt from the reloaded tracks.
                                 if (viewmodel.FilterEnabled)
                                 {
-                                    LoadFilterMeadiaTrachs();
+                                    LoadFilterMediaTracks();
                                 }
 
                                 int count = AllSelectTracks.Count();
@@ -707,7 +707,7 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 加载过滤条的数据
         /// </summary>
-        public void LoadFilterMeadiaTrachs()
+        public void LoadFilterMediaTracks()
         {
             #region 清空菜单点击过的数据
             if (AllSelectTracks != null && AllSelectTracks.Count() > 0)
@@ -847,8 +847,8 @@ namespace TransferUI.ViewModel
             string checkValue = string.IsNullOrEmpty(f.Genre) ? GenreMsg : f.Genre;
             if (GenreTracks != null)
             {
-                FilterListDataViewModel ff = GenreTracks.Count <= 0 ? null : GenreTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-                if (ff == null)
+                FilterListDataViewModel existing = GenreTracks.Count <= 0 ? null : GenreTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
+                if (existing == null)
                 {
                     FilterListDataViewModel genre = new FilterListDataViewModel() { IsSelected = false, DisplayText = f.Genre, DisplayValue = string.IsNullOrEmpty(f.Genre) ? GenreMsg : f.Genre };
                     genre.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnGenreTrackViewModelPropertyChanged);
@@ -910,8 +910,8 @@ namespace TransferUI.ViewModel
             string checkValue = string.IsNullOrEmpty(f.Artist) ? AristMsg : f.Artist;
             if (AristTracks != null)
             {
-                FilterListDataViewModel aa = AristTracks.Count <= 0 ? null : AristTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-                if (aa == null)
+                FilterListDataViewModel existing = AristTracks.Count <= 0 ? null : AristTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
+                if (existing == null)
                 {
                     FilterListDataViewModel ArtisTrack = new FilterListDataViewModel() { IsSelected = false, DisplayText = f.Artist, DisplayValue = string.IsNullOrEmpty(f.Artist) ? AristMsg : f.Artist };
                     ArtisTrack.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAristTrackViewModelPropertyChanged);
@@ -971,8 +971,8 @@ namespace TransferUI.ViewModel
             string checkValue = string.IsNullOrEmpty(f.Album) ? AlbumMsg : f.Album;
             if (AlbumTracks != null)
             {
-                FilterListDataViewModel ll = AlbumTracks.Count <= 0 ? null : AlbumTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-                if (ll == null)
+                FilterListDataViewModel existing = AlbumTracks.Count <= 0 ? null : AlbumTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
+                if (existing == null)
                 {
                     FilterListDataViewModel AlbumTrack = new FilterListDataViewModel() { IsSelected = false, DisplayText = f.Album, DisplayValue = string.IsNullOrEmpty(f.Album) ? AlbumMsg : f.Album };
                     AlbumTrack.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAlbumTrackViewModelPropertyChanged);
@@ -1009,12 +1009,12 @@ namespace TransferUI.ViewModel
         {
             string GenreMsg = LanguageResManager.GetResourceValue("Filter_No_genre");
             string checkValue = string.IsNullOrEmpty(t.Genre) ? GenreMsg : t.Genre;
-            FilterListDataViewModel ff = GenreTracks.Count <= 0 ? null : GenreTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-            if (ff != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Genre) ? GenreMsg : m.Genre) == checkValue; }))
+            FilterListDataViewModel entry = GenreTracks.Count <= 0 ? null : GenreTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
+            if (entry != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Genre) ? GenreMsg : m.Genre) == checkValue; }))
             {
                 if (GenreTracks != null && GenreTracks.Count() > 0)
                 {
-                    GenreTracks.Remove(ff);
+                    GenreTracks.Remove(entry);
                     CalculateCollectionCount(GenreTracks, "genres");
                 }
             }
@@ -1023,12 +1023,12 @@ namespace TransferUI.ViewModel
         {
             string AristMsg = LanguageResManager.GetResourceValue("Filter_No_arist");
             string checkValue = string.IsNullOrEmpty(t.Artist) ? AristMsg : t.Artist;
-            FilterListDataViewModel ff = AristTracks.Count <= 0 ? null : AristTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-            if (ff != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Artist) ? AristMsg : m.Artist) == checkValue; }))
+            FilterListDataViewModel entry = AristTracks.Count <= 0 ? null : AristTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
+            if (entry != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Artist) ? AristMsg : m.Artist) == checkValue; }))
             {
                 if (AristTracks != null && AristTracks.Count() > 0)
                 {
-                    AristTracks.Remove(ff);
+                    AristTracks.Remove(entry);
                     CalculateCollectionCount(AristTracks, "arists");
                 }
             }
@@ -1037,12 +1037,12 @@ namespace TransferUI.ViewModel
         {
             string AlbumMsg = LanguageResManager.GetResourceValue("Filter_No_album");
             string checkValue = string.IsNullOrEmpty(t.Album) ? AlbumMsg : t.Album;
-            FilterListDataViewModel ff = AlbumTracks.Count <= 0 ? null : AlbumTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
-            if (ff != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Album) ? AlbumMsg : m.Album) == checkValue; }))
+            FilterListDataViewModel entry = AlbumTracks.Count <= 0 ? null : AlbumTracks.FirstOrDefault((FilterListDataViewModel g) => { return g.DisplayValue == checkValue; });
+            if (entry != null && !FilterMediaTracks.Any((TrackViewModel m) => { return (string.IsNullOrEmpty(m.Album) ? AlbumMsg : m.Album) == checkValue; }))
             {
                 if (AlbumTracks != null && AlbumTracks.Count() > 0)
                 {
-                    AlbumTracks.Remove(ff);
+                    AlbumTracks.Remove(entry);
                     CalculateCollectionCount(AlbumTracks, "albums");
                 }
             }
@@ -1057,11 +1057,11 @@ namespace TransferUI.ViewModel
             IEnumerable<FilterListDataViewModel> modelfirsts = FilterList.Where((FilterListDataViewModel p) => { return p.IsAllSelect; });
             if (modelfirsts != null && modelfirsts.Count() > 0)
             {
-                FilterListDataViewModel viewoModel = modelfirsts.First();
-                if (viewoModel != null)
+                FilterListDataViewModel viewModel = modelfirsts.First();
+                if (viewModel != null)
                 {
-                    viewoModel.DisplayValue = "All - " + (FilterList.Count() == 0 ? 0 : FilterList.Count - 1) + " " + FilterText;
-                    viewoModel.DisplayText = "All - " + (FilterList.Count() == 0 ? 0 : FilterList.Count - 1) + " " + FilterText;
+                    viewModel.DisplayValue = "All - " + (FilterList.Count() == 0 ? 0 : FilterList.Count - 1) + " " + FilterText;
+                    viewModel.DisplayText = "All - " + (FilterList.Count() == 0 ? 0 : FilterList.Count - 1) + " " + FilterText;
                 }
             }
         }
@@ -1071,7 +1071,7 @@ namespace TransferUI.ViewModel
         /// </summary>
         public void LoadFilter()
         {
-            LoadFilterMeadiaTrachs();
+            LoadFilterMediaTracks();
         }
         #endregion
         #region 过滤函数
@@ -1107,7 +1107,7 @@ namespace TransferUI.ViewModel
             {
 
                 FilterListDataViewModel filtervM = sender as FilterListDataViewModel;
-                if (e.PropertyName == "IsSelected" && (sender as FilterListDataViewModel).IsSelected)
+                if (e.PropertyName == "IsSelected" && filtervM.IsSelected)
                 {
                     if (!isShiftDown && AllSelectTracks != null && AllSelectTracks.Count > 0)
                     {
@@ -1243,7 +1243,7 @@ namespace TransferUI.ViewModel
             try
             {
                 FilterListDataViewModel filtervM = sender as FilterListDataViewModel;
-                if (e.PropertyName == "IsSelected" && (sender as FilterListDataViewModel).IsSelected && !isShiftDown)
+                if (e.PropertyName == "IsSelected" && filtervM.IsSelected && !isShiftDown)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
