@@ -1136,7 +1136,7 @@ namespace TransferUI.ViewModel
                                         // the track metadata is dropped. A destination that
                                         // reports no iBook support gets a message instead, and the
                                         // other two groups still run.
-                                        string[] source = selectedtracks.Where(d => d._track._mediaTypeInt == 4194304 || d._track._mediaTypeInt == 8388608).Select(d => d.Location).ToArray();
+                                        string[] source = selectedtracks.Where(d => d._track._mediaTypeInt == (int)CalrivioPodLib.Parsers.iTunesDB.MediaType.Book || d._track._mediaTypeInt == (int)CalrivioPodLib.Parsers.iTunesDB.MediaType.PdfBook).Select(d => d.Location).ToArray();
                                         if (source != null && source.Count() > 0 && pod!=null)
                                         {
                                             if (pod.DeviceInfo.IsSupportIBook)
@@ -1171,7 +1171,7 @@ namespace TransferUI.ViewModel
                                         }
 
                                         //全部媒体的铃声
-                                        var ringTone = selectedtracks.Where(d => d._track._mediaTypeInt == 16384).Select(
+                                        var ringTone = selectedtracks.Where(d => d._track._mediaTypeInt == (int)CalrivioPodLib.Parsers.iTunesDB.MediaType.Ringtone).Select(
                                             d => new TrackImportEntity()
                                             {
                                                 FilePath = d.Location,
@@ -1191,9 +1191,9 @@ namespace TransferUI.ViewModel
                                         // track is never imported twice. IsContainMediaType tells
                                         // the importer to trust the MediaTypeInt copied from the
                                         // library.
-                                        var normalData = selectedtracks.Where(d => d._track._mediaTypeInt != 4194304 
-                                            && d._track._mediaTypeInt != 8388608 
-                                            && !(d._track._mediaTypeInt == 16384)
+                                        var normalData = selectedtracks.Where(d => d._track._mediaTypeInt != (int)CalrivioPodLib.Parsers.iTunesDB.MediaType.Book 
+                                            && d._track._mediaTypeInt != (int)CalrivioPodLib.Parsers.iTunesDB.MediaType.PdfBook 
+                                            && !(d._track._mediaTypeInt == (int)CalrivioPodLib.Parsers.iTunesDB.MediaType.Ringtone)
                                             ).Select(
                                             d => new TrackImportEntity()
                                             {
@@ -1215,7 +1215,7 @@ namespace TransferUI.ViewModel
                                             // Distinguishedkind of 18 routes the group to
                                             // Category_Applications, and anything else goes to
                                             // Category_AllMedia.
-                                            if (leftMenu != null && leftMenu.Count() > 0 && leftMenu.First()._menuItem.Distinguishedkind == 18)
+                                            if (leftMenu != null && leftMenu.Count() > 0 && leftMenu.First()._menuItem.Distinguishedkind == (int)CalrivioPodLib.CommonEnum.AppleMediaKind.AppId)
                                             {
                                                 toNodes = CalrivioPodLib.CommonEnum.Nodes.Category_Applications;
                                             }
