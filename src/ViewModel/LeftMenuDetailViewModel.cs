@@ -1001,11 +1001,11 @@ namespace TransferUI.ViewModel
 
 
 
-                var deviecs = devicesIdentityList.Where(c => c != sIdentity && c != querydevice);
+                var devices = devicesIdentityList.Where(c => c != sIdentity && c != querydevice);
 
-                if (deviecs != null && deviecs.Count() > 0)
+                if (devices != null && devices.Count() > 0)
                 {
-                    foreach (var item in deviecs)
+                    foreach (var item in devices)
                     {
                         // Only devices that already have a tab button in the main window are kept.
                         // A device that is connected but has no tab yet is not offered as a
@@ -1349,9 +1349,9 @@ namespace TransferUI.ViewModel
         /// <summary>
         /// 向设备导入数据，具体数据要由菜单决定，前面先把所有的类型找出来
         /// </summary>
-        /// <param name="dInfinity">目标设备唯一标识（ID）</param>
+        /// <param name="dIdentity">目标设备唯一标识（ID）</param>
         /// <param name="fileList">文件集合</param>
-        private void ImporterPart(string dInfinity, List<TrackImportEntity> fileList, CalrivioPodLib.IPod pod, string mediaTypeInfo)
+        private void ImporterPart(string dIdentity, List<TrackImportEntity> fileList, CalrivioPodLib.IPod pod, string mediaTypeInfo)
         {
             // The same AirSync gate as the other import paths. It is evaluated on the destination
             // device, and a false result cancels without a message.
@@ -1388,10 +1388,10 @@ namespace TransferUI.ViewModel
                     // used on this branch.
                     tracks.Add(track.Track);
                 }
-                abstractToDeivcesMediaTrans = new CalrivioPodLib.Transfer.MediaTrans.iTunesToDevice(dInfinity, tracks, null, false, convertCachePath);
+                abstractToDeivcesMediaTrans = new CalrivioPodLib.Transfer.MediaTrans.iTunesToDevice(dIdentity, tracks, null, false, convertCachePath);
                 // The source identity is empty because the files come from the iTunes library, not
                 // from a device.
-                pro = new ProgressViewModel(abstractToDeivcesMediaTrans, this.GetMediaViewModel(dInfinity), OperatingType.toDevice, "", dInfinity, progressView);
+                pro = new ProgressViewModel(abstractToDeivcesMediaTrans, this.GetMediaViewModel(dIdentity), OperatingType.toDevice, "", dIdentity, progressView);
                 progressView.DataContext = pro;
                 //设置进度框的父窗口为主窗口                        
                 progressView.Owner = MainViewManager.getInstence().MainWindowObject;
@@ -1412,9 +1412,9 @@ namespace TransferUI.ViewModel
                 // The application view model is looked up on the destination device under this
                 // menu's title. If that device has no page with this title, the install is
                 // silently skipped.
-                if (DevicesViewModel.DictionaryDeviceControl.ContainsKey(dInfinity))
+                if (DevicesViewModel.DictionaryDeviceControl.ContainsKey(dIdentity))
                 {
-                    var itemDic = DevicesViewModel.DictionaryDeviceControl[dInfinity];
+                    var itemDic = DevicesViewModel.DictionaryDeviceControl[dIdentity];
                     if (itemDic.ContainsKey(MenuTitle))
                     {
                         appVM = itemDic[MenuTitle] as ApplicationViewModel;
@@ -1423,8 +1423,8 @@ namespace TransferUI.ViewModel
                 if (appVM != null)
                 {
                     CalrivioPodLib.Transfer.AppOperate.AbstractProgress abstractProcedure
-                        = new CalrivioPodLib.Transfer.AppOperate.AppInstall(dInfinity, source,appVM.ExportToPCType);
-                    AppProgressViewModel appPro = new AppProgressViewModel(abstractProcedure, appVM, OperatingType.toDevice, "", dInfinity, appProgressView);
+                        = new CalrivioPodLib.Transfer.AppOperate.AppInstall(dIdentity, source,appVM.ExportToPCType);
+                    AppProgressViewModel appPro = new AppProgressViewModel(abstractProcedure, appVM, OperatingType.toDevice, "", dIdentity, appProgressView);
                     //设置进度框的父窗口为主窗口                        
                     appProgressView.Owner = MainViewManager.getInstence().MainWindowObject;
                     appProgressView.DataContext = appPro;
@@ -1441,7 +1441,6 @@ namespace TransferUI.ViewModel
             // Each branch refreshes only the view model for this menu. The Summary, Applications,
             // Playlist and Photos branches call their refresh without a null test, unlike
             // VoiceMemos and the media fallback.
-            string title = this.MenuTitle;
             if (this.MenuResKey == LeftTreeNodesEnum.Category_VoiceMemos)
             {
                 VoiceMemosViewModel viewModel = this.GetVoiceMemosViewModel();
@@ -1689,8 +1688,8 @@ namespace TransferUI.ViewModel
                     // The currently selected playlist decides the target. Smart and purchased
                     // playlists reject imports; a null selection or missing playlist view model
                     // falls to the else branch.
-                    PlayListDetailViewModel isSmartPlaylist = this.CheckIsSmartPlaylist();
-                    if (isSmartPlaylist != null && !isSmartPlaylist.IsSmartPlaylist && !isSmartPlaylist.IsPurchases && playListVM != null)
+                    PlayListDetailViewModel selectedPlaylist = this.GetSelectedPlaylist();
+                    if (selectedPlaylist != null && !selectedPlaylist.IsSmartPlaylist && !selectedPlaylist.IsPurchases && playListVM != null)
                     {
                         OpenFileDialog openFileDialog = new OpenFileDialog();
                         openFileDialog.Multiselect = true;
@@ -1723,7 +1722,7 @@ namespace TransferUI.ViewModel
                                     // Importing into the master playlist adds to the library only.
                                     // Any other playlist id is passed so that the new tracks are
                                     // also added to that list.
-                                    if (isSmartPlaylist.IsMaster)
+                                    if (selectedPlaylist.IsMaster)
                                     {
                                         abstractFileImporter = new CalrivioPodLib.Transfer.MediaTrans.AirSyncImporter(
                                           IdentifyKey, trackImportList, CalrivioPodLib.CommonEnum.Nodes.Category_AllMedia, strCachePath);
@@ -1731,12 +1730,12 @@ namespace TransferUI.ViewModel
                                     else
                                     {
                                         abstractFileImporter = new CalrivioPodLib.Transfer.MediaTrans.AirSyncImporter(
-                                    IdentifyKey, trackImportList, CalrivioPodLib.CommonEnum.Nodes.Category_AllMedia, isSmartPlaylist.Id, strCachePath);
+                                    IdentifyKey, trackImportList, CalrivioPodLib.CommonEnum.Nodes.Category_AllMedia, selectedPlaylist.Id, strCachePath);
                                     }
                                 }
                                 else
                                 {
-                                    if (isSmartPlaylist.IsMaster)
+                                    if (selectedPlaylist.IsMaster)
                                     {
                                         abstractFileImporter = new CalrivioPodLib.Transfer.MediaTrans.FileImporter(
                                          IdentifyKey, trackImportList, CalrivioPodLib.CommonEnum.Nodes.Category_AllMedia,strCachePath);
@@ -1744,7 +1743,7 @@ namespace TransferUI.ViewModel
                                     else
                                     {
                                         abstractFileImporter = new CalrivioPodLib.Transfer.MediaTrans.FileImporter(
-                                    IdentifyKey, trackImportList, CalrivioPodLib.CommonEnum.Nodes.Category_AllMedia, isSmartPlaylist.Id, strCachePath);
+                                    IdentifyKey, trackImportList, CalrivioPodLib.CommonEnum.Nodes.Category_AllMedia, selectedPlaylist.Id, strCachePath);
                                     }
 
                                 }
@@ -1753,7 +1752,7 @@ namespace TransferUI.ViewModel
                                 // The trailing flag tells ProgressViewModel whether the master
                                 // playlist is the target: its songs are then reloaded, otherwise
                                 // the playlist page reloads the selected playlist.
-                                ProgressViewModel pro = new ProgressViewModel(abstractFileImporter, playListVM, OperatingType.Import, IdentifyKey, progressView,isSmartPlaylist.IsMaster);
+                                ProgressViewModel pro = new ProgressViewModel(abstractFileImporter, playListVM, OperatingType.Import, IdentifyKey, progressView,selectedPlaylist.IsMaster);
                                 progressView.DataContext = pro;
                                 //设置进度框的父窗口为主窗口                        
                                 progressView.Owner = MainViewManager.getInstence().MainWindowObject;
@@ -1766,17 +1765,17 @@ namespace TransferUI.ViewModel
                         string strTxt = "";
                         // When a playlist is both smart and purchased, the purchases message
                         // replaces the smart one. With no selected playlist, nothing is shown.
-                        if (isSmartPlaylist != null)
+                        if (selectedPlaylist != null)
                         {
-                            if (isSmartPlaylist.IsSmartPlaylist)
+                            if (selectedPlaylist.IsSmartPlaylist)
                             {
                                 strTxt = string.Format(LanguageResManager.GetResourceValue("Playlist_SmartPlaylist_Tips"),
-                                isSmartPlaylist.Name);
+                                selectedPlaylist.Name);
                             }
-                            if (isSmartPlaylist.IsPurchases)
+                            if (selectedPlaylist.IsPurchases)
                             {
                                 strTxt = string.Format(LanguageResManager.GetResourceValue("Playlist_PurchasesPlaylist_Tips"),
-                                   isSmartPlaylist.Name);
+                                   selectedPlaylist.Name);
                             }
 
                             CommonTool.NoSelectMessage(strTxt);
@@ -2258,8 +2257,8 @@ namespace TransferUI.ViewModel
                     PlayListViewModel playListVM = this.GetPlayListViewModel();
                     if (playListVM != null)
                     {
-                        PlayListDetailViewModel isSmartPlaylist = this.CheckIsSmartPlaylist();
-                        if (isSmartPlaylist != null&&!isSmartPlaylist.IsSmartPlaylist&&!isSmartPlaylist.IsPurchases)
+                        PlayListDetailViewModel selectedPlaylist = this.GetSelectedPlaylist();
+                        if (selectedPlaylist != null&&!selectedPlaylist.IsSmartPlaylist&&!selectedPlaylist.IsPurchases)
                         {
                             List<CalrivioPodLib.Parsers.iTunesDB.Track> trackList = null;
                             var tracks = playListVM.PlaylistMediaTracks.Where(t => t.IsSelected).Select(t => t.TrackEntity.Track);
@@ -2289,7 +2288,7 @@ namespace TransferUI.ViewModel
                                     // Deleting from the master playlist removes the tracks from
                                     // the device. Deleting from any other playlist only removes
                                     // them from that list.
-                                    if (isSmartPlaylist.IsMaster)
+                                    if (selectedPlaylist.IsMaster)
                                     {                                        
                                         abstractProcedure = new CalrivioPodLib.Transfer.MediaOperate.DeleteTrack(
                                            this.IdentifyKey, trackList, CommonTool.ConvertNodesEnumByName(this.MenuResKey.ToString()));
@@ -2303,7 +2302,7 @@ namespace TransferUI.ViewModel
                                     else
                                     {
                                         abstractProcedure = new CalrivioPodLib.Transfer.MediaOperate.RemoveTrackFromList(
-                                           this.IdentifyKey, trackList, isSmartPlaylist.Id);
+                                           this.IdentifyKey, trackList, selectedPlaylist.Id);
                                         procedureViewMode = new ProcedureViewModel(abstractProcedure, playListVM, procedureWindow);
                                         procedureWindow.DataContext = procedureViewMode;
                                         //设置进度框的父窗口为主窗口                        
@@ -2317,18 +2316,18 @@ namespace TransferUI.ViewModel
                                 CommonTool.NoSelectMessage();   ////弹出没选择文件错误提示框
                             }
                         }
-                        else if (isSmartPlaylist != null)
+                        else if (selectedPlaylist != null)
                         {
                             string strTxt = "";
-                            if (isSmartPlaylist.IsSmartPlaylist)
+                            if (selectedPlaylist.IsSmartPlaylist)
                             {
                                 strTxt = string.Format(LanguageResManager.GetResourceValue("Playlist_SmartPlaylist_Tips"),
-                                isSmartPlaylist.Name);
+                                selectedPlaylist.Name);
                             }
-                            if (isSmartPlaylist.IsPurchases)
+                            if (selectedPlaylist.IsPurchases)
                             {
                                 strTxt = string.Format(LanguageResManager.GetResourceValue("Playlist_PurchasesPlaylist_Tips"),
-                                    isSmartPlaylist.Name);
+                                    selectedPlaylist.Name);
                             }
 
                             CommonTool.NoSelectMessage(strTxt);
@@ -2534,7 +2533,7 @@ namespace TransferUI.ViewModel
         /// 检查是否为系统列表
         /// </summary>
         /// <returns></returns>
-        private PlayListDetailViewModel CheckIsSmartPlaylist()
+        private PlayListDetailViewModel GetSelectedPlaylist()
         {
             PlayListDetailViewModel playListDetailVM = null;
             PlayListViewModel playListVM = this.GetPlayListViewModel();
