@@ -844,15 +844,15 @@ namespace TransferUI.ViewModel
                     ApplicationViewModel appViewModel = this.GetAppViewModel();
                     if (appViewModel != null)
                     {
-                        var tracks = appViewModel.ApplicationCollection.Where(a => a.IsSelected);
-                        if (tracks != null && tracks.Count() > 0)
+                        var selectedApps = appViewModel.ApplicationCollection.Where(a => a.IsSelected);
+                        if (selectedApps != null && selectedApps.Count() > 0)
                         {
                             if (this.CheckOpenInformationWindow(IdentifyKey, ShareViewModel.TransferType.Export))
                             {
                                 break;
                             }
                             List<CalrivioPodLib.Applications.ApplicationEntry> appList = new List<CalrivioPodLib.Applications.ApplicationEntry>();
-                            foreach (var p in tracks)
+                            foreach (var p in selectedApps)
                             {
                                 appList.Add(p._applicationEntry);
                             }
@@ -1234,8 +1234,8 @@ namespace TransferUI.ViewModel
                             ApplicationViewModel appViewModel = this.GetAppViewModel();
                             if (appViewModel != null)
                             {
-                                var tracks = appViewModel.ApplicationCollection.Where(a => a.IsSelected);
-                                if (tracks != null && tracks.Count() > 0)
+                                var selectedApps = appViewModel.ApplicationCollection.Where(a => a.IsSelected);
+                                if (selectedApps != null && selectedApps.Count() > 0)
                                 {
                                     dIdentity = SelectDeviceIdentify(connDeviceIdentityList);
                                     if (string.IsNullOrEmpty(dIdentity)) break; //说明被选设备兼没有选择任一！
@@ -1244,7 +1244,7 @@ namespace TransferUI.ViewModel
                                         break;
                                     }
                                     List<CalrivioPodLib.Applications.ApplicationEntry> appList = new List<CalrivioPodLib.Applications.ApplicationEntry>();
-                                    foreach (var p in tracks)
+                                    foreach (var p in selectedApps)
                                     {
                                         appList.Add(p._applicationEntry);
                                     }                                    
