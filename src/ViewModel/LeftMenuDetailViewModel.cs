@@ -1146,8 +1146,8 @@ namespace TransferUI.ViewModel
                                                 = new CalrivioPodLib.Transfer.MediaTrans.BookFileImporter(dIdentity, source);
 
                                                 var progressView = new View.Dialog.ProgressView();
-                                                ProgressViewModel Iboookimport = new ProgressViewModel(abstractiBookImporter, this.GetMediaViewModel(), OperatingType.toDevice, IdentifyKey, dIdentity, progressView);
-                                                progressView.DataContext = Iboookimport;
+                                                ProgressViewModel iBookImport = new ProgressViewModel(abstractiBookImporter, this.GetMediaViewModel(), OperatingType.toDevice, IdentifyKey, dIdentity, progressView);
+                                                progressView.DataContext = iBookImport;
                                                 //设置进度框的父窗口为主窗口                        
                                                 progressView.Owner = MainViewManager.getInstence().MainWindowObject;
                                                 progressView.ShowDialog();
@@ -1274,11 +1274,11 @@ namespace TransferUI.ViewModel
                             }
                             break;
                         case LeftTreeNodesEnum.Category_Playlist:                               //播放列表
-                            PlayListViewModel playLsitViewModel = this.GetPlayListViewModel();
-                            if (playLsitViewModel != null)
+                            PlayListViewModel playListViewModel = this.GetPlayListViewModel();
+                            if (playListViewModel != null)
                             {
                                 List<CalrivioPodLib.Parsers.iTunesDB.Track> trackList = null;
-                                var tracks = playLsitViewModel.PlaylistMediaTracks.Where(t => t.IsSelected).Select(
+                                var tracks = playListViewModel.PlaylistMediaTracks.Where(t => t.IsSelected).Select(
                                     t => t.TrackEntity.Track);
                                 //如果查询到数据
                                 if (tracks != null)
@@ -1368,7 +1368,7 @@ namespace TransferUI.ViewModel
             if (false == BIsAirSyncFlag) { return; }
 
             ProgressViewModel pro = null;
-            CalrivioPodLib.Transfer.MediaTrans.AbstractProgress abstractToDeivcesMediaTrans = null;
+            CalrivioPodLib.Transfer.MediaTrans.AbstractProgress abstractToDevicesMediaTrans = null;
             View.Dialog.ProgressView progressView = new View.Dialog.ProgressView();
 
            
@@ -1388,10 +1388,10 @@ namespace TransferUI.ViewModel
                     // used on this branch.
                     tracks.Add(track.Track);
                 }
-                abstractToDeivcesMediaTrans = new CalrivioPodLib.Transfer.MediaTrans.iTunesToDevice(dIdentity, tracks, null, false, convertCachePath);
+                abstractToDevicesMediaTrans = new CalrivioPodLib.Transfer.MediaTrans.iTunesToDevice(dIdentity, tracks, null, false, convertCachePath);
                 // The source identity is empty because the files come from the iTunes library, not
                 // from a device.
-                pro = new ProgressViewModel(abstractToDeivcesMediaTrans, this.GetMediaViewModel(dIdentity), OperatingType.toDevice, "", dIdentity, progressView);
+                pro = new ProgressViewModel(abstractToDevicesMediaTrans, this.GetMediaViewModel(dIdentity), OperatingType.toDevice, "", dIdentity, progressView);
                 progressView.DataContext = pro;
                 //设置进度框的父窗口为主窗口                        
                 progressView.Owner = MainViewManager.getInstence().MainWindowObject;
@@ -1873,7 +1873,7 @@ namespace TransferUI.ViewModel
                         {
                             return;
                         }
-                        List<CalrivioPodLib.Parsers.Recordings.RecordingEntry> recodringEntries = new List<CalrivioPodLib.Parsers.Recordings.RecordingEntry>();
+                        List<CalrivioPodLib.Parsers.Recordings.RecordingEntry> recordingEntries = new List<CalrivioPodLib.Parsers.Recordings.RecordingEntry>();
                         foreach (var v in trackList)
                         {
                             // A memo with Time of -1 cannot be exported. One such memo shows a
@@ -1888,15 +1888,15 @@ namespace TransferUI.ViewModel
                                 //设置进度框的父窗口为主窗口                        
                                 messageW.Owner = MainViewManager.getInstence().MainWindowObject;
                                 messageW.ShowDialog();
-                                recodringEntries.Clear();
+                                recordingEntries.Clear();
                                 break;
                             }
-                            recodringEntries.Add(v._recordEntry);
+                            recordingEntries.Add(v._recordEntry);
                         }
-                        if (recodringEntries != null && recodringEntries.Count > 0)
+                        if (recordingEntries != null && recordingEntries.Count > 0)
                         {                 
                             abstractProcedure = new CalrivioPodLib.Transfer.MediaTrans.RecordingExporter(
-                                IdentifyKey, recodringEntries, pcPath);
+                                IdentifyKey, recordingEntries, pcPath);
                             pro = new ProgressViewModel(abstractProcedure, OperatingType.toPC, IdentifyKey, progressView);
                             progressView.DataContext = pro;
                             //设置进度框的父窗口为主窗口                        
@@ -2010,14 +2010,14 @@ namespace TransferUI.ViewModel
                             // iTunes library exports have no source device and run without the
                             // transfer-limit check. The empty identity and null view model reflect
                             // that.
-                            var iturnessExportTracks = new List<iTunesAnalyze.Entity.Track>();
+                            var iTunesExportTracks = new List<iTunesAnalyze.Entity.Track>();
                             foreach (var p in selectedtracks)
                             {
-                                iturnessExportTracks.Add(p._track);
+                                iTunesExportTracks.Add(p._track);
                             }
 
                             // The true flag is forwarded to iTunesFileExporter.
-                            abstractProcedure = new CalrivioPodLib.Transfer.MediaTrans.iTunesFileExporter(iturnessExportTracks, pcPath, true);
+                            abstractProcedure = new CalrivioPodLib.Transfer.MediaTrans.iTunesFileExporter(iTunesExportTracks, pcPath, true);
                             var pro2 = new ProgressViewModel(abstractProcedure, null, OperatingType.toPC, "",
                                 progressView);
                             progressView.DataContext = pro2;
