@@ -783,7 +783,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                                 // The wizard window is closed before the modal
                                                 // progress dialog opens; on a failed check above it
                                                 // stays open.
-                                                _winzardvm.WintestObject.Close();
+                                                _winzardvm.WizardWindowObject.Close();
 
                                                 AbstractProgress toDeviceProgress = null;
                                                 SelectTransTypeViewModel selectTypeMedia =
@@ -856,7 +856,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         break;
                                     }
 
-                                    _winzardvm.WintestObject.Close();
+                                    _winzardvm.WizardWindowObject.Close();
 
                                     AbstractProgress toiTunesProgress = null;
                                     SelectTransTypeViewModel selectType = Pages[0] as SelectTransTypeViewModel;
@@ -912,7 +912,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     if (mediatypeVms.MediaTypeSelectEnum == LeftTreeNodesEnum.Category_Applications)
                                     {
                                         //itunes app
-                                        _winzardvm.WintestObject.Close();
+                                        _winzardvm.WizardWindowObject.Close();
                                         GetAppViewModel(did);
                                         var appList = mediatypeVms.GetAppInfoList();
                                         if (appList != null && appList.Count > 0)
@@ -944,7 +944,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                             {
                                                 break;
                                             }
-                                            _winzardvm.WintestObject.Close();
+                                            _winzardvm.WizardWindowObject.Close();
 
                                             AbstractProgress toiTunesProgress = null;
 
@@ -1012,7 +1012,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         if ((playlistTrackList != null && playlistTrackList.Count > 0) ||
                                             (playList != null && playList.Count > 0))
                                         {
-                                            _winzardvm.WintestObject.Close();
+                                            _winzardvm.WizardWindowObject.Close();
 
                                             AbstractProgress toiTunesProgress = null;
                                             if (transType.IsCheckPlaylistRating)
@@ -1078,7 +1078,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     {
                                         string did = WinzardStepManager.getInstence().DeviceIdentity;
 
-                                        _winzardvm.WintestObject.Close();
+                                        _winzardvm.WizardWindowObject.Close();
 
                                         AbstractProgress toPCProgress = new FileExporter(did,
                                                 trackList, sourceidentify, true);
@@ -1121,7 +1121,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                                 if (sDevice != null)
                                                 {
                                                     AppConfigPlist appConfig = new AppConfigPlist(sDevice);
-                                                    _winzardvm.WintestObject.Close();
+                                                    _winzardvm.WizardWindowObject.Close();
                                                     CalrivioPodLib.Transfer.AppOperate.AbstractProgress appProgress = new AppBackup(identify,
                                                         appList, sourceidentify, appConfig.AppExportToPCType);
                                                     AppProgressView appProgressView = new AppProgressView();
@@ -1148,7 +1148,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         if (!string.IsNullOrEmpty(sourceidentify))
                                         {
 
-                                            _winzardvm.WintestObject.Close();
+                                            _winzardvm.WizardWindowObject.Close();
 
                                             AbstractProgress toPCProgress = null;
 
@@ -1204,7 +1204,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                             playlistVms.GetPlayListTrackList(playlist, playlistTrackList);
                                         }
                                         //copy 
-                                        _winzardvm.WintestObject.Close();
+                                        _winzardvm.WizardWindowObject.Close();
                                         string did = WinzardStepManager.getInstence().DeviceIdentity;
                                         AbstractProgress toPCProgress = new FileExporter(did,
                                                 playlistTrackList, sourceidentify, true);
@@ -1259,7 +1259,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // transfer starts.
                         if (friend)
                         {
-                            _winzardvm.WintestObject.Close();
+                            _winzardvm.WizardWindowObject.Close();
                             return;
                         }
                     }
@@ -1296,7 +1296,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                             var playlisttrack = mediatypeVms.UserDefinedPlaylists();
                             if (trackList != null && trackList.Count > 0)
                             {
-                                _winzardvm.WintestObject.Close();
+                                _winzardvm.WizardWindowObject.Close();
                                 SelectTransTypeViewModel selectType = Pages[0] as SelectTransTypeViewModel;
                                 string identify = WinzardStepManager.getInstence().SelectDeviceIdentity;
 
@@ -1347,7 +1347,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 
                             if (trackList != null && trackList.Count > 0)
                             {
-                                _winzardvm.WintestObject.Close();
+                                _winzardvm.WizardWindowObject.Close();
                                 string identify = WinzardStepManager.getInstence().SelectDeviceIdentity;
 
                                 AbstractProgress toDeviceProgress = null;
@@ -1420,7 +1420,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         {
                             // The wizard closes before the playlists are checked, so with no
                             // selected playlists it closes without transferring.
-                            _winzardvm.WintestObject.Close();
+                            _winzardvm.WizardWindowObject.Close();
                             var playlists = playlistVms.GetPlayList();
                             var playsort = playlistVms.GetiTunesPlayListTrack();
                             if (playlists != null && playlists.Count > 0)
@@ -1478,7 +1478,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                 string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
                                 if (!string.IsNullOrEmpty(sourceidentify))
                                 {
-                                    _winzardvm.WintestObject.Close();
+                                    _winzardvm.WizardWindowObject.Close();
                                     AbstractProgress toPCProgress = new iTunesFileExporter(trackList,
                                             sourceidentify, true);
 
@@ -1506,7 +1506,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                 string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
                                 if (!string.IsNullOrEmpty(sourceidentify))
                                 {
-                                    _winzardvm.WintestObject.Close();
+                                    _winzardvm.WizardWindowObject.Close();
                                     AbstractProgress toPCProgress = new iTunesFileExporter(trackList,
                                         sourceidentify, true);
                                      
@@ -1536,7 +1536,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 
                                 // As with the device branch above, the wizard closes here even if
                                 // the playlist turns out to have no tracks.
-                                _winzardvm.WintestObject.Close();
+                                _winzardvm.WizardWindowObject.Close();
 
                                 var trackList = playlistVms.GetiTunesPlayListTrack();
                                 if (trackList != null && trackList.Count > 0)
@@ -1609,7 +1609,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     // Closing the wizard here means callers must not close it again when true is
                     // returned.
-                    _winzardvm.WintestObject.Close();
+                    _winzardvm.WizardWindowObject.Close();
                     result = true;
                 }
             }
@@ -1624,7 +1624,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             #region get source/destination information
             string ssidentify = WinzardStepManager.getInstence().DeviceIdentity;
             string dsidentify = WinzardStepManager.getInstence().SelectDeviceIdentity;
-            _winzardvm.WintestObject.Close();
+            _winzardvm.WizardWindowObject.Close();
             AbstractProgress toDeviceProgress = null;
             #endregion
 
@@ -2001,9 +2001,9 @@ namespace TransferUI.ViewModel.WizardViewModel
         {
             OKButtonVisibility = Visibility.Collapsed;
             CancelButtonVisibility = Visibility.Collapsed;
-            if (_winzardvm.WintestObject != null)
+            if (_winzardvm.WizardWindowObject != null)
             {
-                _winzardvm.WintestObject.Close();
+                _winzardvm.WizardWindowObject.Close();
             }
         }
 

@@ -56,7 +56,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             }
         }
 
-        public TransferUI.View.Windows.WizardWindow WintestObject;
+        public TransferUI.View.Windows.WizardWindow WizardWindowObject;
         #endregion
 
 
@@ -98,11 +98,11 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// <summary>
         /// This constructor pre creates the pages, and sets the initial button states for the Wizard.
         /// </summary>
-        public WizardViewModel(TransferUI.View.Windows.WizardWindow wintest, iWizardOpenSource iWizardOpen)
+        public WizardViewModel(TransferUI.View.Windows.WizardWindow wizardWindow, iWizardOpenSource iWizardOpen)
         {
             //When this constructor is called, create all the pages you want in your wizard
             this.CreatePages(false, iWizardOpen);
-            WintestObject = wintest;
+            WizardWindowObject = wizardWindow;
             //Then, set the initial CurrentView to show the first page
             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.WinzardStartView;
             WinzardStepManager.getInstence().WinzardType = WinzardType.Winzard;
@@ -111,14 +111,14 @@ namespace TransferUI.ViewModel.WizardViewModel
             this.CurrentView = this.Pages[0];
         }
         //只有ItunesLib connector object
-        public WizardViewModel(TransferUI.View.Windows.WizardWindow wintest, bool iTunesLib, iWizardOpenSource iWizardOpen)
+        public WizardViewModel(TransferUI.View.Windows.WizardWindow wizardWindow, bool iTunesLib, iWizardOpenSource iWizardOpen)
         {
             isiTunesLib = iTunesLib;
             
             // Pages are built in the mode the argument gives, and the flag is stored before they
             // are built.
             this.CreatePages(iTunesLib, iWizardOpen);
-            WintestObject = wintest; 
+            WizardWindowObject = wizardWindow; 
             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.WinzardStartView;
             WinzardStepManager.getInstence().WinzardType = WinzardType.Winzard;
             WinzardStepManager.getInstence().RadioType = RadioType.AllMedia;
