@@ -376,26 +376,26 @@ namespace TransferUI.ViewModel.WizardViewModel
         private void NextWizardPage()
         {
             var RecordWinzardStep = WinzardStepManager.getInstence().RecordWinzardStep;
-            var expor = WinzardStepManager.getInstence().RadioType;
+            var radioType = WinzardStepManager.getInstence().RadioType;
             var winzardtype = WinzardStepManager.getInstence().WinzardType;
 
             bool isNext = false;
             //若是toDevice走
             if (winzardtype == WinzardType.Other_Device)
             {
-                string di = WinzardStepManager.getInstence().SelectDeviceIdentity;
-                if (!string.IsNullOrEmpty(di))
+                string selectDeviceIdentity = WinzardStepManager.getInstence().SelectDeviceIdentity;
+                if (!string.IsNullOrEmpty(selectDeviceIdentity))
                 {
                     // A target that is no longer connected keeps the wizard on the current page.
-                    IPod ip = CIPodManager.getInstence().GetCIPodByKey(di);
-                    if (ip == null)
+                    IPod ipod = CIPodManager.getInstence().GetCIPodByKey(selectDeviceIdentity);
+                    if (ipod == null)
                     {
                         isNext = false;
                     }
                     // A target reached over AirSync may only continue once
                     // CommonTool.CheckAirSyncProcess confirms it; otherwise the wizard stays on
                     // the current page.
-                    else if (ip.DeviceInfo.IsAirSync)
+                    else if (ipod.DeviceInfo.IsAirSync)
                     {
                         bool isAirOk = CommonTool.CheckAirSyncProcess();
                         if (isAirOk)
@@ -442,13 +442,13 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // All media goes straight to the finish page only on the plain transfer
                         // type step; from DeviceTransTypeView with AllMedia the code falls through
                         // to the playlist branch below.
-                        if (expor == RadioType.AllMedia && RecordWinzardStep == WinzardStep.TransTypeView)
+                        if (radioType == RadioType.AllMedia && RecordWinzardStep == WinzardStep.TransTypeView)
                         {
                             //进入完成页面
                             LoadWinzardFinishContent();
 
                         }
-                        else if (expor == RadioType.MediaType)//媒体类型
+                        else if (radioType == RadioType.MediaType)//媒体类型
                         {
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.MediaTypeView;
                             var mediaVm = Pages[2] as TransMediaTypeViewModel;
@@ -461,7 +461,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 
                             CurrentPage = mediaVm;
                         }
-                        else if (expor == RadioType.iTunesMediaType)//itunes媒体类型
+                        else if (radioType == RadioType.iTunesMediaType)//itunes媒体类型
                         {
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.MediaTypeView;
                             var mediaVm = Pages[5] as TransiTunesMediaViewModel;
