@@ -719,11 +719,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                         switch (rdoType)
                         {
                             case RadioType.AllMedia:
-                                var MediatypeVms = Pages[2] as TransMediaTypeViewModel;
-                                var trackList = MediatypeVms.GetAllMediaTypeTrack();
+                                var allMediaTypeVm = Pages[2] as TransMediaTypeViewModel;
+                                var trackList = allMediaTypeVm.GetAllMediaTypeTrack();
                                 if (trackList != null && trackList.Count > 0)
                                 {
-                                    ToDeviceMedia(progress, MediatypeVms, trackList, true);
+                                    ToDeviceMedia(progress, allMediaTypeVm, trackList, true);
                                 }
                                 break;
                             case RadioType.MediaType:
@@ -832,8 +832,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                         switch (rdoType)
                         {
                             case RadioType.AllMedia:
-                                var mediatypeVmss = Pages[2] as TransMediaTypeViewModel;
-                                var trackList = mediatypeVmss.GetAllMediaTypeTrack();
+                                var allMediaTypeVm = Pages[2] as TransMediaTypeViewModel;
+                                var trackList = allMediaTypeVm.GetAllMediaTypeTrack();
                                 if (trackList != null && trackList.Count > 0)
                                 {
                                     string did = WinzardStepManager.getInstence().DeviceIdentity;
@@ -865,12 +865,12 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         // With playlists ticked, the exporter receives the device
                                         // playlists (user-defined ones and the master list)
                                         // instead of the bare track list.
-                                        var playlisttrack = GetPlayList(mediatypeVmss);
+                                        var playlisttrack = GetPlayList(allMediaTypeVm);
                                         toiTunesProgress = new iTunesLibExporter(did, playlisttrack, itunesxml, true);
                                     }
                                     else if (selectType.IsCheckPlayList)
                                     {
-                                        var playlisttrack = GetPlayList(mediatypeVmss);
+                                        var playlisttrack = GetPlayList(allMediaTypeVm);
                                         toiTunesProgress = new iTunesLibExporter(did, playlisttrack, itunesxml);
                                     }
                                     else if (selectType.IsCheckRatingList)
