@@ -1068,8 +1068,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                             if (trackList != null && trackList.Count > 0)
                             {
                                 //export 
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
                                     // Here the limit notice only appears when tracks exist and a
                                     // PC folder is set, unlike the device and iTunes branches,
@@ -1081,7 +1081,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         _winzardvm.WizardWindowObject.Close();
 
                                         AbstractProgress toPCProgress = new FileExporter(did,
-                                                trackList, sourceidentify, true);
+                                                trackList, toPcPath, true);
 
                                         ProgressViewModel progressViewModel = new ProgressViewModel(toPCProgress,
                                                                                                     null,
@@ -1111,8 +1111,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     var appList = mediatypeVms.GetAppInfoList();
                                     if (appList != null && appList.Count > 0)
                                     {
-                                        string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                        if (!string.IsNullOrEmpty(sourceidentify))
+                                        string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                        if (!string.IsNullOrEmpty(toPcPath))
                                         {
                                             if (!CheckOpenInformationWindow(winzardStep))
                                             {
@@ -1123,7 +1123,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                                     AppConfigPlist appConfig = new AppConfigPlist(sDevice);
                                                     _winzardvm.WizardWindowObject.Close();
                                                     CalrivioPodLib.Transfer.AppOperate.AbstractProgress appProgress = new AppBackup(identify,
-                                                        appList, sourceidentify, appConfig.AppExportToPCType);
+                                                        appList, toPcPath, appConfig.AppExportToPCType);
                                                     AppProgressView appProgressView = new AppProgressView();
 
                                                     AppProgressViewModel appview = new AppProgressViewModel(appProgress,
@@ -1144,8 +1144,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     if (trackLists != null && trackLists.Count > 0)
                                     {
                                         //export 
-                                        string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                        if (!string.IsNullOrEmpty(sourceidentify))
+                                        string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                        if (!string.IsNullOrEmpty(toPcPath))
                                         {
 
                                             _winzardvm.WizardWindowObject.Close();
@@ -1155,12 +1155,12 @@ namespace TransferUI.ViewModel.WizardViewModel
                                             if (mediatypeVms.MediaTypeSelectEnum == LeftTreeNodesEnum.Category_iBooks)
                                             {
                                                 toPCProgress = new BooksExporter(identify, trackLists,
-                                                                                 sourceidentify);
+                                                                                 toPcPath);
                                             }
                                             else
                                             {
                                                 toPCProgress = new FileExporter(identify,
-                                                                                trackLists, sourceidentify, true);
+                                                                                trackLists, toPcPath, true);
                                             }
 
                                             ProgressViewModel progressViewModel = new ProgressViewModel(toPCProgress,
@@ -1188,9 +1188,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                             var trackSelectList = playlistVms.PlaylistTracks.Where(p => p.IsSelected);
                             if (trackSelectList != null && trackSelectList.Count() > 0)
                             {
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
 
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
                                     if (!CheckOpenInformationWindow(winzardStep))
                                     {
@@ -1207,7 +1207,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         _winzardvm.WizardWindowObject.Close();
                                         string did = WinzardStepManager.getInstence().DeviceIdentity;
                                         AbstractProgress toPCProgress = new FileExporter(did,
-                                                playlistTrackList, sourceidentify, true);
+                                                playlistTrackList, toPcPath, true);
                                         ProgressViewModel progressViewModel = new ProgressViewModel(toPCProgress,
                                                                                                        null,
                                                                                                        OperatingType.toPC,
@@ -1475,12 +1475,12 @@ namespace TransferUI.ViewModel.WizardViewModel
                             if (trackList != null && trackList.Count > 0)
                             {
                                 //export 
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
                                     _winzardvm.WizardWindowObject.Close();
                                     AbstractProgress toPCProgress = new iTunesFileExporter(trackList,
-                                            sourceidentify, true);
+                                            toPcPath, true);
 
                                     ProgressView progress = new ProgressView();
 
@@ -1503,12 +1503,12 @@ namespace TransferUI.ViewModel.WizardViewModel
                             var trackList = mediatypeVms.GetSelectTrackList();
                             if (trackList != null && trackList.Count > 0)
                             {
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
                                     _winzardvm.WizardWindowObject.Close();
                                     AbstractProgress toPCProgress = new iTunesFileExporter(trackList,
-                                        sourceidentify, true);
+                                        toPcPath, true);
                                      
                                     ProgressView progress = new ProgressView();
 
@@ -1530,8 +1530,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                         var playlistVms = Pages[1] as TransPlayListViewModel;
                         if (playlistVms != null)
                         {
-                            string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                            if (!string.IsNullOrEmpty(sourceidentify))
+                            string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                            if (!string.IsNullOrEmpty(toPcPath))
                             {
 
                                 // As with the device branch above, the wizard closes here even if
@@ -1541,7 +1541,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                 var trackList = playlistVms.GetiTunesPlayListTrack();
                                 if (trackList != null && trackList.Count > 0)
                                 {
-                                    AbstractProgress toPCProgress = new iTunesFileExporter(trackList, sourceidentify,
+                                    AbstractProgress toPCProgress = new iTunesFileExporter(trackList, toPcPath,
                                         true);
                                      
                                     ProgressView progress = new ProgressView();
