@@ -98,7 +98,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         {
             get
             {
-                return new RelayCommand(param => CancelCommadnMethod());
+                return new RelayCommand(param => CancelCommandMethod());
             }
             set
             {
@@ -1997,7 +1997,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// <summary>
         /// cancel btn command
         /// </summary>
-        private void CancelCommadnMethod()
+        private void CancelCommandMethod()
         {
             OKButtonVisibility = Visibility.Collapsed;
             CancelButtonVisibility = Visibility.Collapsed;
