@@ -1688,16 +1688,16 @@ namespace TransferUI.ViewModel.WizardViewModel
                         #region winzard传输
                         if (!string.IsNullOrEmpty(dsidentify))
                         {
-                            AbstractProgress ingProgress = null;
+                            AbstractProgress bookProgress = null;
 
 
                             //拷贝
                             ProgressView pView = new ProgressView();
 
-                            ingProgress = new BookBetweenDevice(ssidentify, dsidentify,
+                            bookProgress = new BookBetweenDevice(ssidentify, dsidentify,
                                     ExportTrackList, Nodes.Books);
 
-                            ProgressViewModel pViewModel = new ProgressViewModel(ingProgress,
+                            ProgressViewModel pViewModel = new ProgressViewModel(bookProgress,
                                                                           null, OperatingType.toDevice,
                                                                           ssidentify, dsidentify, pView);
                             pView.DataContext = pViewModel;
@@ -1940,9 +1940,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                     transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
                     MenuList.Add(transfertoDevice); 
                 }
-                var o = new MenuCrumbsViewModel();
-                o.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Output");
-                MenuList.Add(o);
+                var outputMenu = new MenuCrumbsViewModel();
+                outputMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Output");
+                MenuList.Add(outputMenu);
             }
             else if (recordWinzardStep == WinzardStep.WinzardStartView)
             {
