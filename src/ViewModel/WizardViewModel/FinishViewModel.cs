@@ -1767,20 +1767,20 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// <returns></returns>
         private ApplicationViewModel GetAppViewModel(string sidentify)
         {
-            ApplicationViewModel appVView = null;
+            ApplicationViewModel appViewModel = null;
             var deviceVm = DeviceViewModel.getInstence();
             if (deviceVm.DictionaryDeviceControl.ContainsKey(sidentify))
             {
-                var Dictionary = deviceVm.DictionaryDeviceControl[sidentify];
+                var deviceControls = deviceVm.DictionaryDeviceControl[sidentify];
                 // Dictionary keys are the localized category titles, so the lookup depends on the
                 // current language resource.
                 var appkey = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_Applications.ToString());
-                if (Dictionary.ContainsKey(appkey))
+                if (deviceControls.ContainsKey(appkey))
                 {
-                    appVView = Dictionary[appkey] as ApplicationViewModel;
+                    appViewModel = deviceControls[appkey] as ApplicationViewModel;
                 }
             }
-            return appVView;
+            return appViewModel;
         }
 
         /// <summary>
@@ -1794,11 +1794,11 @@ namespace TransferUI.ViewModel.WizardViewModel
             var deviceVm = DeviceViewModel.getInstence();
             if (deviceVm.DictionaryDeviceControl.ContainsKey(identify))
             {
-                var Dictionary = deviceVm.DictionaryDeviceControl[identify];
+                var deviceControls = deviceVm.DictionaryDeviceControl[identify];
                 var mediaKey = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_Music.ToString());
-                if (Dictionary.ContainsKey(mediaKey))
+                if (deviceControls.ContainsKey(mediaKey))
                 {
-                    mlVm = Dictionary[mediaKey] as MediaListViewModel;
+                    mlVm = deviceControls[mediaKey] as MediaListViewModel;
                 }
             }
             return mlVm;
