@@ -54,7 +54,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 // Assumes page 0 is the export-choice page and page 1 is the finish page; a
                 // different page order makes these casts return null.
                 SelectExportViewModel selectViewModel = _wizardvm.Pages[0] as SelectExportViewModel;
-                FinishViewModel finsihViewModel = _wizardvm.Pages[1] as FinishViewModel;
+                FinishViewModel finishViewModel = _wizardvm.Pages[1] as FinishViewModel;
 
                 List<string> devices = new List<string>();
                 List<string> deviceList = ConnDevicesManager.getInstence().ConnDevicesSerialnumberList;
@@ -175,11 +175,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                             count++;
                         }
                     }
-                    // finsihViewModel is not null-checked on either branch, so page 1 must be a
+                    // finishViewModel is not null-checked on either branch, so page 1 must be a
                     // FinishViewModel. The target buttons are enabled only when an entry was
                     // listed.
                     selectViewModel.ToDeviceIsEnabled = DevicesCollection.Count > 0;
-                    finsihViewModel.IsNextEnabled = DevicesCollection.Count > 0;
+                    finishViewModel.IsNextEnabled = DevicesCollection.Count > 0;
                     selectViewModel.SetToDevicesButton();
                 }
                 else
@@ -188,7 +188,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     if (selectViewModel != null)
                     {
                         selectViewModel.ToDeviceIsEnabled = false;
-                        finsihViewModel.IsNextEnabled = false;
+                        finishViewModel.IsNextEnabled = false;
                         selectViewModel.SetToDevicesButton();
                     }
                 }
