@@ -137,8 +137,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                         CalrivioPodLib.IPod cIPod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(str);
                         if (cIPod != null)
                         {
-                            SelectDeviceDetailViewModel todevicesdVm = new SelectDeviceDetailViewModel();
-                            todevicesdVm.DeviceIdentity = str;
+                            SelectDeviceDetailViewModel deviceDetailVm = new SelectDeviceDetailViewModel();
+                            deviceDetailVm.DeviceIdentity = str;
                             string deviceName = cIPod.DeviceInfo.DeviceName;
                             if (!string.IsNullOrEmpty(deviceName))
                             {
@@ -146,32 +146,32 @@ namespace TransferUI.ViewModel.WizardViewModel
                                 // is shown.
                                 deviceName = deviceName.Replace("\"", "").Replace("“", "").Replace("”", "");
                             }
-                            todevicesdVm.DeviceName = deviceName;
-                            todevicesdVm.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDataAvailable, 2);
-                            todevicesdVm.CapacityText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Capacity") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDiskCapacity, 2);
+                            deviceDetailVm.DeviceName = deviceName;
+                            deviceDetailVm.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDataAvailable, 2);
+                            deviceDetailVm.CapacityText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Capacity") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDiskCapacity, 2);
                             if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iPhone || cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iTouch)
                             {
-                                todevicesdVm.DeviceImage = "/Resources/Image/Wizard/touch.png";
+                                deviceDetailVm.DeviceImage = "/Resources/Image/Wizard/touch.png";
                             }
                             else if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iPad)
                             {
-                                todevicesdVm.DeviceImage = "/Resources/Image/Wizard/ipad.png";
+                                deviceDetailVm.DeviceImage = "/Resources/Image/Wizard/ipad.png";
                             }
                             else
                             {
-                                todevicesdVm.DeviceImage = "/Resources/Image/Wizard/ipod.png";
+                                deviceDetailVm.DeviceImage = "/Resources/Image/Wizard/ipod.png";
                             }
                             // The first listed device is preselected and also written to the step
                             // manager, so the wizard has a target even if the user never clicks.
                             if (count == 0)
                             {
                                 WinzardStepManager.getInstence().SelectDeviceIdentity = str;
-                                todevicesdVm.IsRadioDevice = true;
+                                deviceDetailVm.IsRadioDevice = true;
                             }
                             // Every later change of the radio selection goes through this handler
                             // to keep the step manager in sync.
-                            todevicesdVm.PropertyChanged += new PropertyChangedEventHandler(todevicesdVm_PropertyChanged);
-                            DevicesCollection.Add(todevicesdVm);
+                            deviceDetailVm.PropertyChanged += new PropertyChangedEventHandler(deviceDetailVm_PropertyChanged);
+                            DevicesCollection.Add(deviceDetailVm);
                             count++;
                         }
                     }
@@ -202,7 +202,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        void todevicesdVm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        void deviceDetailVm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             SelectDeviceDetailViewModel vm = sender as SelectDeviceDetailViewModel;
             // Only the entry that becomes checked reports its identity; entries being unchecked
