@@ -209,11 +209,11 @@ namespace TransferUI.ViewModel.WizardViewModel
             // are ignored, so the last checked device wins.
             if (e.PropertyName == "IsRadioDevice" && vm.IsRadioDevice)
             {
-                WizardToFinshiView(vm.DeviceIdentity);
+                SetSelectDeviceIdentity(vm.DeviceIdentity);
             }
         }
 
-        private void WizardToFinshiView(string DeviceIdentity)
+        private void SetSelectDeviceIdentity(string DeviceIdentity)
         {
             WinzardStepManager.getInstence().SelectDeviceIdentity = DeviceIdentity;
         }
