@@ -438,20 +438,20 @@ namespace TransferUI.ViewModel.WizardViewModel
             // exist.
             if (_wizardvm != null && _wizardvm.Pages != null && _wizardvm.Pages.Count > 0)
             {
-                // Pages[1] is taken to be the finish step; when it is another type fresmodel is
-                // null and the InitFinishData call below throws.
-                FinishViewModel fresmodel = _wizardvm.Pages[1] as FinishViewModel;
-                if (fresmodel != null)
+                // Pages[1] is taken to be the finish step; when it is another type finishViewModel
+                // is null and the InitFinishData call below throws.
+                FinishViewModel finishViewModel = _wizardvm.Pages[1] as FinishViewModel;
+                if (finishViewModel != null)
                 {
                     // Pages are built only once; a later choice reuses them as first built.
-                    if (fresmodel.Pages == null || fresmodel.Pages.Count == 0)
+                    if (finishViewModel.Pages == null || finishViewModel.Pages.Count == 0)
                     {
-                        fresmodel.CreatePages(_isiTunesLib);
+                        finishViewModel.CreatePages(_isiTunesLib);
                     }
                 }
 
                 //初始化数据
-                fresmodel.InitFinishData();
+                finishViewModel.InitFinishData();
 
                 switch (winzardtype)
                 {
@@ -463,7 +463,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // goes to device selection first.
                         if (winzardtype != WinzardType.Other_Device)
                         {
-                            SelectTransTypeViewModel trandmodel = fresmodel.Pages[0] as SelectTransTypeViewModel;
+                            SelectTransTypeViewModel trandmodel = finishViewModel.Pages[0] as SelectTransTypeViewModel;
                             if (trandmodel != null)
                             {
                                 //设置数据
@@ -478,13 +478,13 @@ namespace TransferUI.ViewModel.WizardViewModel
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.DeviceSelect;
                         }
                         // Next is enabled on the finish step before it becomes the current view.
-                        fresmodel.IsNextEnabled = true;
+                        finishViewModel.IsNextEnabled = true;
                         //跳转到画面
-                        _wizardvm.CurrentView = (ViewModelBase)fresmodel;
+                        _wizardvm.CurrentView = finishViewModel;
                         break;
                 }
 
-                fresmodel.ShowMenuCrumbsAndButton();
+                finishViewModel.ShowMenuCrumbsAndButton();
             }
         }
 
