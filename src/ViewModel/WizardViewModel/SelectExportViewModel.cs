@@ -270,15 +270,15 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // and both get the device name through {0}. With "Send from {0}|Pick a
                         // target" and device "Music" the title reads "Send from Music" and the
                         // subtitle "Pick a target".
-                        string[] arry = title.Split(new char[] { '|' });
-                        if(arry!=null && arry.Count()>0)
+                        string[] titleParts = title.Split(new char[] { '|' });
+                        if(titleParts!=null && titleParts.Count()>0)
                         {
-                            TitleTips = string.Format(arry[0], curpod.DeviceInfo.DeviceName);
+                            TitleTips = string.Format(titleParts[0], curpod.DeviceInfo.DeviceName);
                             // With no '|' in the resource only the main title is set and the
                             // subtitle stays empty.
-                            if (arry.Length > 1)
+                            if (titleParts.Length > 1)
                             {
-                                TitleChildTips = string.Format(arry[1], curpod.DeviceInfo.DeviceName);
+                                TitleChildTips = string.Format(titleParts[1], curpod.DeviceInfo.DeviceName);
                             }
                         }
                     }
@@ -463,13 +463,13 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // goes to device selection first.
                         if (winzardtype != WinzardType.Other_Device)
                         {
-                            SelectTransTypeViewModel trandmodel = finishViewModel.Pages[0] as SelectTransTypeViewModel;
-                            if (trandmodel != null)
+                            SelectTransTypeViewModel transTypeViewModel = finishViewModel.Pages[0] as SelectTransTypeViewModel;
+                            if (transTypeViewModel != null)
                             {
                                 //设置数据
-                                trandmodel.IsCheckAllMedia = true;
-                                trandmodel.IsCheckPlayListEnabled = true;
-                                trandmodel.IsCheckRatingPlayCountEnabled = true;
+                                transTypeViewModel.IsCheckAllMedia = true;
+                                transTypeViewModel.IsCheckPlayListEnabled = true;
+                                transTypeViewModel.IsCheckRatingPlayCountEnabled = true;
                             }
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.TransTypeView;
                         }
