@@ -428,7 +428,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             _isiTunesLib = IsiTunesLib;
             _finishvm = finishvm;
 
-           int knum = LoadiTunesLibMediaItems();
+           int mediaCount = LoadiTunesLibMediaItems();
 
            SoftwareInfo.getInstence();
            string s = GetAllMediaTotalResourceValue();
@@ -437,12 +437,12 @@ namespace TransferUI.ViewModel.WizardViewModel
            string items = LanguageResManager.GetResourceValue("iWizard_items");
            // Zero and one both use the singular word, so the result matches the device
            // constructor, for example "0 item" or "1 item", and "5 items" for five.
-           if (knum != 0)
+           if (mediaCount != 0)
            {
-               if (knum > 1)
-                   AllMediaContent = string.Format(s, knum + " " + items);
+               if (mediaCount > 1)
+                   AllMediaContent = string.Format(s, mediaCount + " " + items);
                else
-                   AllMediaContent = string.Format(s, knum + " " + item);
+                   AllMediaContent = string.Format(s, mediaCount + " " + item);
            }
            else
            {
@@ -456,7 +456,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// </summary>
         int LoadiTunesLibMediaItems()
         {
-            int knum = 0;
+            int mediaCount = 0;
 
             Library library = CommoniTunes.getInstence(false).Library;
 
@@ -464,10 +464,10 @@ namespace TransferUI.ViewModel.WizardViewModel
             {
                 List<iTunesAnalyze.Entity.Track> list = library.Tracks;
                 List<iTunesAnalyze.Entity.Track> tracks = list.FindAll(t => { return t.IsMediaFile && !t.IsBooks && t.MediaType != MediaType.TVPodcast; });
-                knum = tracks.Count;
+                mediaCount = tracks.Count;
             }
 
-            return knum;
+            return mediaCount;
         }
         #endregion
 
