@@ -814,10 +814,10 @@ namespace TransferUI.ViewModel.WizardViewModel
             {
                 if (filtervM.IsAllSelect == true)
                 {
-                    var arisityems = from f in AlbumTracks where f.IsAllSelect == false && f.IsSelected == true select f;
-                    if (arisityems != null && arisityems.Count() > 0)
+                    var selectedItems = from f in AlbumTracks where f.IsAllSelect == false && f.IsSelected == true select f;
+                    if (selectedItems != null && selectedItems.Count() > 0)
                     {
-                        foreach (FilterListDataViewModel vm in arisityems)
+                        foreach (FilterListDataViewModel vm in selectedItems)
                         {
                             // Each of these assignments fires this handler again with IsSelected
                             // false. Because "all" is now selected, the re-entry does not select
@@ -828,10 +828,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                 }
                 else
                 {
-                    var artisityems = from f in AlbumTracks where f.IsAllSelect == true select f;
-                    if (artisityems != null && artisityems.Count() > 0)
+                    var allSelectItems = from f in AlbumTracks where f.IsAllSelect == true select f;
+                    if (allSelectItems != null && allSelectItems.Count() > 0)
                     {
-                        artisityems.First().IsSelected = false;
+                        allSelectItems.First().IsSelected = false;
                     }
                 }
                 _finishvm.IsNextEnabled = true;
@@ -861,10 +861,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     if (filtervM.IsAllSelect == true)
                     {
-                        var arisityems = from f in AristTracks where f.IsAllSelect == false && f.IsSelected == true select f;
-                        if (arisityems != null && arisityems.Count() > 0)
+                        var selectedItems = from f in AristTracks where f.IsAllSelect == false && f.IsSelected == true select f;
+                        if (selectedItems != null && selectedItems.Count() > 0)
                         {
-                            foreach (FilterListDataViewModel vm in arisityems)
+                            foreach (FilterListDataViewModel vm in selectedItems)
                             {
                                 vm.IsSelected = false;
                             }
@@ -872,10 +872,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                     }
                     else
                     {
-                        var artisityems = from f in AristTracks where f.IsAllSelect == true select f;
-                        if (artisityems != null && artisityems.Count() > 0)
+                        var allSelectItems = from f in AristTracks where f.IsAllSelect == true select f;
+                        if (allSelectItems != null && allSelectItems.Count() > 0)
                         {
-                            artisityems.First().IsSelected = false;
+                            allSelectItems.First().IsSelected = false;
                         }
                     }
                     // The artist-to-track match is queued on the UI thread, so it runs after this
