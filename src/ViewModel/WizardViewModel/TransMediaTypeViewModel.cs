@@ -692,12 +692,12 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// <summary>
         /// 专辑列表过滤项Item载入单个数据条目
         /// </summary>
-        private void CreateSingleAlbum(TrackEntity f)
+        private void CreateSingleAlbum(TrackEntity trackentity)
         {
             string noName = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_album") + ">";
             // Empty album names collapse into one "<unknown>" entry, with the same de-duplication
             // and header counting as the artist list.
-            string checkValue = string.IsNullOrEmpty(f.Album) ? noName : f.Album;
+            string checkValue = string.IsNullOrEmpty(trackentity.Album) ? noName : trackentity.Album;
             if (AlbumTracks != null)
             {
                 FilterListDataViewModel temp = AlbumTracks.Count == 0 ? null : AlbumTracks.FirstOrDefault(g => g.DisplayValue == checkValue);
@@ -706,8 +706,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                     FilterListDataViewModel filtermodel = new FilterListDataViewModel()
                     {
                         IsSelected = false,
-                        DisplayText = f.Album,
-                        DisplayValue = string.IsNullOrEmpty(f.Album) ? noName : f.Album
+                        DisplayText = trackentity.Album,
+                        DisplayValue = string.IsNullOrEmpty(trackentity.Album) ? noName : trackentity.Album
                     };
                     filtermodel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAlbumsTrackViewModelPropertyChanged);
                     AlbumTracks.Add(filtermodel);
@@ -1208,19 +1208,19 @@ namespace TransferUI.ViewModel.WizardViewModel
             List<ApplicationEntry> proAppinfolist = new List<ApplicationEntry>();
             if (AristTracks != null && AristTracks.Count() > 0)
             {
-                var aristResetVm = from f in AristTracks where f.IsSelected == true select f;
-                if (aristResetVm != null && aristResetVm.Count() > 0)
+                var selectedApps = from f in AristTracks where f.IsSelected == true select f;
+                if (selectedApps != null && selectedApps.Count() > 0)
                 {
-                    if (aristResetVm.First().IsAllSelect == true && Appinfolist != null)
+                    if (selectedApps.First().IsAllSelect == true && Appinfolist != null)
                     {
                         proAppinfolist.AddRange(Appinfolist);
                     }
                     else
                     {
-                        foreach (FilterListDataViewModel album in aristResetVm)
+                        foreach (FilterListDataViewModel app in selectedApps)
                         {
-                            List<ApplicationEntry> addTrackList = this.Appinfolist.FindAll(t => t.AppKey == album.DisplayText);
-                            proAppinfolist.AddRange(addTrackList);
+                            List<ApplicationEntry> addAppList = this.Appinfolist.FindAll(t => t.AppKey == app.DisplayText);
+                            proAppinfolist.AddRange(addAppList);
                         }
                     }
                 }
