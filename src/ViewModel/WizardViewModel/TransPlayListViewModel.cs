@@ -164,8 +164,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         if (!string.IsNullOrEmpty(identity))
                         {
                             _trackRepository = TrackRepository.CreateInstence();
-                            // Convert.ToBoolean(0) is false.
-                            _trackRepository.QueryMediaOrPlayList(identity, LeftTreeNodesEnum.Category_Playlist, Convert.ToBoolean(0));
+                            _trackRepository.QueryMediaOrPlayList(identity, LeftTreeNodesEnum.Category_Playlist, false);
                             // The collection is created on the first load and reused on reloads,
                             // so bindings keep the same instance.
                             if (PlaylistTracks == null)
