@@ -274,25 +274,25 @@ namespace TransferUI.ViewModel.WizardViewModel
                 if (playlist != null && playlist.Count() > 0)
                 {
                     //增加 Master List
-                    WizardPlayListViewModel MasterrPlaylistVm = new WizardPlayListViewModel();
-                    MasterrPlaylistVm.Name =  "All - " + playlist.Count() + " playlist";
+                    WizardPlayListViewModel masterPlaylistVm = new WizardPlayListViewModel();
+                    masterPlaylistVm.Name =  "All - " + playlist.Count() + " playlist";
                     // The "all" entry starts selected. Its handler is attached only after that, so
                     // no exclusivity logic runs during construction.
-                    MasterrPlaylistVm.IsSelected = true;
-                    MasterrPlaylistVm.PlayIconVisibility = System.Windows.Visibility.Collapsed;
-                    MasterrPlaylistVm.IsMaster = true;
-                    MasterrPlaylistVm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(playlistVm_PropertyChanged);
-                    PlaylistTracks.Add(MasterrPlaylistVm);
+                    masterPlaylistVm.IsSelected = true;
+                    masterPlaylistVm.PlayIconVisibility = System.Windows.Visibility.Collapsed;
+                    masterPlaylistVm.IsMaster = true;
+                    masterPlaylistVm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(playlistVm_PropertyChanged);
+                    PlaylistTracks.Add(masterPlaylistVm);
 
-                    foreach (PlayListEntity playlistemtity in playlist)
+                    foreach (PlayListEntity playlistEntity in playlist)
                     {
                         WizardPlayListViewModel playlistVm = new WizardPlayListViewModel();
                         // Playlists of distinguished kind 17 are left out.
-                        if (playlistemtity.DistinguishedKind != 17)
+                        if (playlistEntity.DistinguishedKind != 17)
                         {
-                            playlistVm.Name = playlistemtity.Name;
-                            playlistVm.Id = playlistemtity.Id;
-                            playlistVm.Playlists = playlistemtity._playlist;
+                            playlistVm.Name = playlistEntity.Name;
+                            playlistVm.Id = playlistEntity.Id;
+                            playlistVm.Playlists = playlistEntity._playlist;
                             CreatePlayListIcon(playlistVm, identity);
                             int playlistMediaCount = 0;
                             // Each count queries the repository again, once per playlist.
@@ -627,10 +627,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     // Each entry is matched back to the library playlist by its persistent id.
                     // Only the first match is used, and an entry with no match adds no tracks.
-                    IEnumerable<Playlist> palylistlist = iTunesLibInfo.Playlists.Where(p => p.Playlistpersistentid == item.Playlistpersistentid);
-                    if (palylistlist != null && palylistlist.Count() > 0)
+                    IEnumerable<Playlist> matchingPlaylists = iTunesLibInfo.Playlists.Where(p => p.Playlistpersistentid == item.Playlistpersistentid);
+                    if (matchingPlaylists != null && matchingPlaylists.Count() > 0)
                     {
-                        Playlist list = palylistlist.First();
+                        Playlist list = matchingPlaylists.First();
                         // Tracks from several playlists are appended in order. A track that sits
                         // in two chosen playlists appears twice in the result.
                         List<Track> tracklist = FilteriTunesLib(list, iTunesLibInfo.Tracks);
