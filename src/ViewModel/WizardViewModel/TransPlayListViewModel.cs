@@ -674,17 +674,17 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// </summary>
         private List<Track> FilteriTunesLib(Playlist playlist, List<Track> TrackList)
         {
-            List<Track> trackist = null;
+            List<Track> tracklist = null;
             if (TrackList != null && TrackList.Count > 0 && playlist.Items != null)
             {
                 List<int> plyitems = playlist.Items;
                 // Keeps library tracks whose Trackid appears in the playlist's items and whose
                 // Kind is non-empty. Distinct drops repeats caused by an id listed more than once
                 // in the same playlist.
-                trackist = trackist = (from t in TrackList from p in plyitems where t.Trackid == p && !String.IsNullOrEmpty(t.Kind) select t).Distinct().ToList<Track>();
+                tracklist = (from t in TrackList from p in plyitems where t.Trackid == p && !String.IsNullOrEmpty(t.Kind) select t).Distinct().ToList<Track>();
             }
 
-            return trackist;
+            return tracklist;
         }
         #endregion //Public Methods
     }
