@@ -194,7 +194,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 // Only non-smart playlists whose Distinguishedkind is 0 are offered. Because the
                 // value must equal 0, the extra inequality checks never exclude anything beyond
                 // that.
-                List<Playlist> playlistlist = iTunesLibInfo.Playlists.FindAll(p => p.Smartinfo == null && p.Distinguishedkind == 0 && p.Distinguishedkind != 31 && p.Distinguishedkind != 17 && p.Distinguishedkind != 18);
+                List<Playlist> playlistlist = iTunesLibInfo.Playlists.FindAll(p => p.Smartinfo == null && p.Distinguishedkind == 0 && p.Distinguishedkind != (int)iTunesType.iTunesU && p.Distinguishedkind != 17 && p.Distinguishedkind != (int)iTunesType.Applications);
                 if (playlistlist != null && playlistlist.Count > 0)
                 {
                     ITunesLibPlaylistTracks.Clear();

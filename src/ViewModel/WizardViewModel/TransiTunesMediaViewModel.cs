@@ -136,7 +136,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             }
             var tempPlaylistsAll = lib.Playlists;
             var tempPlaylists = tempPlaylistsAll.FindAll(p => p.Distinguishedkind == 4 || p.Distinguishedkind == 2
-                   || p.Distinguishedkind == 3 || p.Distinguishedkind == 5 || p.Distinguishedkind == 6 || p.Distinguishedkind == 10 || p.Distinguishedkind == 31 || p.Distinguishedkind == 18);
+                   || p.Distinguishedkind == 3 || p.Distinguishedkind == (int)iTunesType.AudioBooks || p.Distinguishedkind == (int)iTunesType.Ring || p.Distinguishedkind == (int)iTunesType.PodcastiTunes || p.Distinguishedkind == (int)iTunesType.iTunesU || p.Distinguishedkind == (int)iTunesType.Applications);
 
             
             //tempPlaylists中选出Distinguishedkind小于5的節點
@@ -398,7 +398,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     ListEntity.AddRange(PlayListTrack);
                     // Kind 18 fills the first list with app names instead of artists and disables
                     // the album list.
-                    if (mediavm.Distinguishedkind == 18)
+                    if (mediavm.Distinguishedkind == (int)iTunesType.Applications)
                     {
                         IsAlbumEnabled = false;
                         AristlistTitle = LanguageResManager.GetResourceValue("wizard_mediaType_apps");
@@ -1011,7 +1011,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         }
                     }
                 }
-                else if (first.Distinguishedkind != 18)
+                else if (first.Distinguishedkind != (int)iTunesType.Applications)
                 {
                     foreach (var genide in mediaviewmodel)
                     {
