@@ -212,14 +212,14 @@ namespace TransferUI.ViewModel.WizardViewModel
                 CheckVisibility = Visibility.Collapsed;
             }
         }
-        private void CreateMenuList(List<Playlist> tempSyetemPlayList, iTunesAnalyze.LibraryAnalyze.Library lib)
+        private void CreateMenuList(List<Playlist> tempSystemPlayList, iTunesAnalyze.LibraryAnalyze.Library lib)
         {
             var currentType = WinzardStepManager.getInstence().WinzardType;
-            if (tempSyetemPlayList != null && tempSyetemPlayList.Count > 0)
+            if (tempSystemPlayList != null && tempSystemPlayList.Count > 0)
             {
                 LeftMenuCollection.Clear();
                 //先创建不包含软件、有声读物、铃声的节点信息
-                List<Playlist> allMedia = tempSyetemPlayList.FindAll(t => t.Distinguishedkind != (int)iTunesType.Applications && t.Distinguishedkind != (int)iTunesType.AudioBooks && t.Distinguishedkind != (int)iTunesType.Ring);
+                List<Playlist> allMedia = tempSystemPlayList.FindAll(t => t.Distinguishedkind != (int)iTunesType.Applications && t.Distinguishedkind != (int)iTunesType.AudioBooks && t.Distinguishedkind != (int)iTunesType.Ring);
 
                 if (allMedia != null && allMedia.Count > 0)
                 {
@@ -270,11 +270,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                     // and 30 files show a total of 150.
                     LeftMenuCollection.Insert(0, leftmenuvmAll);
                     //创建包含软件、有声读物、铃声的节点信息
-                    List<Playlist> spilt = tempSyetemPlayList.FindAll(t => t.Distinguishedkind == (int)iTunesType.Applications || t.Distinguishedkind == (int)iTunesType.AudioBooks || t.Distinguishedkind == (int)iTunesType.Ring);
-                    if (spilt != null && spilt.Count > 0)
+                    List<Playlist> appRingBookPlaylists = tempSystemPlayList.FindAll(t => t.Distinguishedkind == (int)iTunesType.Applications || t.Distinguishedkind == (int)iTunesType.AudioBooks || t.Distinguishedkind == (int)iTunesType.Ring);
+                    if (appRingBookPlaylists != null && appRingBookPlaylists.Count > 0)
                     {
                         
-                        foreach (var currentPlaylist in spilt)
+                        foreach (var currentPlaylist in appRingBookPlaylists)
                         {
                             var fileCount = iTunesMenuFileCount(lib, currentPlaylist);
                             if (fileCount != 0)
@@ -297,7 +297,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     LeftMenuCollection[0].IsAllSelect = true;
                 }
                 // This empties the caller's list. Do not reuse it after this call.
-                tempSyetemPlayList.Clear();
+                tempSystemPlayList.Clear();
             }
         }
        
