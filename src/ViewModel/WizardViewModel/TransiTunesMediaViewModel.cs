@@ -318,7 +318,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 
         private void leftmenuvm_AllPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            var cuttt = WinzardStepManager.getInstence().WinzardType;
+            var winzardType = WinzardStepManager.getInstence().WinzardType;
             var mediavm = sender as MediaTypeDetailListViewModel;
             // This reacts only when a radio row becomes selected and its IsCheck is false.
             // Deselection is ignored.
@@ -333,7 +333,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                  
                 if (mediavm.Distinguishedkind == -1)
                 {
-                    if (cuttt == WinzardType.PC_Folder)
+                    if (winzardType == WinzardType.PC_Folder)
                     {
                         CheckVisibility = Visibility.Collapsed;
                         IsCheck = false;
@@ -346,9 +346,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                     var tempchlidList = LeftMenuCollection.Where(l => l.IsChlid == true);
                     if (tempchlidList != null && tempchlidList.Count() > 0)
                     {
-                        foreach (var mediodelist in tempchlidList)
+                        foreach (var childRow in tempchlidList)
                         {
-                            mediodelist.IsCheckBoxEnabled = true;
+                            childRow.IsCheckBoxEnabled = true;
                         }
                     }
 
@@ -375,9 +375,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                     var tempchlidList = LeftMenuCollection.Where(l => l.IsChlid == true);
                     if (tempchlidList != null && tempchlidList.Count() > 0)
                     {
-                        foreach (var mediodelist in tempchlidList)
+                        foreach (var childRow in tempchlidList)
                         {
-                            mediodelist.IsCheckBoxEnabled = false;
+                            childRow.IsCheckBoxEnabled = false;
                         }
                     }
                     CheckVisibility = Visibility.Collapsed;
@@ -1013,9 +1013,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                 }
                 else if (first.Distinguishedkind != (int)iTunesType.Applications)
                 {
-                    foreach (var genide in mediaviewmodel)
+                    foreach (var menuRow in mediaviewmodel)
                     {
-                        GetPlaylistTackInfo(genide);
+                        GetPlaylistTackInfo(menuRow);
                         tempAristTrack.AddRange(PlayListTrack);
                     }
                 }
@@ -1122,8 +1122,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                     {
                         foreach (var app in tempAppList)
                         {
-                            var temptrck = ListEntity.FindAll(t=>t.Trackid.ToString()==app.DisplayText);
-                            finallist.AddRange(temptrck);
+                            var appTracks = ListEntity.FindAll(t=>t.Trackid.ToString()==app.DisplayText);
+                            finallist.AddRange(appTracks);
                         }
                     }
                 }
