@@ -564,8 +564,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                     // The title starts with 0 and is rewritten each time a new artist is added.
                     // The count leaves out the "all" row. For example, 3 artists give Count 4 and
                     // a title showing 3.
-                    var allAristDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), 0);
-                    FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAristDictionary, DisplayValue = allAristDictionary };
+                    var allAristTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), 0);
+                    FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAristTitle, DisplayValue = allAristTitle };
                     // Setting IsSelected after the handler is attached would re-enter it. Here it
                     // is set before the handler is attached, so nothing fires.
                     filterallVM.IsSelected = true;
@@ -587,23 +587,23 @@ namespace TransferUI.ViewModel.WizardViewModel
         }
         private void CreateSingleArist(Track track)
         {
-            var defaultAristDictionary = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_artist") + ">";
-            var tempAristDictionary = string.IsNullOrEmpty(track.Artist) ? defaultAristDictionary : track.Artist;
+            var unknownArist = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_artist") + ">";
+            var aristValue = string.IsNullOrEmpty(track.Artist) ? unknownArist : track.Artist;
             if (AristTracks != null)
             {
                 // Artists are deduplicated by DisplayValue. Empty artists share one placeholder in
                 // angle brackets, while DisplayText keeps the raw, possibly empty, artist.
-                FilterListDataViewModel TempFilterTrackvm = AristTracks.Count > 0 ? AristTracks.FirstOrDefault(g => g.DisplayValue == tempAristDictionary) : null;
+                FilterListDataViewModel TempFilterTrackvm = AristTracks.Count > 0 ? AristTracks.FirstOrDefault(g => g.DisplayValue == aristValue) : null;
 
                 if (TempFilterTrackvm == null)
                 {
-                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = track.Artist, DisplayValue = string.IsNullOrEmpty(track.Artist) ? defaultAristDictionary : track.Artist };
+                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = track.Artist, DisplayValue = string.IsNullOrEmpty(track.Artist) ? unknownArist : track.Artist };
                     Filtervm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAristTrackViewModelPropertyChanged);
                     AristTracks.Add(Filtervm);
                     // The Count() != 0 test always holds here, because a row was just added.
-                    var allAristDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), AristTracks.Count() != 0 ? AristTracks.Count - 1 : 0);
-                    AristTracks.First().DisplayValue = allAristDictionary;
-                    AristTracks.First().DisplayText = allAristDictionary;
+                    var allAristTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), AristTracks.Count() != 0 ? AristTracks.Count - 1 : 0);
+                    AristTracks.First().DisplayValue = allAristTitle;
+                    AristTracks.First().DisplayText = allAristTitle;
 
                 }
             }
@@ -613,8 +613,8 @@ namespace TransferUI.ViewModel.WizardViewModel
             try
             {
                 AlbumTracks.Clear();
-                var allAlbumDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), 0);
-                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAlbumDictionary, DisplayValue = allAlbumDictionary };
+                var allAlbumTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), 0);
+                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAlbumTitle, DisplayValue = allAlbumTitle };
                 filterallVM.IsSelected = true;
                 filterallVM.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAlbumsTrackViewModelPropertyChanged);
                 AlbumTracks.Add(filterallVM);
@@ -637,20 +637,20 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// </summary>
         private void CreateSingleAlbum(Track t)
         {
-            var defaultAlbumDictionary = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_album") + ">";
-            var tempAlbumDictionary = string.IsNullOrEmpty(t.Album) ? defaultAlbumDictionary : t.Album;
+            var unknownAlbum = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_album") + ">";
+            var albumValue = string.IsNullOrEmpty(t.Album) ? unknownAlbum : t.Album;
             if (AlbumTracks != null)
             {
                 // The same album name under different artists gives one row.
-                FilterListDataViewModel TempAlbumvm = AlbumTracks.Count > 0 ? AlbumTracks.FirstOrDefault(g => g.DisplayValue == tempAlbumDictionary) : null;
+                FilterListDataViewModel TempAlbumvm = AlbumTracks.Count > 0 ? AlbumTracks.FirstOrDefault(g => g.DisplayValue == albumValue) : null;
                 if (TempAlbumvm == null)
                 {
-                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = t.Album, DisplayValue = string.IsNullOrEmpty(t.Album) ? defaultAlbumDictionary : t.Album };
+                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = t.Album, DisplayValue = string.IsNullOrEmpty(t.Album) ? unknownAlbum : t.Album };
                     Filtervm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAlbumsTrackViewModelPropertyChanged);
                     AlbumTracks.Add(Filtervm);
-                    var allAristDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), AlbumTracks.Count() != 0 ? AlbumTracks.Count -1 :0);
-                    AlbumTracks.First().DisplayText = allAristDictionary;
-                    AlbumTracks.First().DisplayValue = allAristDictionary;
+                    var allAlbumTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), AlbumTracks.Count() != 0 ? AlbumTracks.Count -1 :0);
+                    AlbumTracks.First().DisplayText = allAlbumTitle;
+                    AlbumTracks.First().DisplayValue = allAlbumTitle;
 
                 }
             }
@@ -661,8 +661,8 @@ namespace TransferUI.ViewModel.WizardViewModel
             AlbumTracks.Clear();
             if (ListEntity != null && ListEntity.Count > 0)
             {
-                var allAppDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllApp_Title"), 0);
-                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAppDictionary, DisplayValue = allAppDictionary };
+                var allAppText = string.Format(LanguageResManager.GetResourceValue("Filter_AllApp_Title"), 0);
+                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAppText, DisplayValue = allAppText };
                 filterallVM.IsSelected = true;
                 filterallVM.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAppViewModelPropertyChanged);
                 AristTracks.Add(filterallVM);
