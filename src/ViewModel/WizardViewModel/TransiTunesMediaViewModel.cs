@@ -734,10 +734,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                 }
                 else
                 {
-                    var SelectAllArist = AlbumTracks.Where(a => a.IsAllSelect == true);
-                    if (SelectAllArist != null && SelectAllArist.Count() > 0)
+                    var SelectAllAlbum = AlbumTracks.Where(a => a.IsAllSelect == true);
+                    if (SelectAllAlbum != null && SelectAllAlbum.Count() > 0)
                     {
-                        SelectAllArist.First().IsSelected = false;
+                        SelectAllAlbum.First().IsSelected = false;
                     }
                 }
 
