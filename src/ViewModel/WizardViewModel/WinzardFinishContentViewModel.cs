@@ -180,7 +180,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         {
             get
             {
-                return new RelayCommand(param => this.RadiaToiTunes("default"));
+                return new RelayCommand(param => this.RadioToiTunes("default"));
             }
             set
             {
@@ -193,7 +193,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         {
             get
             {
-                return new RelayCommand(param => this.RadiaToiTunes("other"));
+                return new RelayCommand(param => this.RadioToiTunes("other"));
             }
             set
             {
@@ -318,7 +318,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             return AvailableFreeSpace;
         }
 
-        private void RadiaToiTunes(string ExportType)
+        private void RadioToiTunes(string ExportType)
         {
             toiTunesType = ExportType;
             // Only "default" is special. Any other value enables the manual path controls.
