@@ -260,25 +260,25 @@ namespace TransferUI.ViewModel.WizardViewModel
 
         private void GetDefaultPathAndFreeSpace(string exportpath)
         {
-            string iTunesDefaultPath = GetDriveletterName(exportpath);
-            string itunesdefaultSpace = CheckAvailableFreeSpace(CommonTool.GetAvailableFreeSpace(iTunesDefaultPath));
-            FreeSpaceContent = string.Format(LanguageResManager.GetResourceValue("Message_iWizard_FreeSpace"), iTunesDefaultPath, itunesdefaultSpace);
+            string iTunesDefaultDrive = GetDriveletterName(exportpath);
+            string itunesdefaultSpace = CheckAvailableFreeSpace(CommonTool.GetAvailableFreeSpace(iTunesDefaultDrive));
+            FreeSpaceContent = string.Format(LanguageResManager.GetResourceValue("Message_iWizard_FreeSpace"), iTunesDefaultDrive, itunesdefaultSpace);
             // The alternative folder defaults to the general export folder, not to the media
             // folder.
             SelectToiTunesDefaultPath = CommonTool.GetExportDefaultPath();
             string otherpath = Settings.Default.WinzardToiTunesOtherPath;
-            string itunesotherPath = "";
+            string itunesotherDrive = "";
             if (string.IsNullOrEmpty(otherpath))
             {
                 // ExportPath is shared with the PC step and here points at the alternative folder,
                 // not the media path.
                 ExportPath = SelectToiTunesDefaultPath;
-                itunesotherPath = GetDriveletterName(SelectToiTunesDefaultPath);
+                itunesotherDrive = GetDriveletterName(SelectToiTunesDefaultPath);
             }
             else
             {
                 ExportPath = otherpath;
-                itunesotherPath = GetDriveletterName(otherpath);
+                itunesotherDrive = GetDriveletterName(otherpath);
             }
             if (string.IsNullOrEmpty(ExportToiTunesOtherPath))
             {
@@ -286,8 +286,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                 Settings.Default.WinzardToiTunesOtherPath = ExportPath;
                 Settings.Default.Save();
             }
-            string itunesotherSpace = CheckAvailableFreeSpace(CommonTool.GetAvailableFreeSpace(itunesotherPath));
-            SelectFreeSpaceContent = string.Format(LanguageResManager.GetResourceValue("Message_iWizard_FreeSpace"), itunesotherPath, itunesotherSpace);         
+            string itunesotherSpace = CheckAvailableFreeSpace(CommonTool.GetAvailableFreeSpace(itunesotherDrive));
+            SelectFreeSpaceContent = string.Format(LanguageResManager.GetResourceValue("Message_iWizard_FreeSpace"), itunesotherDrive, itunesotherSpace);         
         }
 
         /// <summary>
