@@ -55,7 +55,7 @@ namespace TransferUI.View.Wizard
                 && Artistslistview.Items[0] is FilterListDataViewModel)
             {
                 ObservableCollection<FilterListDataViewModel> collection = Artistslistview.ItemsSource as ObservableCollection<FilterListDataViewModel>;
-                List<FilterListDataViewModel> listView = new List<FilterListDataViewModel>();
+                List<FilterListDataViewModel> sortList = new List<FilterListDataViewModel>();
                 FilterListDataViewModel dataModelVo = null;
                 // The "select all" entry is set aside so it never takes part in the sort.
                 foreach (FilterListDataViewModel dataModel in collection)
@@ -65,11 +65,11 @@ namespace TransferUI.View.Wizard
                         dataModelVo = dataModel;
                         continue;
                     }
-                    listView.Add(dataModel);
+                    sortList.Add(dataModel);
                 }
                 // With Ascending set this compares f2 to f1, so names run Z to A; with Descending
                 // set they run A to Z.
-                listView.Sort(delegate(FilterListDataViewModel f1, FilterListDataViewModel f2)
+                sortList.Sort(delegate(FilterListDataViewModel f1, FilterListDataViewModel f2)
                 {
                     int result = 0;
                     if (artistslistsort == ListSortDirection.Ascending)
@@ -83,12 +83,12 @@ namespace TransferUI.View.Wizard
                     return result;
                 });
                 // Puts the "select all" entry back at index 0 regardless of sort direction.
-                listView.Insert(0, dataModelVo);
+                sortList.Insert(0, dataModelVo);
 
                 // Reorders the existing ObservableCollection in place rather than assigning a new
                 // one, so the ItemsSource binding stays attached.
                 collection.Clear();
-                foreach (FilterListDataViewModel dataModel in listView)
+                foreach (FilterListDataViewModel dataModel in sortList)
                 {
                     collection.Add(dataModel);
                    
@@ -134,7 +134,7 @@ namespace TransferUI.View.Wizard
                 && Albumlistview.Items[0] is FilterListDataViewModel)
             {
                 ObservableCollection<FilterListDataViewModel> collection = Albumlistview.ItemsSource as ObservableCollection<FilterListDataViewModel>;
-                List<FilterListDataViewModel> listView = new List<FilterListDataViewModel>();
+                List<FilterListDataViewModel> sortList = new List<FilterListDataViewModel>();
                 FilterListDataViewModel dataModelVo = null;
                 foreach (FilterListDataViewModel dataModel in collection)
                 {
@@ -143,10 +143,10 @@ namespace TransferUI.View.Wizard
                         dataModelVo = dataModel;
                         continue;
                     }
-                    listView.Add(dataModel);
+                    sortList.Add(dataModel);
                 }
                 // As with artists, Ascending gives Z to A and Descending gives A to Z.
-                listView.Sort(delegate(FilterListDataViewModel f1, FilterListDataViewModel f2)
+                sortList.Sort(delegate(FilterListDataViewModel f1, FilterListDataViewModel f2)
                 {
                     int result = 0;
                     if (albumslistsort == ListSortDirection.Ascending)
@@ -159,10 +159,10 @@ namespace TransferUI.View.Wizard
                     }
                     return result;
                 });
-                listView.Insert(0, dataModelVo);
+                sortList.Insert(0, dataModelVo);
 
                 collection.Clear();
-                foreach (FilterListDataViewModel dataModel in listView)
+                foreach (FilterListDataViewModel dataModel in sortList)
                 {
                     collection.Add(dataModel);
 
