@@ -69,12 +69,12 @@ namespace TransferUI.View.Wizard
                 {
                     ObservableCollection<FilterListDataViewModel> sortSource = Artistslistview.ItemsSource as ObservableCollection<FilterListDataViewModel>;
                     List<FilterListDataViewModel> sortList = new List<FilterListDataViewModel>();
-                    FilterListDataViewModel allList = null;
+                    FilterListDataViewModel allItem = null;
                     foreach (FilterListDataViewModel item in sortSource)
                     {
                         if (item.IsAllSelect)
                         {
-                            allList = item;
+                            allItem = item;
                         }
                         else
                         {
@@ -98,7 +98,7 @@ namespace TransferUI.View.Wizard
                     }));
                     // Puts the "all" entry back at the top. If no item has IsAllSelect set, a null
                     // is inserted here.
-                    sortList.Insert(0, allList);
+                    sortList.Insert(0, allItem);
                     // Clearing and re-adding drops the ListView selection, so the loop below
                     // selects items again from their flags.
                     sortSource.Clear();
@@ -150,12 +150,12 @@ namespace TransferUI.View.Wizard
                 {
                     ObservableCollection<FilterListDataViewModel> sortSource = Albumlistview.ItemsSource as ObservableCollection<FilterListDataViewModel>;
                     List<FilterListDataViewModel> sortList = new List<FilterListDataViewModel>();
-                    FilterListDataViewModel allList = null;
+                    FilterListDataViewModel allItem = null;
                     foreach (FilterListDataViewModel item in sortSource)
                     {
                         if (item.IsAllSelect)
                         {
-                            allList = item;
+                            allItem = item;
                         }
                         else
                         {
@@ -175,7 +175,7 @@ namespace TransferUI.View.Wizard
                         }
                         return i;
                     }));
-                    sortList.Insert(0, allList);
+                    sortList.Insert(0, allItem);
                     sortSource.Clear();
                     foreach (FilterListDataViewModel item in sortList)
                     {
