@@ -609,21 +609,21 @@ namespace TransferUI.ViewModel.WizardViewModel
             List<Track> newtracklist = new List<Track>();
             Library iTunesLibInfo = CommoniTunes.getInstence(false).Library;
 
-            IEnumerable<iTunesLibPlayListViewModel> trackdatalist = null;
+            IEnumerable<iTunesLibPlayListViewModel> chosenPlaylists = null;
             // When the master entry is selected, every non-master entry is used, whether or not it
             // is itself selected. Otherwise only the selected entries are used.
             IEnumerable<iTunesLibPlayListViewModel> mlist = ITunesLibPlaylistTracks.Where(i => i.Master && i.IsSelected);
             if (mlist != null && mlist.Count() > 0)
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.Master == false);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.Master == false);
             }
             else
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
             }
-            if (trackdatalist != null && trackdatalist.Count() > 0)
+            if (chosenPlaylists != null && chosenPlaylists.Count() > 0)
             {
-                foreach (var item in trackdatalist)
+                foreach (var item in chosenPlaylists)
                 {
                     // Each entry is matched back to the library playlist by its persistent id.
                     // Only the first match is used, and an entry with no match adds no tracks.
@@ -650,19 +650,19 @@ namespace TransferUI.ViewModel.WizardViewModel
         public List<Playlist> GetPlayList()
         {
             List<Playlist> playlistlist = new List<Playlist>(); 
-            IEnumerable<iTunesLibPlayListViewModel> trackdatalist = null;
+            IEnumerable<iTunesLibPlayListViewModel> chosenPlaylists = null;
             IEnumerable<iTunesLibPlayListViewModel> mlist = ITunesLibPlaylistTracks.Where(i => i.Master && i.IsSelected);
             if (mlist != null && mlist.Count() > 0)
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.Master == false);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.Master == false);
             }
             else
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
             }
-            if (trackdatalist != null && trackdatalist.Count() > 0)
+            if (chosenPlaylists != null && chosenPlaylists.Count() > 0)
             {
-                foreach (var item in trackdatalist)
+                foreach (var item in chosenPlaylists)
                 {
                     playlistlist.Add(item._playList);
                 }
