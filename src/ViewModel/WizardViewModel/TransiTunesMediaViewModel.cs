@@ -362,7 +362,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     {
                         foreach (var medialeftMenu in tempmediamAll)
                         {
-                            GetPlaylistTackInfo(medialeftMenu);
+                            GetPlaylistTrackInfo(medialeftMenu);
                             ListEntity.AddRange(PlayListTrack);
                         }
                         isAllProperty = false;
@@ -394,7 +394,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         }
                     }
                     _finishvm.IsNextEnabled = true;
-                    GetPlaylistTackInfo(mediavm);
+                    GetPlaylistTrackInfo(mediavm);
                     ListEntity.AddRange(PlayListTrack);
                     // Kind 18 fills the first list with app names instead of artists and disables
                     // the album list.
@@ -431,7 +431,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     {
                         foreach (var medialeftMenu in currentMediaList)
                         {
-                            GetPlaylistTackInfo(medialeftMenu);
+                            GetPlaylistTrackInfo(medialeftMenu);
 
                             ListEntity.AddRange(PlayListTrack);
                         }
@@ -454,7 +454,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// This sets PlayListTrack as a side effect. Each caller must copy it, with AddRange,
         /// before the next call, because the next call replaces it.
         /// </summary>
-        private void GetPlaylistTackInfo(MediaTypeDetailListViewModel leftMenuDetailViewModel)
+        private void GetPlaylistTrackInfo(MediaTypeDetailListViewModel leftMenuDetailViewModel)
         {
             Library lib = CommoniTunes.getInstence(false).Library;
             var TrackList = lib.Tracks;
@@ -1005,7 +1005,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         {
                             foreach (var medialeftMenu in currentMediaList)
                             {
-                                GetPlaylistTackInfo(medialeftMenu);
+                                GetPlaylistTrackInfo(medialeftMenu);
                                 tempAristTrack.AddRange(PlayListTrack);
                             }
                         }
@@ -1015,7 +1015,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     foreach (var menuRow in mediaviewmodel)
                     {
-                        GetPlaylistTackInfo(menuRow);
+                        GetPlaylistTrackInfo(menuRow);
                         tempAristTrack.AddRange(PlayListTrack);
                     }
                 }
@@ -1049,7 +1049,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     foreach (var medialeftMenu in currentMediaList)
                     {
-                        GetPlaylistTackInfo(medialeftMenu);
+                        GetPlaylistTrackInfo(medialeftMenu);
                         ListFilterAristEntity.AddRange(PlayListTrack);
                     }
                 }
