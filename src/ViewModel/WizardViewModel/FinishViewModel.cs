@@ -299,9 +299,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                 MenuList = new ObservableCollection<MenuCrumbsViewModel>();
             }
             var Winzardtype = WinzardStepManager.getInstence().WinzardType;
-            var transfertoDevice = new MenuCrumbsViewModel();
-            transfertoDevice.MenuTitle = Winzardtype.ToString();
-            MenuList.Add(transfertoDevice);
+            var wizardTypeMenu = new MenuCrumbsViewModel();
+            wizardTypeMenu.MenuTitle = Winzardtype.ToString();
+            MenuList.Add(wizardTypeMenu);
              
              
             if (Winzardtype == WinzardType.Other_Device)
@@ -1894,17 +1894,17 @@ namespace TransferUI.ViewModel.WizardViewModel
             else if (recordWinzardStep == WinzardStep.PlayListView || recordWinzardStep == WinzardStep.MediaTypeView)//播放列表
             {
                 CreateSelectExportMenu(winzardType);
-                var transfertoDevice = new MenuCrumbsViewModel();
+                var selectionMenu = new MenuCrumbsViewModel();
 
                 if (recordWinzardStep == WinzardStep.PlayListView)
                 {
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
                 }
                 else
                 {
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
                 }
-                MenuList.Add(transfertoDevice);
+                MenuList.Add(selectionMenu);
             }
             else if (recordWinzardStep == WinzardStep.WinzardFinishView)//winzard完成
             {
@@ -1930,15 +1930,15 @@ namespace TransferUI.ViewModel.WizardViewModel
                 var rdoType = WinzardStepManager.getInstence().RadioType;
                 if (rdoType == RadioType.MediaType || rdoType == RadioType.iTunesMediaType)
                 {
-                    var transfertoDevice = new MenuCrumbsViewModel();
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
-                    MenuList.Add(transfertoDevice); 
+                    var selectionMenu = new MenuCrumbsViewModel();
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
+                    MenuList.Add(selectionMenu); 
                 }
                 else if (rdoType == RadioType.Playlist)
                 {
-                    var transfertoDevice = new MenuCrumbsViewModel();
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
-                    MenuList.Add(transfertoDevice); 
+                    var selectionMenu = new MenuCrumbsViewModel();
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
+                    MenuList.Add(selectionMenu); 
                 }
                 var outputMenu = new MenuCrumbsViewModel();
                 outputMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Output");
