@@ -98,7 +98,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         {
             get
             {
-                return new RelayCommand(param => CancelCommadnMethod());
+                return new RelayCommand(param => CancelCommandMethod());
             }
             set
             {
@@ -299,9 +299,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                 MenuList = new ObservableCollection<MenuCrumbsViewModel>();
             }
             var Winzardtype = WinzardStepManager.getInstence().WinzardType;
-            var transfertoDevice = new MenuCrumbsViewModel();
-            transfertoDevice.MenuTitle = Winzardtype.ToString();
-            MenuList.Add(transfertoDevice);
+            var wizardTypeMenu = new MenuCrumbsViewModel();
+            wizardTypeMenu.MenuTitle = Winzardtype.ToString();
+            MenuList.Add(wizardTypeMenu);
              
              
             if (Winzardtype == WinzardType.Other_Device)
@@ -376,26 +376,26 @@ namespace TransferUI.ViewModel.WizardViewModel
         private void NextWizardPage()
         {
             var RecordWinzardStep = WinzardStepManager.getInstence().RecordWinzardStep;
-            var expor = WinzardStepManager.getInstence().RadioType;
+            var radioType = WinzardStepManager.getInstence().RadioType;
             var winzardtype = WinzardStepManager.getInstence().WinzardType;
 
             bool isNext = false;
             //若是toDevice走
             if (winzardtype == WinzardType.Other_Device)
             {
-                string di = WinzardStepManager.getInstence().SelectDeviceIdentity;
-                if (!string.IsNullOrEmpty(di))
+                string selectDeviceIdentity = WinzardStepManager.getInstence().SelectDeviceIdentity;
+                if (!string.IsNullOrEmpty(selectDeviceIdentity))
                 {
                     // A target that is no longer connected keeps the wizard on the current page.
-                    IPod ip = CIPodManager.getInstence().GetCIPodByKey(di);
-                    if (ip == null)
+                    IPod ipod = CIPodManager.getInstence().GetCIPodByKey(selectDeviceIdentity);
+                    if (ipod == null)
                     {
                         isNext = false;
                     }
                     // A target reached over AirSync may only continue once
                     // CommonTool.CheckAirSyncProcess confirms it; otherwise the wizard stays on
                     // the current page.
-                    else if (ip.DeviceInfo.IsAirSync)
+                    else if (ipod.DeviceInfo.IsAirSync)
                     {
                         bool isAirOk = CommonTool.CheckAirSyncProcess();
                         if (isAirOk)
@@ -442,13 +442,13 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // All media goes straight to the finish page only on the plain transfer
                         // type step; from DeviceTransTypeView with AllMedia the code falls through
                         // to the playlist branch below.
-                        if (expor == RadioType.AllMedia && RecordWinzardStep == WinzardStep.TransTypeView)
+                        if (radioType == RadioType.AllMedia && RecordWinzardStep == WinzardStep.TransTypeView)
                         {
                             //进入完成页面
                             LoadWinzardFinishContent();
 
                         }
-                        else if (expor == RadioType.MediaType)//媒体类型
+                        else if (radioType == RadioType.MediaType)//媒体类型
                         {
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.MediaTypeView;
                             var mediaVm = Pages[2] as TransMediaTypeViewModel;
@@ -461,7 +461,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 
                             CurrentPage = mediaVm;
                         }
-                        else if (expor == RadioType.iTunesMediaType)//itunes媒体类型
+                        else if (radioType == RadioType.iTunesMediaType)//itunes媒体类型
                         {
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.MediaTypeView;
                             var mediaVm = Pages[5] as TransiTunesMediaViewModel;
@@ -719,11 +719,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                         switch (rdoType)
                         {
                             case RadioType.AllMedia:
-                                var MediatypeVms = Pages[2] as TransMediaTypeViewModel;
-                                var trackList = MediatypeVms.GetAllMediaTypeTrack();
+                                var allMediaTypeVm = Pages[2] as TransMediaTypeViewModel;
+                                var trackList = allMediaTypeVm.GetAllMediaTypeTrack();
                                 if (trackList != null && trackList.Count > 0)
                                 {
-                                    ToDeviceMedia(progress, MediatypeVms, trackList, true);
+                                    ToDeviceMedia(progress, allMediaTypeVm, trackList, true);
                                 }
                                 break;
                             case RadioType.MediaType:
@@ -783,7 +783,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                                 // The wizard window is closed before the modal
                                                 // progress dialog opens; on a failed check above it
                                                 // stays open.
-                                                _winzardvm.WintestObject.Close();
+                                                _winzardvm.WizardWindowObject.Close();
 
                                                 AbstractProgress toDeviceProgress = null;
                                                 SelectTransTypeViewModel selectTypeMedia =
@@ -832,8 +832,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                         switch (rdoType)
                         {
                             case RadioType.AllMedia:
-                                var mediatypeVmss = Pages[2] as TransMediaTypeViewModel;
-                                var trackList = mediatypeVmss.GetAllMediaTypeTrack();
+                                var allMediaTypeVm = Pages[2] as TransMediaTypeViewModel;
+                                var trackList = allMediaTypeVm.GetAllMediaTypeTrack();
                                 if (trackList != null && trackList.Count > 0)
                                 {
                                     string did = WinzardStepManager.getInstence().DeviceIdentity;
@@ -856,7 +856,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         break;
                                     }
 
-                                    _winzardvm.WintestObject.Close();
+                                    _winzardvm.WizardWindowObject.Close();
 
                                     AbstractProgress toiTunesProgress = null;
                                     SelectTransTypeViewModel selectType = Pages[0] as SelectTransTypeViewModel;
@@ -865,12 +865,12 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         // With playlists ticked, the exporter receives the device
                                         // playlists (user-defined ones and the master list)
                                         // instead of the bare track list.
-                                        var playlisttrack = GetPlayList(mediatypeVmss);
+                                        var playlisttrack = GetPlayList(allMediaTypeVm);
                                         toiTunesProgress = new iTunesLibExporter(did, playlisttrack, itunesxml, true);
                                     }
                                     else if (selectType.IsCheckPlayList)
                                     {
-                                        var playlisttrack = GetPlayList(mediatypeVmss);
+                                        var playlisttrack = GetPlayList(allMediaTypeVm);
                                         toiTunesProgress = new iTunesLibExporter(did, playlisttrack, itunesxml);
                                     }
                                     else if (selectType.IsCheckRatingList)
@@ -912,7 +912,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     if (mediatypeVms.MediaTypeSelectEnum == LeftTreeNodesEnum.Category_Applications)
                                     {
                                         //itunes app
-                                        _winzardvm.WintestObject.Close();
+                                        _winzardvm.WizardWindowObject.Close();
                                         GetAppViewModel(did);
                                         var appList = mediatypeVms.GetAppInfoList();
                                         if (appList != null && appList.Count > 0)
@@ -944,7 +944,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                             {
                                                 break;
                                             }
-                                            _winzardvm.WintestObject.Close();
+                                            _winzardvm.WizardWindowObject.Close();
 
                                             AbstractProgress toiTunesProgress = null;
 
@@ -1012,7 +1012,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                                         if ((playlistTrackList != null && playlistTrackList.Count > 0) ||
                                             (playList != null && playList.Count > 0))
                                         {
-                                            _winzardvm.WintestObject.Close();
+                                            _winzardvm.WizardWindowObject.Close();
 
                                             AbstractProgress toiTunesProgress = null;
                                             if (transType.IsCheckPlaylistRating)
@@ -1068,8 +1068,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                             if (trackList != null && trackList.Count > 0)
                             {
                                 //export 
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
                                     // Here the limit notice only appears when tracks exist and a
                                     // PC folder is set, unlike the device and iTunes branches,
@@ -1078,10 +1078,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     {
                                         string did = WinzardStepManager.getInstence().DeviceIdentity;
 
-                                        _winzardvm.WintestObject.Close();
+                                        _winzardvm.WizardWindowObject.Close();
 
                                         AbstractProgress toPCProgress = new FileExporter(did,
-                                                trackList, sourceidentify, true);
+                                                trackList, toPcPath, true);
 
                                         ProgressViewModel progressViewModel = new ProgressViewModel(toPCProgress,
                                                                                                     null,
@@ -1111,8 +1111,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     var appList = mediatypeVms.GetAppInfoList();
                                     if (appList != null && appList.Count > 0)
                                     {
-                                        string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                        if (!string.IsNullOrEmpty(sourceidentify))
+                                        string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                        if (!string.IsNullOrEmpty(toPcPath))
                                         {
                                             if (!CheckOpenInformationWindow(winzardStep))
                                             {
@@ -1121,9 +1121,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                                                 if (sDevice != null)
                                                 {
                                                     AppConfigPlist appConfig = new AppConfigPlist(sDevice);
-                                                    _winzardvm.WintestObject.Close();
+                                                    _winzardvm.WizardWindowObject.Close();
                                                     CalrivioPodLib.Transfer.AppOperate.AbstractProgress appProgress = new AppBackup(identify,
-                                                        appList, sourceidentify, appConfig.AppExportToPCType);
+                                                        appList, toPcPath, appConfig.AppExportToPCType);
                                                     AppProgressView appProgressView = new AppProgressView();
 
                                                     AppProgressViewModel appview = new AppProgressViewModel(appProgress,
@@ -1144,23 +1144,23 @@ namespace TransferUI.ViewModel.WizardViewModel
                                     if (trackLists != null && trackLists.Count > 0)
                                     {
                                         //export 
-                                        string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                        if (!string.IsNullOrEmpty(sourceidentify))
+                                        string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                        if (!string.IsNullOrEmpty(toPcPath))
                                         {
 
-                                            _winzardvm.WintestObject.Close();
+                                            _winzardvm.WizardWindowObject.Close();
 
                                             AbstractProgress toPCProgress = null;
 
                                             if (mediatypeVms.MediaTypeSelectEnum == LeftTreeNodesEnum.Category_iBooks)
                                             {
                                                 toPCProgress = new BooksExporter(identify, trackLists,
-                                                                                 sourceidentify);
+                                                                                 toPcPath);
                                             }
                                             else
                                             {
                                                 toPCProgress = new FileExporter(identify,
-                                                                                trackLists, sourceidentify, true);
+                                                                                trackLists, toPcPath, true);
                                             }
 
                                             ProgressViewModel progressViewModel = new ProgressViewModel(toPCProgress,
@@ -1188,9 +1188,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                             var trackSelectList = playlistVms.PlaylistTracks.Where(p => p.IsSelected);
                             if (trackSelectList != null && trackSelectList.Count() > 0)
                             {
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
 
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
                                     if (!CheckOpenInformationWindow(winzardStep))
                                     {
@@ -1204,10 +1204,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                                             playlistVms.GetPlayListTrackList(playlist, playlistTrackList);
                                         }
                                         //copy 
-                                        _winzardvm.WintestObject.Close();
+                                        _winzardvm.WizardWindowObject.Close();
                                         string did = WinzardStepManager.getInstence().DeviceIdentity;
                                         AbstractProgress toPCProgress = new FileExporter(did,
-                                                playlistTrackList, sourceidentify, true);
+                                                playlistTrackList, toPcPath, true);
                                         ProgressViewModel progressViewModel = new ProgressViewModel(toPCProgress,
                                                                                                        null,
                                                                                                        OperatingType.toPC,
@@ -1259,7 +1259,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // transfer starts.
                         if (friend)
                         {
-                            _winzardvm.WintestObject.Close();
+                            _winzardvm.WizardWindowObject.Close();
                             return;
                         }
                     }
@@ -1296,7 +1296,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                             var playlisttrack = mediatypeVms.UserDefinedPlaylists();
                             if (trackList != null && trackList.Count > 0)
                             {
-                                _winzardvm.WintestObject.Close();
+                                _winzardvm.WizardWindowObject.Close();
                                 SelectTransTypeViewModel selectType = Pages[0] as SelectTransTypeViewModel;
                                 string identify = WinzardStepManager.getInstence().SelectDeviceIdentity;
 
@@ -1347,7 +1347,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 
                             if (trackList != null && trackList.Count > 0)
                             {
-                                _winzardvm.WintestObject.Close();
+                                _winzardvm.WizardWindowObject.Close();
                                 string identify = WinzardStepManager.getInstence().SelectDeviceIdentity;
 
                                 AbstractProgress toDeviceProgress = null;
@@ -1420,7 +1420,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         {
                             // The wizard closes before the playlists are checked, so with no
                             // selected playlists it closes without transferring.
-                            _winzardvm.WintestObject.Close();
+                            _winzardvm.WizardWindowObject.Close();
                             var playlists = playlistVms.GetPlayList();
                             var playsort = playlistVms.GetiTunesPlayListTrack();
                             if (playlists != null && playlists.Count > 0)
@@ -1475,12 +1475,12 @@ namespace TransferUI.ViewModel.WizardViewModel
                             if (trackList != null && trackList.Count > 0)
                             {
                                 //export 
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
-                                    _winzardvm.WintestObject.Close();
+                                    _winzardvm.WizardWindowObject.Close();
                                     AbstractProgress toPCProgress = new iTunesFileExporter(trackList,
-                                            sourceidentify, true);
+                                            toPcPath, true);
 
                                     ProgressView progress = new ProgressView();
 
@@ -1503,12 +1503,12 @@ namespace TransferUI.ViewModel.WizardViewModel
                             var trackList = mediatypeVms.GetSelectTrackList();
                             if (trackList != null && trackList.Count > 0)
                             {
-                                string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                                if (!string.IsNullOrEmpty(sourceidentify))
+                                string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                                if (!string.IsNullOrEmpty(toPcPath))
                                 {
-                                    _winzardvm.WintestObject.Close();
+                                    _winzardvm.WizardWindowObject.Close();
                                     AbstractProgress toPCProgress = new iTunesFileExporter(trackList,
-                                        sourceidentify, true);
+                                        toPcPath, true);
                                      
                                     ProgressView progress = new ProgressView();
 
@@ -1530,18 +1530,18 @@ namespace TransferUI.ViewModel.WizardViewModel
                         var playlistVms = Pages[1] as TransPlayListViewModel;
                         if (playlistVms != null)
                         {
-                            string sourceidentify = Properties.Settings.Default.WinzardToPcPath;
-                            if (!string.IsNullOrEmpty(sourceidentify))
+                            string toPcPath = Properties.Settings.Default.WinzardToPcPath;
+                            if (!string.IsNullOrEmpty(toPcPath))
                             {
 
                                 // As with the device branch above, the wizard closes here even if
                                 // the playlist turns out to have no tracks.
-                                _winzardvm.WintestObject.Close();
+                                _winzardvm.WizardWindowObject.Close();
 
                                 var trackList = playlistVms.GetiTunesPlayListTrack();
                                 if (trackList != null && trackList.Count > 0)
                                 {
-                                    AbstractProgress toPCProgress = new iTunesFileExporter(trackList, sourceidentify,
+                                    AbstractProgress toPCProgress = new iTunesFileExporter(trackList, toPcPath,
                                         true);
                                      
                                     ProgressView progress = new ProgressView();
@@ -1609,7 +1609,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     // Closing the wizard here means callers must not close it again when true is
                     // returned.
-                    _winzardvm.WintestObject.Close();
+                    _winzardvm.WizardWindowObject.Close();
                     result = true;
                 }
             }
@@ -1624,7 +1624,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             #region get source/destination information
             string ssidentify = WinzardStepManager.getInstence().DeviceIdentity;
             string dsidentify = WinzardStepManager.getInstence().SelectDeviceIdentity;
-            _winzardvm.WintestObject.Close();
+            _winzardvm.WizardWindowObject.Close();
             AbstractProgress toDeviceProgress = null;
             #endregion
 
@@ -1688,16 +1688,16 @@ namespace TransferUI.ViewModel.WizardViewModel
                         #region winzard传输
                         if (!string.IsNullOrEmpty(dsidentify))
                         {
-                            AbstractProgress ingProgress = null;
+                            AbstractProgress bookProgress = null;
 
 
                             //拷贝
                             ProgressView pView = new ProgressView();
 
-                            ingProgress = new BookBetweenDevice(ssidentify, dsidentify,
+                            bookProgress = new BookBetweenDevice(ssidentify, dsidentify,
                                     ExportTrackList, Nodes.Books);
 
-                            ProgressViewModel pViewModel = new ProgressViewModel(ingProgress,
+                            ProgressViewModel pViewModel = new ProgressViewModel(bookProgress,
                                                                           null, OperatingType.toDevice,
                                                                           ssidentify, dsidentify, pView);
                             pView.DataContext = pViewModel;
@@ -1767,20 +1767,20 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// <returns></returns>
         private ApplicationViewModel GetAppViewModel(string sidentify)
         {
-            ApplicationViewModel appVView = null;
+            ApplicationViewModel appViewModel = null;
             var deviceVm = DeviceViewModel.getInstence();
             if (deviceVm.DictionaryDeviceControl.ContainsKey(sidentify))
             {
-                var Dictionary = deviceVm.DictionaryDeviceControl[sidentify];
+                var deviceControls = deviceVm.DictionaryDeviceControl[sidentify];
                 // Dictionary keys are the localized category titles, so the lookup depends on the
                 // current language resource.
                 var appkey = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_Applications.ToString());
-                if (Dictionary.ContainsKey(appkey))
+                if (deviceControls.ContainsKey(appkey))
                 {
-                    appVView = Dictionary[appkey] as ApplicationViewModel;
+                    appViewModel = deviceControls[appkey] as ApplicationViewModel;
                 }
             }
-            return appVView;
+            return appViewModel;
         }
 
         /// <summary>
@@ -1794,11 +1794,11 @@ namespace TransferUI.ViewModel.WizardViewModel
             var deviceVm = DeviceViewModel.getInstence();
             if (deviceVm.DictionaryDeviceControl.ContainsKey(identify))
             {
-                var Dictionary = deviceVm.DictionaryDeviceControl[identify];
+                var deviceControls = deviceVm.DictionaryDeviceControl[identify];
                 var mediaKey = LanguageResManager.GetResourceValue(LeftTreeNodesEnum.Category_Music.ToString());
-                if (Dictionary.ContainsKey(mediaKey))
+                if (deviceControls.ContainsKey(mediaKey))
                 {
-                    mlVm = Dictionary[mediaKey] as MediaListViewModel;
+                    mlVm = deviceControls[mediaKey] as MediaListViewModel;
                 }
             }
             return mlVm;
@@ -1894,17 +1894,17 @@ namespace TransferUI.ViewModel.WizardViewModel
             else if (recordWinzardStep == WinzardStep.PlayListView || recordWinzardStep == WinzardStep.MediaTypeView)//播放列表
             {
                 CreateSelectExportMenu(winzardType);
-                var transfertoDevice = new MenuCrumbsViewModel();
+                var selectionMenu = new MenuCrumbsViewModel();
 
                 if (recordWinzardStep == WinzardStep.PlayListView)
                 {
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
                 }
                 else
                 {
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
                 }
-                MenuList.Add(transfertoDevice);
+                MenuList.Add(selectionMenu);
             }
             else if (recordWinzardStep == WinzardStep.WinzardFinishView)//winzard完成
             {
@@ -1930,19 +1930,19 @@ namespace TransferUI.ViewModel.WizardViewModel
                 var rdoType = WinzardStepManager.getInstence().RadioType;
                 if (rdoType == RadioType.MediaType || rdoType == RadioType.iTunesMediaType)
                 {
-                    var transfertoDevice = new MenuCrumbsViewModel();
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
-                    MenuList.Add(transfertoDevice); 
+                    var selectionMenu = new MenuCrumbsViewModel();
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_SelectItem");
+                    MenuList.Add(selectionMenu); 
                 }
                 else if (rdoType == RadioType.Playlist)
                 {
-                    var transfertoDevice = new MenuCrumbsViewModel();
-                    transfertoDevice.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
-                    MenuList.Add(transfertoDevice); 
+                    var selectionMenu = new MenuCrumbsViewModel();
+                    selectionMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Playlist");
+                    MenuList.Add(selectionMenu); 
                 }
-                var o = new MenuCrumbsViewModel();
-                o.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Output");
-                MenuList.Add(o);
+                var outputMenu = new MenuCrumbsViewModel();
+                outputMenu.MenuTitle = LanguageResManager.GetResourceValue("iWizard_Menu_Output");
+                MenuList.Add(outputMenu);
             }
             else if (recordWinzardStep == WinzardStep.WinzardStartView)
             {
@@ -1997,13 +1997,13 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// <summary>
         /// cancel btn command
         /// </summary>
-        private void CancelCommadnMethod()
+        private void CancelCommandMethod()
         {
             OKButtonVisibility = Visibility.Collapsed;
             CancelButtonVisibility = Visibility.Collapsed;
-            if (_winzardvm.WintestObject != null)
+            if (_winzardvm.WizardWindowObject != null)
             {
-                _winzardvm.WintestObject.Close();
+                _winzardvm.WizardWindowObject.Close();
             }
         }
 

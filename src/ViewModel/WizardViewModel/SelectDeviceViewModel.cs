@@ -54,7 +54,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 // Assumes page 0 is the export-choice page and page 1 is the finish page; a
                 // different page order makes these casts return null.
                 SelectExportViewModel selectViewModel = _wizardvm.Pages[0] as SelectExportViewModel;
-                FinishViewModel finsihViewModel = _wizardvm.Pages[1] as FinishViewModel;
+                FinishViewModel finishViewModel = _wizardvm.Pages[1] as FinishViewModel;
 
                 List<string> devices = new List<string>();
                 List<string> deviceList = ConnDevicesManager.getInstence().ConnDevicesSerialnumberList;
@@ -137,8 +137,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                         CalrivioPodLib.IPod cIPod = CalrivioPodLib.CPod.CIPodManager.getInstence().GetCIPodByKey(str);
                         if (cIPod != null)
                         {
-                            SelectDeviceDetailViewModel todevicesdVm = new SelectDeviceDetailViewModel();
-                            todevicesdVm.DeviceIdentity = str;
+                            SelectDeviceDetailViewModel deviceDetailVm = new SelectDeviceDetailViewModel();
+                            deviceDetailVm.DeviceIdentity = str;
                             string deviceName = cIPod.DeviceInfo.DeviceName;
                             if (!string.IsNullOrEmpty(deviceName))
                             {
@@ -146,40 +146,40 @@ namespace TransferUI.ViewModel.WizardViewModel
                                 // is shown.
                                 deviceName = deviceName.Replace("\"", "").Replace("“", "").Replace("”", "");
                             }
-                            todevicesdVm.DeviceName = deviceName;
-                            todevicesdVm.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDataAvailable, 2);
-                            todevicesdVm.CapacityText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Capacity") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDiskCapacity, 2);
+                            deviceDetailVm.DeviceName = deviceName;
+                            deviceDetailVm.FreeText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Free") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDataAvailable, 2);
+                            deviceDetailVm.CapacityText = LanguageResManager.GetResourceValue("RestoreView_DeviceInfo_Capacity") + ToolsHelper.Tool.CommonTools.GetFileSizeString(cIPod.DeviceInfo.TotalDiskCapacity, 2);
                             if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iPhone || cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iTouch)
                             {
-                                todevicesdVm.DeviceImage = "/Resources/Image/Wizard/touch.png";
+                                deviceDetailVm.DeviceImage = "/Resources/Image/Wizard/touch.png";
                             }
                             else if (cIPod.DeviceInfo.DeviceType == DeviceTypeEnum.iPad)
                             {
-                                todevicesdVm.DeviceImage = "/Resources/Image/Wizard/ipad.png";
+                                deviceDetailVm.DeviceImage = "/Resources/Image/Wizard/ipad.png";
                             }
                             else
                             {
-                                todevicesdVm.DeviceImage = "/Resources/Image/Wizard/ipod.png";
+                                deviceDetailVm.DeviceImage = "/Resources/Image/Wizard/ipod.png";
                             }
                             // The first listed device is preselected and also written to the step
                             // manager, so the wizard has a target even if the user never clicks.
                             if (count == 0)
                             {
                                 WinzardStepManager.getInstence().SelectDeviceIdentity = str;
-                                todevicesdVm.IsRadioDevice = true;
+                                deviceDetailVm.IsRadioDevice = true;
                             }
                             // Every later change of the radio selection goes through this handler
                             // to keep the step manager in sync.
-                            todevicesdVm.PropertyChanged += new PropertyChangedEventHandler(todevicesdVm_PropertyChanged);
-                            DevicesCollection.Add(todevicesdVm);
+                            deviceDetailVm.PropertyChanged += new PropertyChangedEventHandler(deviceDetailVm_PropertyChanged);
+                            DevicesCollection.Add(deviceDetailVm);
                             count++;
                         }
                     }
-                    // finsihViewModel is not null-checked on either branch, so page 1 must be a
+                    // finishViewModel is not null-checked on either branch, so page 1 must be a
                     // FinishViewModel. The target buttons are enabled only when an entry was
                     // listed.
                     selectViewModel.ToDeviceIsEnabled = DevicesCollection.Count > 0;
-                    finsihViewModel.IsNextEnabled = DevicesCollection.Count > 0;
+                    finishViewModel.IsNextEnabled = DevicesCollection.Count > 0;
                     selectViewModel.SetToDevicesButton();
                 }
                 else
@@ -188,7 +188,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     if (selectViewModel != null)
                     {
                         selectViewModel.ToDeviceIsEnabled = false;
-                        finsihViewModel.IsNextEnabled = false;
+                        finishViewModel.IsNextEnabled = false;
                         selectViewModel.SetToDevicesButton();
                     }
                 }
@@ -202,18 +202,18 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        void todevicesdVm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        void deviceDetailVm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             SelectDeviceDetailViewModel vm = sender as SelectDeviceDetailViewModel;
             // Only the entry that becomes checked reports its identity; entries being unchecked
             // are ignored, so the last checked device wins.
             if (e.PropertyName == "IsRadioDevice" && vm.IsRadioDevice)
             {
-                WizardToFinshiView(vm.DeviceIdentity);
+                SetSelectDeviceIdentity(vm.DeviceIdentity);
             }
         }
 
-        private void WizardToFinshiView(string DeviceIdentity)
+        private void SetSelectDeviceIdentity(string DeviceIdentity)
         {
             WinzardStepManager.getInstence().SelectDeviceIdentity = DeviceIdentity;
         }

@@ -270,15 +270,15 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // and both get the device name through {0}. With "Send from {0}|Pick a
                         // target" and device "Music" the title reads "Send from Music" and the
                         // subtitle "Pick a target".
-                        string[] arry = title.Split(new char[] { '|' });
-                        if(arry!=null && arry.Count()>0)
+                        string[] titleParts = title.Split(new char[] { '|' });
+                        if(titleParts!=null && titleParts.Count()>0)
                         {
-                            TitleTips = string.Format(arry[0], curpod.DeviceInfo.DeviceName);
+                            TitleTips = string.Format(titleParts[0], curpod.DeviceInfo.DeviceName);
                             // With no '|' in the resource only the main title is set and the
                             // subtitle stays empty.
-                            if (arry.Length > 1)
+                            if (titleParts.Length > 1)
                             {
-                                TitleChildTips = string.Format(arry[1], curpod.DeviceInfo.DeviceName);
+                                TitleChildTips = string.Format(titleParts[1], curpod.DeviceInfo.DeviceName);
                             }
                         }
                     }
@@ -438,20 +438,20 @@ namespace TransferUI.ViewModel.WizardViewModel
             // exist.
             if (_wizardvm != null && _wizardvm.Pages != null && _wizardvm.Pages.Count > 0)
             {
-                // Pages[1] is taken to be the finish step; when it is another type fresmodel is
-                // null and the InitFinishData call below throws.
-                FinishViewModel fresmodel = _wizardvm.Pages[1] as FinishViewModel;
-                if (fresmodel != null)
+                // Pages[1] is taken to be the finish step; when it is another type finishViewModel
+                // is null and the InitFinishData call below throws.
+                FinishViewModel finishViewModel = _wizardvm.Pages[1] as FinishViewModel;
+                if (finishViewModel != null)
                 {
                     // Pages are built only once; a later choice reuses them as first built.
-                    if (fresmodel.Pages == null || fresmodel.Pages.Count == 0)
+                    if (finishViewModel.Pages == null || finishViewModel.Pages.Count == 0)
                     {
-                        fresmodel.CreatePages(_isiTunesLib);
+                        finishViewModel.CreatePages(_isiTunesLib);
                     }
                 }
 
                 //初始化数据
-                fresmodel.InitFinishData();
+                finishViewModel.InitFinishData();
 
                 switch (winzardtype)
                 {
@@ -463,13 +463,13 @@ namespace TransferUI.ViewModel.WizardViewModel
                         // goes to device selection first.
                         if (winzardtype != WinzardType.Other_Device)
                         {
-                            SelectTransTypeViewModel trandmodel = fresmodel.Pages[0] as SelectTransTypeViewModel;
-                            if (trandmodel != null)
+                            SelectTransTypeViewModel transTypeViewModel = finishViewModel.Pages[0] as SelectTransTypeViewModel;
+                            if (transTypeViewModel != null)
                             {
                                 //设置数据
-                                trandmodel.IsCheckAllMedia = true;
-                                trandmodel.IsCheckPlayListEnabled = true;
-                                trandmodel.IsCheckRatingPlayCountEnabled = true;
+                                transTypeViewModel.IsCheckAllMedia = true;
+                                transTypeViewModel.IsCheckPlayListEnabled = true;
+                                transTypeViewModel.IsCheckRatingPlayCountEnabled = true;
                             }
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.TransTypeView;
                         }
@@ -478,13 +478,13 @@ namespace TransferUI.ViewModel.WizardViewModel
                             WinzardStepManager.getInstence().RecordWinzardStep = WinzardStep.DeviceSelect;
                         }
                         // Next is enabled on the finish step before it becomes the current view.
-                        fresmodel.IsNextEnabled = true;
+                        finishViewModel.IsNextEnabled = true;
                         //跳转到画面
-                        _wizardvm.CurrentView = (ViewModelBase)fresmodel;
+                        _wizardvm.CurrentView = finishViewModel;
                         break;
                 }
 
-                fresmodel.ShowMenuCrumbsAndButton();
+                finishViewModel.ShowMenuCrumbsAndButton();
             }
         }
 

@@ -164,8 +164,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                         if (!string.IsNullOrEmpty(identity))
                         {
                             _trackRepository = TrackRepository.CreateInstence();
-                            // Convert.ToBoolean(0) is false.
-                            _trackRepository.QueryMediaOrPlayList(identity, LeftTreeNodesEnum.Category_Playlist, Convert.ToBoolean(0));
+                            _trackRepository.QueryMediaOrPlayList(identity, LeftTreeNodesEnum.Category_Playlist, false);
                             // The collection is created on the first load and reused on reloads,
                             // so bindings keep the same instance.
                             if (PlaylistTracks == null)
@@ -195,7 +194,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 // Only non-smart playlists whose Distinguishedkind is 0 are offered. Because the
                 // value must equal 0, the extra inequality checks never exclude anything beyond
                 // that.
-                List<Playlist> playlistlist = iTunesLibInfo.Playlists.FindAll(p => p.Smartinfo == null && p.Distinguishedkind == 0 && p.Distinguishedkind != 31 && p.Distinguishedkind != 17 && p.Distinguishedkind != 18);
+                List<Playlist> playlistlist = iTunesLibInfo.Playlists.FindAll(p => p.Smartinfo == null && p.Distinguishedkind == 0 && p.Distinguishedkind != (int)iTunesType.iTunesU && p.Distinguishedkind != 17 && p.Distinguishedkind != (int)iTunesType.Applications);
                 if (playlistlist != null && playlistlist.Count > 0)
                 {
                     ITunesLibPlaylistTracks.Clear();
@@ -275,25 +274,25 @@ namespace TransferUI.ViewModel.WizardViewModel
                 if (playlist != null && playlist.Count() > 0)
                 {
                     //增加 Master List
-                    WizardPlayListViewModel MasterrPlaylistVm = new WizardPlayListViewModel();
-                    MasterrPlaylistVm.Name =  "All - " + playlist.Count() + " playlist";
+                    WizardPlayListViewModel masterPlaylistVm = new WizardPlayListViewModel();
+                    masterPlaylistVm.Name =  "All - " + playlist.Count() + " playlist";
                     // The "all" entry starts selected. Its handler is attached only after that, so
                     // no exclusivity logic runs during construction.
-                    MasterrPlaylistVm.IsSelected = true;
-                    MasterrPlaylistVm.PlayIconVisibility = System.Windows.Visibility.Collapsed;
-                    MasterrPlaylistVm.IsMaster = true;
-                    MasterrPlaylistVm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(playlistVm_PropertyChanged);
-                    PlaylistTracks.Add(MasterrPlaylistVm);
+                    masterPlaylistVm.IsSelected = true;
+                    masterPlaylistVm.PlayIconVisibility = System.Windows.Visibility.Collapsed;
+                    masterPlaylistVm.IsMaster = true;
+                    masterPlaylistVm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(playlistVm_PropertyChanged);
+                    PlaylistTracks.Add(masterPlaylistVm);
 
-                    foreach (PlayListEntity playlistemtity in playlist)
+                    foreach (PlayListEntity playlistEntity in playlist)
                     {
                         WizardPlayListViewModel playlistVm = new WizardPlayListViewModel();
                         // Playlists of distinguished kind 17 are left out.
-                        if (playlistemtity.DistinguishedKind != 17)
+                        if (playlistEntity.DistinguishedKind != 17)
                         {
-                            playlistVm.Name = playlistemtity.Name;
-                            playlistVm.Id = playlistemtity.Id;
-                            playlistVm.Playlists = playlistemtity._playlist;
+                            playlistVm.Name = playlistEntity.Name;
+                            playlistVm.Id = playlistEntity.Id;
+                            playlistVm.Playlists = playlistEntity._playlist;
                             CreatePlayListIcon(playlistVm, identity);
                             int playlistMediaCount = 0;
                             // Each count queries the repository again, once per playlist.
@@ -610,28 +609,28 @@ namespace TransferUI.ViewModel.WizardViewModel
             List<Track> newtracklist = new List<Track>();
             Library iTunesLibInfo = CommoniTunes.getInstence(false).Library;
 
-            IEnumerable<iTunesLibPlayListViewModel> trackdatalist = null;
+            IEnumerable<iTunesLibPlayListViewModel> chosenPlaylists = null;
             // When the master entry is selected, every non-master entry is used, whether or not it
             // is itself selected. Otherwise only the selected entries are used.
             IEnumerable<iTunesLibPlayListViewModel> mlist = ITunesLibPlaylistTracks.Where(i => i.Master && i.IsSelected);
             if (mlist != null && mlist.Count() > 0)
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.Master == false);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.Master == false);
             }
             else
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
             }
-            if (trackdatalist != null && trackdatalist.Count() > 0)
+            if (chosenPlaylists != null && chosenPlaylists.Count() > 0)
             {
-                foreach (var item in trackdatalist)
+                foreach (var item in chosenPlaylists)
                 {
                     // Each entry is matched back to the library playlist by its persistent id.
                     // Only the first match is used, and an entry with no match adds no tracks.
-                    IEnumerable<Playlist> palylistlist = iTunesLibInfo.Playlists.Where(p => p.Playlistpersistentid == item.Playlistpersistentid);
-                    if (palylistlist != null && palylistlist.Count() > 0)
+                    IEnumerable<Playlist> matchingPlaylists = iTunesLibInfo.Playlists.Where(p => p.Playlistpersistentid == item.Playlistpersistentid);
+                    if (matchingPlaylists != null && matchingPlaylists.Count() > 0)
                     {
-                        Playlist list = palylistlist.First();
+                        Playlist list = matchingPlaylists.First();
                         // Tracks from several playlists are appended in order. A track that sits
                         // in two chosen playlists appears twice in the result.
                         List<Track> tracklist = FilteriTunesLib(list, iTunesLibInfo.Tracks);
@@ -651,19 +650,19 @@ namespace TransferUI.ViewModel.WizardViewModel
         public List<Playlist> GetPlayList()
         {
             List<Playlist> playlistlist = new List<Playlist>(); 
-            IEnumerable<iTunesLibPlayListViewModel> trackdatalist = null;
+            IEnumerable<iTunesLibPlayListViewModel> chosenPlaylists = null;
             IEnumerable<iTunesLibPlayListViewModel> mlist = ITunesLibPlaylistTracks.Where(i => i.Master && i.IsSelected);
             if (mlist != null && mlist.Count() > 0)
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.Master == false);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.Master == false);
             }
             else
             {
-                trackdatalist = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
+                chosenPlaylists = ITunesLibPlaylistTracks.Where(i => i.IsSelected);
             }
-            if (trackdatalist != null && trackdatalist.Count() > 0)
+            if (chosenPlaylists != null && chosenPlaylists.Count() > 0)
             {
-                foreach (var item in trackdatalist)
+                foreach (var item in chosenPlaylists)
                 {
                     playlistlist.Add(item._playList);
                 }
@@ -675,17 +674,17 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// </summary>
         private List<Track> FilteriTunesLib(Playlist playlist, List<Track> TrackList)
         {
-            List<Track> trackist = null;
+            List<Track> tracklist = null;
             if (TrackList != null && TrackList.Count > 0 && playlist.Items != null)
             {
                 List<int> plyitems = playlist.Items;
                 // Keeps library tracks whose Trackid appears in the playlist's items and whose
                 // Kind is non-empty. Distinct drops repeats caused by an id listed more than once
                 // in the same playlist.
-                trackist = trackist = (from t in TrackList from p in plyitems where t.Trackid == p && !String.IsNullOrEmpty(t.Kind) select t).Distinct().ToList<Track>();
+                tracklist = (from t in TrackList from p in plyitems where t.Trackid == p && !String.IsNullOrEmpty(t.Kind) select t).Distinct().ToList<Track>();
             }
 
-            return trackist;
+            return tracklist;
         }
         #endregion //Public Methods
     }

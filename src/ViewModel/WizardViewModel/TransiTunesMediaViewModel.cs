@@ -136,7 +136,7 @@ namespace TransferUI.ViewModel.WizardViewModel
             }
             var tempPlaylistsAll = lib.Playlists;
             var tempPlaylists = tempPlaylistsAll.FindAll(p => p.Distinguishedkind == 4 || p.Distinguishedkind == 2
-                   || p.Distinguishedkind == 3 || p.Distinguishedkind == 5 || p.Distinguishedkind == 6 || p.Distinguishedkind == 10 || p.Distinguishedkind == 31 || p.Distinguishedkind == 18);
+                   || p.Distinguishedkind == 3 || p.Distinguishedkind == (int)iTunesType.AudioBooks || p.Distinguishedkind == (int)iTunesType.Ring || p.Distinguishedkind == (int)iTunesType.PodcastiTunes || p.Distinguishedkind == (int)iTunesType.iTunesU || p.Distinguishedkind == (int)iTunesType.Applications);
 
             
             //tempPlaylists中选出Distinguishedkind小于5的節點
@@ -212,14 +212,14 @@ namespace TransferUI.ViewModel.WizardViewModel
                 CheckVisibility = Visibility.Collapsed;
             }
         }
-        private void CreateMenuList(List<Playlist> tempSyetemPlayList, iTunesAnalyze.LibraryAnalyze.Library lib)
+        private void CreateMenuList(List<Playlist> tempSystemPlayList, iTunesAnalyze.LibraryAnalyze.Library lib)
         {
             var currentType = WinzardStepManager.getInstence().WinzardType;
-            if (tempSyetemPlayList != null && tempSyetemPlayList.Count > 0)
+            if (tempSystemPlayList != null && tempSystemPlayList.Count > 0)
             {
                 LeftMenuCollection.Clear();
                 //先创建不包含软件、有声读物、铃声的节点信息
-                List<Playlist> allMedia = tempSyetemPlayList.FindAll(t => t.Distinguishedkind != (int)iTunesType.Applications && t.Distinguishedkind != (int)iTunesType.AudioBooks && t.Distinguishedkind != (int)iTunesType.Ring);
+                List<Playlist> allMedia = tempSystemPlayList.FindAll(t => t.Distinguishedkind != (int)iTunesType.Applications && t.Distinguishedkind != (int)iTunesType.AudioBooks && t.Distinguishedkind != (int)iTunesType.Ring);
 
                 if (allMedia != null && allMedia.Count > 0)
                 {
@@ -270,11 +270,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                     // and 30 files show a total of 150.
                     LeftMenuCollection.Insert(0, leftmenuvmAll);
                     //创建包含软件、有声读物、铃声的节点信息
-                    List<Playlist> spilt = tempSyetemPlayList.FindAll(t => t.Distinguishedkind == (int)iTunesType.Applications || t.Distinguishedkind == (int)iTunesType.AudioBooks || t.Distinguishedkind == (int)iTunesType.Ring);
-                    if (spilt != null && spilt.Count > 0)
+                    List<Playlist> appRingBookPlaylists = tempSystemPlayList.FindAll(t => t.Distinguishedkind == (int)iTunesType.Applications || t.Distinguishedkind == (int)iTunesType.AudioBooks || t.Distinguishedkind == (int)iTunesType.Ring);
+                    if (appRingBookPlaylists != null && appRingBookPlaylists.Count > 0)
                     {
                         
-                        foreach (var currentPlaylist in spilt)
+                        foreach (var currentPlaylist in appRingBookPlaylists)
                         {
                             var fileCount = iTunesMenuFileCount(lib, currentPlaylist);
                             if (fileCount != 0)
@@ -297,7 +297,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     LeftMenuCollection[0].IsAllSelect = true;
                 }
                 // This empties the caller's list. Do not reuse it after this call.
-                tempSyetemPlayList.Clear();
+                tempSystemPlayList.Clear();
             }
         }
        
@@ -318,7 +318,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 
         private void leftmenuvm_AllPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            var cuttt = WinzardStepManager.getInstence().WinzardType;
+            var winzardType = WinzardStepManager.getInstence().WinzardType;
             var mediavm = sender as MediaTypeDetailListViewModel;
             // This reacts only when a radio row becomes selected and its IsCheck is false.
             // Deselection is ignored.
@@ -333,7 +333,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                  
                 if (mediavm.Distinguishedkind == -1)
                 {
-                    if (cuttt == WinzardType.PC_Folder)
+                    if (winzardType == WinzardType.PC_Folder)
                     {
                         CheckVisibility = Visibility.Collapsed;
                         IsCheck = false;
@@ -346,9 +346,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                     var tempchlidList = LeftMenuCollection.Where(l => l.IsChlid == true);
                     if (tempchlidList != null && tempchlidList.Count() > 0)
                     {
-                        foreach (var mediodelist in tempchlidList)
+                        foreach (var childRow in tempchlidList)
                         {
-                            mediodelist.IsCheckBoxEnabled = true;
+                            childRow.IsCheckBoxEnabled = true;
                         }
                     }
 
@@ -362,7 +362,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     {
                         foreach (var medialeftMenu in tempmediamAll)
                         {
-                            GetPlaylistTackInfo(medialeftMenu);
+                            GetPlaylistTrackInfo(medialeftMenu);
                             ListEntity.AddRange(PlayListTrack);
                         }
                         isAllProperty = false;
@@ -375,9 +375,9 @@ namespace TransferUI.ViewModel.WizardViewModel
                     var tempchlidList = LeftMenuCollection.Where(l => l.IsChlid == true);
                     if (tempchlidList != null && tempchlidList.Count() > 0)
                     {
-                        foreach (var mediodelist in tempchlidList)
+                        foreach (var childRow in tempchlidList)
                         {
-                            mediodelist.IsCheckBoxEnabled = false;
+                            childRow.IsCheckBoxEnabled = false;
                         }
                     }
                     CheckVisibility = Visibility.Collapsed;
@@ -394,11 +394,11 @@ namespace TransferUI.ViewModel.WizardViewModel
                         }
                     }
                     _finishvm.IsNextEnabled = true;
-                    GetPlaylistTackInfo(mediavm);
+                    GetPlaylistTrackInfo(mediavm);
                     ListEntity.AddRange(PlayListTrack);
                     // Kind 18 fills the first list with app names instead of artists and disables
                     // the album list.
-                    if (mediavm.Distinguishedkind == 18)
+                    if (mediavm.Distinguishedkind == (int)iTunesType.Applications)
                     {
                         IsAlbumEnabled = false;
                         AristlistTitle = LanguageResManager.GetResourceValue("wizard_mediaType_apps");
@@ -431,7 +431,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     {
                         foreach (var medialeftMenu in currentMediaList)
                         {
-                            GetPlaylistTackInfo(medialeftMenu);
+                            GetPlaylistTrackInfo(medialeftMenu);
 
                             ListEntity.AddRange(PlayListTrack);
                         }
@@ -454,7 +454,7 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// This sets PlayListTrack as a side effect. Each caller must copy it, with AddRange,
         /// before the next call, because the next call replaces it.
         /// </summary>
-        private void GetPlaylistTackInfo(MediaTypeDetailListViewModel leftMenuDetailViewModel)
+        private void GetPlaylistTrackInfo(MediaTypeDetailListViewModel leftMenuDetailViewModel)
         {
             Library lib = CommoniTunes.getInstence(false).Library;
             var TrackList = lib.Tracks;
@@ -564,8 +564,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                     // The title starts with 0 and is rewritten each time a new artist is added.
                     // The count leaves out the "all" row. For example, 3 artists give Count 4 and
                     // a title showing 3.
-                    var allAristDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), 0);
-                    FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAristDictionary, DisplayValue = allAristDictionary };
+                    var allAristTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), 0);
+                    FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAristTitle, DisplayValue = allAristTitle };
                     // Setting IsSelected after the handler is attached would re-enter it. Here it
                     // is set before the handler is attached, so nothing fires.
                     filterallVM.IsSelected = true;
@@ -587,23 +587,23 @@ namespace TransferUI.ViewModel.WizardViewModel
         }
         private void CreateSingleArist(Track track)
         {
-            var defaultAristDictionary = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_artist") + ">";
-            var tempAristDictionary = string.IsNullOrEmpty(track.Artist) ? defaultAristDictionary : track.Artist;
+            var unknownArist = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_artist") + ">";
+            var aristValue = string.IsNullOrEmpty(track.Artist) ? unknownArist : track.Artist;
             if (AristTracks != null)
             {
                 // Artists are deduplicated by DisplayValue. Empty artists share one placeholder in
                 // angle brackets, while DisplayText keeps the raw, possibly empty, artist.
-                FilterListDataViewModel TempFilterTrackvm = AristTracks.Count > 0 ? AristTracks.FirstOrDefault(g => g.DisplayValue == tempAristDictionary) : null;
+                FilterListDataViewModel TempFilterTrackvm = AristTracks.Count > 0 ? AristTracks.FirstOrDefault(g => g.DisplayValue == aristValue) : null;
 
                 if (TempFilterTrackvm == null)
                 {
-                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = track.Artist, DisplayValue = string.IsNullOrEmpty(track.Artist) ? defaultAristDictionary : track.Artist };
+                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = track.Artist, DisplayValue = string.IsNullOrEmpty(track.Artist) ? unknownArist : track.Artist };
                     Filtervm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAristTrackViewModelPropertyChanged);
                     AristTracks.Add(Filtervm);
                     // The Count() != 0 test always holds here, because a row was just added.
-                    var allAristDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), AristTracks.Count() != 0 ? AristTracks.Count - 1 : 0);
-                    AristTracks.First().DisplayValue = allAristDictionary;
-                    AristTracks.First().DisplayText = allAristDictionary;
+                    var allAristTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllArists_Title"), AristTracks.Count() != 0 ? AristTracks.Count - 1 : 0);
+                    AristTracks.First().DisplayValue = allAristTitle;
+                    AristTracks.First().DisplayText = allAristTitle;
 
                 }
             }
@@ -613,8 +613,8 @@ namespace TransferUI.ViewModel.WizardViewModel
             try
             {
                 AlbumTracks.Clear();
-                var allAlbumDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), 0);
-                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAlbumDictionary, DisplayValue = allAlbumDictionary };
+                var allAlbumTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), 0);
+                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAlbumTitle, DisplayValue = allAlbumTitle };
                 filterallVM.IsSelected = true;
                 filterallVM.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAlbumsTrackViewModelPropertyChanged);
                 AlbumTracks.Add(filterallVM);
@@ -637,20 +637,20 @@ namespace TransferUI.ViewModel.WizardViewModel
         /// </summary>
         private void CreateSingleAlbum(Track t)
         {
-            var defaultAlbumDictionary = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_album") + ">";
-            var tempAlbumDictionary = string.IsNullOrEmpty(t.Album) ? defaultAlbumDictionary : t.Album;
+            var unknownAlbum = "<" + LanguageResManager.GetResourceValue("Filter_unKnow_album") + ">";
+            var albumValue = string.IsNullOrEmpty(t.Album) ? unknownAlbum : t.Album;
             if (AlbumTracks != null)
             {
                 // The same album name under different artists gives one row.
-                FilterListDataViewModel TempAlbumvm = AlbumTracks.Count > 0 ? AlbumTracks.FirstOrDefault(g => g.DisplayValue == tempAlbumDictionary) : null;
+                FilterListDataViewModel TempAlbumvm = AlbumTracks.Count > 0 ? AlbumTracks.FirstOrDefault(g => g.DisplayValue == albumValue) : null;
                 if (TempAlbumvm == null)
                 {
-                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = t.Album, DisplayValue = string.IsNullOrEmpty(t.Album) ? defaultAlbumDictionary : t.Album };
+                    FilterListDataViewModel Filtervm = new FilterListDataViewModel() { IsSelected = false, DisplayText = t.Album, DisplayValue = string.IsNullOrEmpty(t.Album) ? unknownAlbum : t.Album };
                     Filtervm.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAlbumsTrackViewModelPropertyChanged);
                     AlbumTracks.Add(Filtervm);
-                    var allAristDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), AlbumTracks.Count() != 0 ? AlbumTracks.Count -1 :0);
-                    AlbumTracks.First().DisplayText = allAristDictionary;
-                    AlbumTracks.First().DisplayValue = allAristDictionary;
+                    var allAlbumTitle = string.Format(LanguageResManager.GetResourceValue("Filter_AllAlbums_Title"), AlbumTracks.Count() != 0 ? AlbumTracks.Count -1 :0);
+                    AlbumTracks.First().DisplayText = allAlbumTitle;
+                    AlbumTracks.First().DisplayValue = allAlbumTitle;
 
                 }
             }
@@ -661,8 +661,8 @@ namespace TransferUI.ViewModel.WizardViewModel
             AlbumTracks.Clear();
             if (ListEntity != null && ListEntity.Count > 0)
             {
-                var allAppDictionary = string.Format(LanguageResManager.GetResourceValue("Filter_AllApp_Title"), 0);
-                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAppDictionary, DisplayValue = allAppDictionary };
+                var allAppText = string.Format(LanguageResManager.GetResourceValue("Filter_AllApp_Title"), 0);
+                FilterListDataViewModel filterallVM = new FilterListDataViewModel() { IsSelected = false, IsAllSelect = true, DisplayText = allAppText, DisplayValue = allAppText };
                 filterallVM.IsSelected = true;
                 filterallVM.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnAppViewModelPropertyChanged);
                 AristTracks.Add(filterallVM);
@@ -734,10 +734,10 @@ namespace TransferUI.ViewModel.WizardViewModel
                 }
                 else
                 {
-                    var SelectAllArist = AlbumTracks.Where(a => a.IsAllSelect == true);
-                    if (SelectAllArist != null && SelectAllArist.Count() > 0)
+                    var SelectAllAlbum = AlbumTracks.Where(a => a.IsAllSelect == true);
+                    if (SelectAllAlbum != null && SelectAllAlbum.Count() > 0)
                     {
-                        SelectAllArist.First().IsSelected = false;
+                        SelectAllAlbum.First().IsSelected = false;
                     }
                 }
 
@@ -1005,17 +1005,17 @@ namespace TransferUI.ViewModel.WizardViewModel
                         {
                             foreach (var medialeftMenu in currentMediaList)
                             {
-                                GetPlaylistTackInfo(medialeftMenu);
+                                GetPlaylistTrackInfo(medialeftMenu);
                                 tempAristTrack.AddRange(PlayListTrack);
                             }
                         }
                     }
                 }
-                else if (first.Distinguishedkind != 18)
+                else if (first.Distinguishedkind != (int)iTunesType.Applications)
                 {
-                    foreach (var genide in mediaviewmodel)
+                    foreach (var menuRow in mediaviewmodel)
                     {
-                        GetPlaylistTackInfo(genide);
+                        GetPlaylistTrackInfo(menuRow);
                         tempAristTrack.AddRange(PlayListTrack);
                     }
                 }
@@ -1049,7 +1049,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     foreach (var medialeftMenu in currentMediaList)
                     {
-                        GetPlaylistTackInfo(medialeftMenu);
+                        GetPlaylistTrackInfo(medialeftMenu);
                         ListFilterAristEntity.AddRange(PlayListTrack);
                     }
                 }
@@ -1122,8 +1122,8 @@ namespace TransferUI.ViewModel.WizardViewModel
                     {
                         foreach (var app in tempAppList)
                         {
-                            var temptrck = ListEntity.FindAll(t=>t.Trackid.ToString()==app.DisplayText);
-                            finallist.AddRange(temptrck);
+                            var appTracks = ListEntity.FindAll(t=>t.Trackid.ToString()==app.DisplayText);
+                            finallist.AddRange(appTracks);
                         }
                     }
                 }
