@@ -385,7 +385,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                     isAllProperty = false;
                     // isAllProperty is already false here. Unchecking each child fires
                     // leftmenuvm_PropertyChanged, which clears ListEntity and can turn Next off.
-                    // Lines 356 to 358 therefore have to come after this loop.
+                    // The three statements after this loop therefore have to come after it.
                     if (tempmediamAll != null && tempmediamAll.Count() > 0)
                     {
                         foreach (var medialeftMenu in tempmediamAll)
