@@ -603,7 +603,7 @@ namespace TransferUI.ViewModel.WizardViewModel
                 {
                     // Under PC folder every choice disables all option check boxes, since their
                     // panels are hidden.
-                    ClearOtherCheckBox(false);;
+                    ClearOtherCheckBox(false);
                 }
                 else
                 {
@@ -616,7 +616,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 				{
 	                if(type == WinzardType.PC_Folder)
 	                {
-	                    ClearOtherCheckBox(false);;
+	                    ClearOtherCheckBox(false);
 	                }
 	                else
 	                {
@@ -639,7 +639,7 @@ namespace TransferUI.ViewModel.WizardViewModel
 				{
 	                if(type == WinzardType.PC_Folder)
 	                {
-	                    ClearOtherCheckBox(false);;
+	                    ClearOtherCheckBox(false);
 	                }
 	                else
 	                {

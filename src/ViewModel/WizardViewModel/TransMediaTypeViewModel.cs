@@ -293,7 +293,6 @@ namespace TransferUI.ViewModel.WizardViewModel
                                 }
                                 catch (Exception)
                                 {
-                                    allcount = allcount;
                                 }
                                 // IsChlid marks the media checkbox rows. Later handlers select
                                 // them with this flag to enable, disable or untick them as a
