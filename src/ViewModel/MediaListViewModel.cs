@@ -618,7 +618,7 @@ namespace TransferUI.ViewModel
                 IEnumerable<ApplicationDetailViewModel> BookModels= AppViewModel.ApplicationCollection.Where((ApplicationDetailViewModel m) => { return m.AppName.ToLower().Contains("ibooks"); });
                 if ( BookModels!= null && BookModels.Count()>0 )
                     return true;
-                return false;;
+                return false;
             }
             return false;
         }
